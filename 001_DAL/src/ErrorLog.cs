@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Data;
+using System.Data.Common;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using TAClientCommon;
+
+namespace DAL
+{
+    /// <summary>
+    /// do not use this format because it gives error while transction is on at the time of saving salary master form data.
+    /// </summary>
+    public class ErrorLog
+    {
+        /// <summary>
+        /// Needs a live HttpContext with a user, a request and a session. Outside a request, or
+        /// when session state is turned off, HttpContext.Current or Session is null and this method
+        /// throws.
+        /// </summary>
+        public static void Log(Exception ex)
+        {
+            string strMessage = string.Empty;
+             Database dbHello = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = dbHello.GetStoredProcCommand("ErrorLog_Insert");
+
+                dbHello.AddInParameter(dbCommand, "ErrorDate", DbType.DateTime, DateTime.Now);
+                // The identity name is taken to be a numeric user id. clsCheckDBNull.ToInt decides
+                // what a name that is not a number becomes.
+                dbHello.AddInParameter(dbCommand, "UserId", DbType.Int32, clsCheckDBNull.ToInt(HttpContext.Current.User.Identity.Name));
+                dbHello.AddInParameter(dbCommand, "URL", DbType.String, HttpContext.Current.Request.Url.PathAndQuery);
+
+                //------Creating error message
+                strMessage += ex.Message;
+
+                //------If there is an inner exception its message gets merged
+                if (ex.InnerException != null)
+                {
+                    strMessage += Environment.NewLine + ex.InnerException.Message;
+                }
+                dbHello.AddInParameter(dbCommand, "ErrorMessage", DbType.String, strMessage);
+                dbHello.AddInParameter(dbCommand, "ErrorStackTrace", DbType.String, ex.StackTrace);
+                dbHello.AddInParameter(dbCommand, "ErrorSource", DbType.String, ex.Source);
+                // TargetSite can be null, for example on an exception that was created but never
+                // thrown. In that case this line throws.
+                dbHello.AddInParameter(dbCommand, "ErrorTargetSite", DbType.String, ex.TargetSite.Name);
+
+                dbHello.AddInParameter(dbCommand, "QueryString", DbType.String, HttpContext.Current.Request.QueryString.ToString());
+
+                // The form post data is stored as submitted, including any password field.
+                dbHello.AddInParameter(dbCommand, "PostData", DbType.String, HttpContext.Current.Request.Form.ToString());
+
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+
+                System.Collections.Specialized.NameObjectCollectionBase.KeysCollection sessions = HttpContext.Current.Session.Keys;
+
+                for (int i = 0; i <= (sessions.Count - 1); i++)
+                {
+                    // The text holds <b> tags, so it is meant to be shown as HTML.
+                    sb.Append("\r\n" + (i + 1).ToString() + ":-><b>Name: </b>" + sessions[i].ToString());
+                    // A null session value throws at GetType. Values that are neither String nor
+                    // DataTable are logged by name only.
+                    if (HttpContext.Current.Session[i].GetType().Name == "String")
+                    {
+                        sb.Append(" <-->  <b>Value:</b>" + HttpContext.Current.Session[sessions[i].ToString()]);
+                    }
+                    if (HttpContext.Current.Session[i].GetType().Name == "DataTable")
+                    {
+                        sb.Append(" <-->  <b>Value:</b> Number of rows:" + ((System.Data.DataTable)HttpContext.Current.Session[sessions[i].ToString()]).Rows.Count.ToString());
+                    }
+                }
+                dbHello.AddInParameter(dbCommand, "SessionInfo", DbType.String, sb.ToString());
+                dbHello.ExecuteScalar(dbCommand);
+        }
+
+        public static DataTable GetErrorList()
+        {
+            Database dbHello = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = dbHello.GetStoredProcCommand("ErrorLog_Select");
+            return dbHello.ExecuteDataSet(dbCommand).Tables[0];
+        }
+
+        public static void DeleteErrorList()
+        {
+            Database dbHello = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = dbHello.GetStoredProcCommand("ErrorLog_Delete");
+            dbHello.ExecuteNonQuery(dbCommand);
+        }
+    }
+}
