@@ -1,0 +1,53 @@
+-- Shared helpers for the stored procedures.
+
+DROP FUNCTION IF EXISTS fn_ParseDate;
+DELIMITER //
+-- Turns a date text into a DATETIME: 'yyyy-MM-dd', 'yyyy/MM/dd' or 'dd/MM/yyyy' (also 'dd-MM-yyyy'),
+-- each optionally followed by ' HH:mm' or ' HH:mm:ss' ('T' also separates, fractions of a second
+-- are dropped, a trailing AM/PM is honoured). NULL or blank gives NULL, as does unreadable text.
+CREATE FUNCTION fn_ParseDate(s VARCHAR(50)) RETURNS DATETIME DETERMINISTIC
+BEGIN
+    DECLARE d VARCHAR(50);
+    DECLARE t VARCHAR(50) DEFAULT '';
+    DECLARE p INT;
+    DECLARE fmt VARCHAR(40);
+    IF s IS NULL OR TRIM(s) = '' THEN
+        RETURN NULL;
+    END IF;
+    SET s = TRIM(REPLACE(s, 'T', ' '));
+    SET p = LOCATE(' ', s);
+    IF p > 0 THEN
+        SET d = LEFT(s, p - 1);
+        SET t = TRIM(SUBSTRING(s, p + 1));
+    ELSE
+        SET d = s;
+    END IF;
+    SET d = REPLACE(REPLACE(d, '-', '/'), '.', '/');
+    IF d REGEXP '^[0-9]{4}/[0-9]{1,2}/[0-9]{1,2}$' THEN
+        SET fmt = '%Y/%m/%d';
+    ELSEIF d REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}$' THEN
+        SET fmt = '%d/%m/%Y';
+    ELSE
+        RETURN NULL;
+    END IF;
+    IF t = '' THEN
+        RETURN CAST(STR_TO_DATE(d, fmt) AS DATETIME);
+    END IF;
+    IF UPPER(RIGHT(t, 2)) IN ('AM', 'PM') THEN
+        SET fmt = CONCAT(fmt, ' %h:%i:%s %p');
+        SET t = TRIM(t);
+        IF (LENGTH(t) - LENGTH(REPLACE(t, ':', ''))) = 1 THEN
+            SET t = CONCAT(TRIM(LEFT(t, LENGTH(t) - 2)), ':00 ', UPPER(RIGHT(t, 2)));
+        END IF;
+    ELSE
+        IF LOCATE('.', t) > 0 THEN
+            SET t = LEFT(t, LOCATE('.', t) - 1);
+        END IF;
+        IF (LENGTH(t) - LENGTH(REPLACE(t, ':', ''))) = 1 THEN
+            SET t = CONCAT(t, ':00');
+        END IF;
+        SET fmt = CONCAT(fmt, ' %H:%i:%s');
+    END IF;
+    RETURN STR_TO_DATE(CONCAT(d, ' ', t), fmt);
+END //
+DELIMITER ;
