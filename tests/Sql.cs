@@ -1,0 +1,18 @@
+using System.Configuration;
+using MySqlConnector;
+
+namespace Tests
+{
+    /// <summary>Runs set-up SQL against the test database that the DAL uses.</summary>
+    static class Sql
+    {
+        public static object Execute(string sql)
+        {
+            using (MySqlConnection connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["Default"].ConnectionString))
+            {
+                connection.Open();
+                return new MySqlCommand(sql, connection).ExecuteScalar();
+            }
+        }
+    }
+}
