@@ -16,7 +16,6 @@ namespace Tests
             string devices = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Devices");
             Directory.CreateDirectory(devices);
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExecutionLog"));
-            clsCommon.RootPath = AppDomain.CurrentDomain.BaseDirectory;
             File.WriteAllLines(Path.Combine(devices, "127.0.0.2.txt"), new[] { number + ",2026-03-02 08:00:00", number + ",2026-03-02 16:30:00", "99999999,2026-03-02 09:00:00" });
 
             string key = "LastPingDateTime_for_" + configId;

@@ -55,9 +55,9 @@ namespace TAWindowsService
         {
             Assembly oAssembly = Assembly.GetExecutingAssembly();
             string strCurrentFileLocation = oAssembly.Location;
-            // Cuts the file name off the assembly path: for "C:\Svc\a.exe" the last backslash is
+            // Cuts the file name off the assembly path: for "C:\Svc\a.exe" the last separator is
             // at index 6, so Remove(6, 6) leaves "C:\Svc".
-            strCurrentFileLocation = strCurrentFileLocation.Remove(strCurrentFileLocation.LastIndexOf("\\"), strCurrentFileLocation.Length - strCurrentFileLocation.LastIndexOf("\\"));
+            strCurrentFileLocation = strCurrentFileLocation.Remove(strCurrentFileLocation.LastIndexOf(Path.DirectorySeparatorChar), strCurrentFileLocation.Length - strCurrentFileLocation.LastIndexOf(Path.DirectorySeparatorChar));
 
             CreateLogFolder(strCurrentFileLocation + @"\ExecutionLog");
 
@@ -166,6 +166,10 @@ namespace TAWindowsService
 
         public static void AssignRights(string path)
         {
+            // cacls and Windows access rules exist only on Windows; elsewhere the folder keeps
+            // the rights it was made with.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                return;
             Process myProcess = new Process();
             myProcess.StartInfo.FileName = Environment.SystemDirectory + "\\cacls.exe ";
             // In cacls, /e edits the existing ACL instead of replacing it, /t recurses into

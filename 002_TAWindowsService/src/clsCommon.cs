@@ -59,14 +59,15 @@ namespace TAWindowsService
 
         /// <summary>
         /// Application folder with a trailing backslash; InvalidClockingDataPath appends
-        /// ExecutionLog to it.
+        /// ExecutionLog to it. It is the application's base folder, since a host such as
+        /// mono-service is the startup program.
         /// </summary>
-        public static string RootPath = Application.StartupPath.ToString() + "\\";
+        public static string RootPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "\\";
         /// <summary>
         /// Folder for the daily logs written by UpdateLog; it is the same ExecutionLog folder that
         /// InvalidClockingDataPath uses, so log text and rejected-row XML sit side by side.
         /// </summary>
-        private static string strLogFilePath = Application.StartupPath + "\\" + "ExecutionLog";
+        private static string strLogFilePath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "\\" + "ExecutionLog";
 
 
      
@@ -134,12 +135,19 @@ namespace TAWindowsService
         /// settings indexer returns null for a missing key and the assignment then throws, so a new
         /// key has to go through AddAppSettingKey.
         /// </summary>
+        private static readonly object objConfigLock = new object();
+
         public static void SetAppSettingKey(string keyName, string keyValue)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings[keyName].Value = keyValue;
-            config.Save();
-            ConfigurationManager.RefreshSection("appSettings");
+            // The timers run on their own threads; one lock keeps their config rewrites apart, so
+            // none reads the file while another writes it.
+            lock (objConfigLock)
+            {
+                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                config.AppSettings.Settings[keyName].Value = keyValue;
+                config.Save();
+                ConfigurationManager.RefreshSection("appSettings");
+            }
         }
 
         /// <summary>
@@ -165,10 +173,13 @@ namespace TAWindowsService
         /// </summary>
         public static void AddAppSettingKey(string keyName, string keyValue)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            config.AppSettings.Settings.Add(keyName, keyValue);
-            config.Save();
-            ConfigurationManager.RefreshSection("appSettings");
+            lock (objConfigLock)
+            {
+                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                config.AppSettings.Settings.Add(keyName, keyValue);
+                config.Save();
+                ConfigurationManager.RefreshSection("appSettings");
+            }
         }
 
         /// <summary>
