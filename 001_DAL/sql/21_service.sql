@@ -11,6 +11,16 @@ DROP PROCEDURE IF EXISTS OrignalClockings_ImportDataFile;
 DROP PROCEDURE IF EXISTS Employee_SelectAll;
 DROP PROCEDURE IF EXISTS EmployeeDeviceConfiguration_Select;
 DROP PROCEDURE IF EXISTS Clocking_Calculation;
+DROP PROCEDURE IF EXISTS Clocking_CalculateRange;
+DROP PROCEDURE IF EXISTS Clocking_BulkCalculation;
+DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_PagingData;
+DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_Delete;
+DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_InsertUpdate;
+DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_ActivateDeActivate;
+DROP PROCEDURE IF EXISTS ValidateDeviceConfiguration;
+DROP PROCEDURE IF EXISTS ClockingDataStatus_SelectAll;
+DROP PROCEDURE IF EXISTS ClockingDevices_SelectCustomRecord;
+DROP PROCEDURE IF EXISTS ClockingDevices_SelectSupportedFileTypes;
 DROP PROCEDURE IF EXISTS EmployeeLeaveEntitlement_Generate;
 DELIMITER //
 
@@ -124,22 +134,37 @@ END //
 -- odd count marks a forgotten clocking. Manually adjusted days are kept. Result is '' on success.
 CREATE PROCEDURE Clocking_Calculation(WorkingRuleIDref INT, EmployeeIDref INT, CalculationStartDate VARCHAR(50), IsSingleWorkingRule TINYINT(1))
 BEGIN
-    DECLARE startDate DATE DEFAULT IFNULL(COALESCE(fn_ParseDate(CalculationStartDate), STR_TO_DATE(CalculationStartDate, '%d %b %Y')),
-                                          (SELECT MIN(ClockingDateTime) FROM ActualClockings));
+    CALL Clocking_CalculateRange(WorkingRuleIDref, EmployeeIDref,
+        COALESCE(fn_ParseDate(CalculationStartDate), STR_TO_DATE(CalculationStartDate, '%d %b %Y')), NULL);
+    SELECT '' AS Result;
+END //
+
+-- The same from BulkCalculationStartDate to BulkCalculationEndDate (either end open when absent).
+CREATE PROCEDURE Clocking_BulkCalculation(WorkingRuleIDref INT, EmployeeIDref INT, BulkCalculationStartDate DATETIME,
+    BulkCalculationEndDate DATETIME, IsSingleWorkingRule TINYINT(1))
+BEGIN
+    CALL Clocking_CalculateRange(WorkingRuleIDref, EmployeeIDref, BulkCalculationStartDate, BulkCalculationEndDate);
+    SELECT '' AS Result;
+END //
+
+CREATE PROCEDURE Clocking_CalculateRange(WorkingRuleIDref INT, EmployeeIDref INT, fromDate DATE, toDate DATE)
+BEGIN
+    DECLARE startDate DATE DEFAULT IFNULL(fromDate, (SELECT MIN(ClockingDateTime) FROM ActualClockings));
+    DECLARE endDate DATE DEFAULT IFNULL(toDate, '9999-12-31');
     DROP TEMPORARY TABLE IF EXISTS tmpClockings;
     CREATE TEMPORARY TABLE tmpClockings AS
     SELECT a.ActualClockingID, a.EmployeeIDref, DATE(a.ClockingDateTime) AS ShiftDate, a.ClockingDateTime,
            ROW_NUMBER() OVER (PARTITION BY a.EmployeeIDref, DATE(a.ClockingDateTime) ORDER BY a.ClockingDateTime) AS rn,
            LAG(a.ClockingDateTime) OVER (PARTITION BY a.EmployeeIDref, DATE(a.ClockingDateTime) ORDER BY a.ClockingDateTime) AS prevAt
       FROM ActualClockings a
-     WHERE a.ClockingDateTime >= startDate
+     WHERE a.ClockingDateTime >= startDate AND DATE(a.ClockingDateTime) <= endDate
        AND (EmployeeIDref IS NULL OR a.EmployeeIDref = EmployeeIDref)
        AND (WorkingRuleIDref IS NULL OR a.EmployeeIDref IN
             (SELECT w.EmployeeIDref FROM EmployeeWorkingRules w WHERE w.WorkingRuleIDref = WorkingRuleIDref AND w.IsActive = 1));
     UPDATE ActualClockings a JOIN tmpClockings t ON t.ActualClockingID = a.ActualClockingID
        SET a.ClockingType = IF(t.rn % 2 = 1, 'I', 'O');
     DELETE d FROM EmployeeTimeSheetDetails d
-     WHERE d.IsManuallyAdjusted = 0 AND d.ShiftDate >= startDate
+     WHERE d.IsManuallyAdjusted = 0 AND d.ShiftDate BETWEEN startDate AND endDate
        AND d.EmployeeIDref IN (SELECT t.EmployeeIDref FROM tmpClockings t);
     INSERT INTO EmployeeTimeSheetDetails (EmployeeIDref, WorkingRuleIDref, ShiftDate, FirstIn, LastOut, WorkedMinutes, PaidMinutes, IsForgotten, HasClockingError, ErrorMessage, CalculatedDate)
     SELECT g.EmployeeIDref,
@@ -154,7 +179,6 @@ BEGIN
               FROM tmpClockings t GROUP BY t.EmployeeIDref, t.ShiftDate) g
      WHERE NOT EXISTS (SELECT 1 FROM EmployeeTimeSheetDetails d WHERE d.EmployeeIDref = g.EmployeeIDref AND d.ShiftDate = g.ShiftDate);
     DROP TEMPORARY TABLE tmpClockings;
-    SELECT '' AS Result;
 END //
 
 -- Opens, for every active leave entitlement, the period (PeriodMonths long, counted from its
@@ -177,5 +201,74 @@ BEGIN
               FROM EmployeeLeaves l
              WHERE l.IsActive = 1 AND l.StartDate <= NOW() AND IFNULL(l.EndDate, NOW()) >= CURDATE() AND l.PeriodMonths > 0) p
      WHERE NOT EXISTS (SELECT 1 FROM EmployeeLeaveEntitlementPeriods x WHERE x.EmployeeLeaveIDref = p.EmployeeLeaveID AND x.PeriodStartDate = p.PeriodStart);
+END //
+
+CREATE PROCEDURE ClockingDeviceConfiguration_PagingData(PageIndex INT, PageRecord INT, SortExpression VARCHAR(100),
+    SortDirection VARCHAR(10), ClockingDeviceIDref INT, IsActive TINYINT(1))
+BEGIN
+    DECLARE skipRows INT DEFAULT (GREATEST(IFNULL(PageIndex, 1), 1) - 1) * IFNULL(PageRecord, 10);
+    SELECT c.ClockingDeviceConfigurationID, c.ClockingDeviceIDref, d.ClockingDeviceName, c.DeviceID, c.IPAddress,
+           c.PortNumber, c.FilePath, c.TerminalName, c.IsActive
+      FROM ClockingDeviceConfiguration c JOIN ClockingDevices d ON d.ClockingDeviceID = c.ClockingDeviceIDref
+     WHERE (ClockingDeviceIDref IS NULL OR c.ClockingDeviceIDref = ClockingDeviceIDref) AND (IsActive IS NULL OR c.IsActive = IsActive)
+     ORDER BY CASE WHEN UPPER(SortDirection) = 'DESC' THEN NULL WHEN SortExpression = 'TerminalName' THEN c.TerminalName ELSE c.IPAddress END ASC,
+              CASE WHEN UPPER(SortDirection) <> 'DESC' THEN NULL WHEN SortExpression = 'TerminalName' THEN c.TerminalName ELSE c.IPAddress END DESC
+     LIMIT skipRows, PageRecord;
+    SELECT COUNT(*) AS TotalRecords FROM ClockingDeviceConfiguration c
+     WHERE (ClockingDeviceIDref IS NULL OR c.ClockingDeviceIDref = ClockingDeviceIDref) AND (IsActive IS NULL OR c.IsActive = IsActive);
+END //
+
+CREATE PROCEDURE ClockingDeviceConfiguration_Delete(ClockingDeviceConfigurationID INT)
+BEGIN
+    DELETE FROM ClockingDeviceConfiguration WHERE ClockingDeviceConfiguration.ClockingDeviceConfigurationID = ClockingDeviceConfigurationID;
+END //
+
+-- Adds a terminal, or changes the one given; returns its id.
+CREATE PROCEDURE ClockingDeviceConfiguration_InsertUpdate(ClockingDeviceConfigurationID INT, ClockingDeviceIDref INT, DeviceID INT,
+    IPAddress VARCHAR(50), PortNumber VARCHAR(20), FilePath VARCHAR(500), TerminalName VARCHAR(200), IsActive TINYINT(1))
+BEGIN
+    IF IFNULL(ClockingDeviceConfigurationID, 0) = 0 THEN
+        INSERT INTO ClockingDeviceConfiguration (ClockingDeviceIDref, DeviceID, IPAddress, PortNumber, FilePath, TerminalName, IsActive, CreatedDate)
+        VALUES (ClockingDeviceIDref, DeviceID, IPAddress, PortNumber, FilePath, TerminalName, IFNULL(IsActive, 1), NOW());
+        SELECT LAST_INSERT_ID();
+    ELSE
+        UPDATE ClockingDeviceConfiguration c SET c.ClockingDeviceIDref = ClockingDeviceIDref, c.DeviceID = DeviceID, c.IPAddress = IPAddress,
+               c.PortNumber = PortNumber, c.FilePath = FilePath, c.TerminalName = TerminalName, c.IsActive = IFNULL(IsActive, c.IsActive), c.ModifiedDate = NOW()
+         WHERE c.ClockingDeviceConfigurationID = ClockingDeviceConfigurationID;
+        SELECT ClockingDeviceConfigurationID;
+    END IF;
+END //
+
+CREATE PROCEDURE ClockingDeviceConfiguration_ActivateDeActivate(ClockingDeviceConfigurationID INT, IsActive TINYINT(1))
+BEGIN
+    UPDATE ClockingDeviceConfiguration c SET c.IsActive = IsActive, c.ModifiedDate = NOW()
+     WHERE c.ClockingDeviceConfigurationID = ClockingDeviceConfigurationID;
+    SELECT ClockingDeviceConfigurationID;
+END //
+
+-- How many employees are enrolled on the terminal (a terminal in use should not be removed).
+CREATE PROCEDURE ValidateDeviceConfiguration(ClockingDeviceConfigurationID INT)
+BEGIN
+    SELECT COUNT(*) FROM EmployeeDeviceConfiguration e WHERE e.ClockingDeviceConfigIDref = ClockingDeviceConfigurationID;
+END //
+
+CREATE PROCEDURE ClockingDataStatus_SelectAll()
+BEGIN
+    SELECT s.ClockingDataStatusID, s.ImportDate, s.IsFromService, s.ClockingDeviceConfigurationIDref, c.TerminalName,
+           s.TotalRecords, s.ValidRecords, s.InvalidRecords
+      FROM ClockingDataStatus s LEFT JOIN ClockingDeviceConfiguration c ON c.ClockingDeviceConfigurationID = s.ClockingDeviceConfigurationIDref
+     ORDER BY s.ClockingDataStatusID DESC;
+END //
+
+CREATE PROCEDURE ClockingDevices_SelectCustomRecord()
+BEGIN
+    SELECT ClockingDeviceID, ClockingDeviceName FROM ClockingDevices WHERE IsActive = 1 ORDER BY ClockingDeviceID;
+END //
+
+CREATE PROCEDURE ClockingDevices_SelectSupportedFileTypes(ClockingDeviceID INT, FileIDref INT)
+BEGIN
+    SELECT f.FileID, f.FileType, f.FileExtension
+      FROM ClockingDeviceFileTypes d JOIN ClockingFileTypes f ON f.FileID = d.FileIDref
+     WHERE d.ClockingDeviceIDref = ClockingDeviceID AND (IFNULL(FileIDref, 0) = 0 OR f.FileID = FileIDref);
 END //
 DELIMITER ;
