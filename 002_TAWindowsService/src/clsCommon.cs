@@ -67,7 +67,7 @@ namespace TAWindowsService
         /// Folder for the daily logs written by UpdateLog; it is the same ExecutionLog folder that
         /// InvalidClockingDataPath uses, so log text and rejected-row XML sit side by side.
         /// </summary>
-        private static string strLogFilePath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "\\" + "ExecutionLog";
+        private static string strLogFilePath = RootPath + "ExecutionLog";
 
 
      
@@ -129,14 +129,14 @@ namespace TAWindowsService
                "${month}-${day}-${year}");
         }
 
+        private static readonly object objConfigLock = new object();
+
         /// <summary>
         /// Writes the value into the exe's config file and reloads appSettings so later
         /// ConfigurationManager.AppSettings reads see it at once. The key must already exist: the
         /// settings indexer returns null for a missing key and the assignment then throws, so a new
         /// key has to go through AddAppSettingKey.
         /// </summary>
-        private static readonly object objConfigLock = new object();
-
         public static void SetAppSettingKey(string keyName, string keyValue)
         {
             // The timers run on their own threads; one lock keeps their config rewrites apart, so
