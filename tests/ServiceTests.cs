@@ -25,6 +25,8 @@ namespace Tests
 
             Assert.Equal(2L, Sql.Execute("SELECT COUNT(*) FROM ActualClockings a JOIN Employee e ON e.EmployeeId = a.EmployeeIDref WHERE e.ClockingNumber = '" + number + "'"));
             Assert.Equal(1L, Sql.Execute("SELECT COUNT(*) FROM InvalidClockings WHERE ClockingDeviceConfigurationIDref = " + configId));
+            Assert.True(clsCommon.CheckAppSettingKeyExist(key));
+            Assert.NotEmpty(clsCommon.GetAppSettingKey(key));
         }
     
         static string NewEmployee()

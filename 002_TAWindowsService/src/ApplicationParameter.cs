@@ -28,7 +28,7 @@ namespace TAWindowsService
         {
             get
             {
-                return clsCheckDBNull.ToDateTime(ConfigurationManager.AppSettings["LastDeviceSetDateTime"]);
+                return clsCheckDBNull.ToDateTime(clsCommon.GetAppSettingKey("LastDeviceSetDateTime"));
             }
         }
 

@@ -123,7 +123,7 @@ namespace TAWindowsService
                                 clsCommon.AddAppSettingKey(strKey, "");
                             }
 
-                            datLastFingerClockingDate = clsCheckDBNull.ToDateTime(System.Configuration.ConfigurationManager.AppSettings[strKey]);
+                            datLastFingerClockingDate = clsCheckDBNull.ToDateTime(clsCommon.GetAppSettingKey(strKey));
 
                             // Any value at or before the fixed floor date is raised to that floor,
                             // including whatever ToDateTime yields for an empty or unreadable

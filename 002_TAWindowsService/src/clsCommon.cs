@@ -151,12 +151,24 @@ namespace TAWindowsService
         }
 
         /// <summary>
-        /// Reads the cached appSettings, which reflect on-disk changes only after RefreshSection,
-        /// as both writers here call it.
+        /// Reads the value from the config file on disk, or null for a missing key: Mono's
+        /// RefreshSection doesn't reload the cached appSettings, so they miss what the writers saved.
+        /// </summary>
+        public static string GetAppSettingKey(string keyName)
+        {
+            lock (objConfigLock)
+            {
+                KeyValueConfigurationElement setting = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings[keyName];
+                return setting == null ? null : setting.Value;
+            }
+        }
+
+        /// <summary>
+        /// Reads the key from the config file on disk, as both writers here save it.
         /// </summary>
         public static bool CheckAppSettingKeyExist(string keyName)
         {
-            if (ConfigurationManager.AppSettings[keyName] != null)
+            if (GetAppSettingKey(keyName) != null)
             {
                 return true;
             }
