@@ -110,9 +110,10 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
         {
             const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
             ConstructorInfo errorConstructor = typeof(SqlError).GetConstructors(flags).OrderBy(c => c.GetParameters().Length).First();
-            bool numberSet = false;
-            object[] arguments = errorConstructor.GetParameters().Select(p =>
-                p.ParameterType == typeof(int) && !numberSet ? (numberSet = true) ? (object)number : null :
+            ParameterInfo[] parameters = errorConstructor.GetParameters();
+            int numberIndex = Array.FindIndex(parameters, p => p.ParameterType == typeof(int));
+            object[] arguments = parameters.Select((p, i) =>
+                i == numberIndex ? (object)number :
                 p.ParameterType == typeof(string) ? message :
                 p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
             SqlError error = (SqlError)errorConstructor.Invoke(arguments);
