@@ -47,7 +47,8 @@ SELECT e.EmployeeShiftScheduleID, e.EmployeeIDref, e.ShiftDate, e.AppliedPattern
            TIMESTAMPDIFF(MINUTE, s.StartTime2, s.EndTime2) + 1440, TIMESTAMPDIFF(MINUTE, s.StartTime2, s.EndTime2)) MINUTE, NULL) AS ExpectedEndTime2,
        s.Role2
   FROM EmployeeShiftSchedules e JOIN ShiftSchedules s ON s.ShiftScheduleID = e.ShiftScheduleIDref
- WHERE NOT EXISTS (SELECT 1 FROM AppliedDeletedPatterns d WHERE d.EmployeeIdref = e.EmployeeIDref AND d.ShiftDate = e.ShiftDate
+ WHERE e.AppliedPatternIDref IS NULL
+    OR NOT EXISTS (SELECT 1 FROM AppliedDeletedPatterns d WHERE d.EmployeeIdref = e.EmployeeIDref AND d.ShiftDate = e.ShiftDate
                      AND (d.AppliedShiftScheduleIDref IS NULL OR d.AppliedShiftScheduleIDref = e.ShiftScheduleIDref));
 
 DELIMITER //
@@ -437,11 +438,11 @@ BEGIN
     DROP TEMPORARY TABLE tmpApplied;
 END //
 
--- Deletes the schedule pattern(s) (id, or a comma list) offered for applying. Refused (error 1451,
--- SqlException 547 in the DAL) while the pattern is applied to an employee.
-CREATE PROCEDURE AppliedPattern_Delete(AppliedpatternID VARCHAR(500))
+-- Deletes a schedule pattern offered for applying (as AppliedPattern_Select lists them). Refused
+-- (error 1451, SqlException 547 in the DAL) while the pattern is applied to an employee.
+CREATE PROCEDURE AppliedPattern_Delete(AppliedpatternID VARCHAR(20))
 BEGIN
-    DELETE FROM SchedulePatterns WHERE FIND_IN_SET(SchedulePatternID, REPLACE(AppliedpatternID, ' ', ''));
+    DELETE FROM SchedulePatterns WHERE SchedulePatternID = AppliedpatternID;
 END //
 
 -- Deletes the employee's saved pattern: 'Deleted', 'InUse' while it is applied, or 'NotFound'.
