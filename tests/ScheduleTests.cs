@@ -135,7 +135,7 @@ namespace Tests
             Assert.Equal(pattern, Convert.ToDecimal(found["SchedulePatternID"]));
             Assert.Equal(2, Convert.ToInt32(found["NoOfDays"]));
             Assert.Equal(1, Convert.ToInt32(page.Tables[1].Rows[0]["TotalRecords"]));
-            Assert.Contains(all.Tables[0].Select("SchedulePatternID = " + pattern), r => true);
+            Assert.NotEmpty(all.Tables[0].Select("SchedulePatternID = " + pattern));
         }
 
         [Fact]
@@ -144,6 +144,8 @@ namespace Tests
             decimal pattern = SavePattern(out decimal shift);
             decimal other = NewEmployee(code + "b");
             clsSchedulePatternsEAL apply = Apply(pattern, other);
+            apply.dtShiftDayWiseOvertimeTargets = Table("ShiftDate", "TargetMinutes");
+            apply.dtShiftDayWiseOvertimeTargets.Rows.Add(Monday.AddDays(9), 45);
             bool validBefore = shifts.ValidateAppliedPattern(other, apply.PatternStartDate, apply.PatternEndDate, pattern);
 
             decimal applied = shifts.ApplyPattern(apply);
@@ -159,6 +161,8 @@ namespace Tests
             Assert.Equal(applied, Convert.ToDecimal(page.Tables[0].Rows[0]["AppliedPatternID"]));
             Assert.False(shifts.ValidateAppliedPattern(other, apply.PatternStartDate, apply.PatternEndDate, pattern));
             Assert.Equal(3, patterns.ApplyPatternValidation(apply));
+            Assert.Equal(1L, Sql.Execute("SELECT COUNT(*) FROM ShiftDayWiseOvertimeTargets t JOIN EmployeeShiftSchedules e ON e.EmployeeShiftScheduleID = t.EmployeeShiftScheduleIDref"
+                + " WHERE e.AppliedPatternIDref = " + applied + " AND e.ShiftDate = '2026-03-11' AND t.TargetMinutes = 45"));
         }
 
         [Fact]
