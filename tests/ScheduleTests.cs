@@ -106,6 +106,7 @@ namespace Tests
             Assert.Equal(0, portalBefore);
             Assert.Equal(1, Convert.ToInt32(published.Rows[0]["PublishedShifts"]));
             Assert.Equal(1, shifts.SchedulePlanner_ExportToExcel_ForEmployeePortal(mine, 0).Tables[0].Rows.Count);
+            Assert.Equal(1, shifts.SelectShiftScheduleDetails_SchedulePlan_ForEmployeePortal(mine, 0).Tables[2].Rows.Count);
         }
 
         [Fact]

@@ -8,6 +8,7 @@ DROP PROCEDURE IF EXISTS ShiftSchedules_InsertUpdate;
 DROP PROCEDURE IF EXISTS ShiftSchedules_Delete;
 DROP PROCEDURE IF EXISTS ShiftSchedules_SelectShiftSchedules;
 DROP PROCEDURE IF EXISTS ShiftSchedules_SelectShiftSchedules_SchedulePlan;
+DROP PROCEDURE IF EXISTS ShiftSchedules_SelectShiftSchedules_SchedulePlan_ForEmployeePort;
 DROP PROCEDURE IF EXISTS SchedulePlanner_ExportToExcel;
 DROP PROCEDURE IF EXISTS SchedulePlanner_ExportToExcel_ForEmployeePortal;
 DROP PROCEDURE IF EXISTS EmployeeSchedulePlanner_PublishRota;
@@ -192,8 +193,15 @@ BEGIN
         DepartmentIdRef, WorkingRulesList, EmployeeStatus, Employee, NULL, 0, 0);
 END //
 
--- ShiftSchedules_SelectShiftSchedules_SchedulePlan_ForEmployeePortal (67 characters) is longer than
--- MariaDB's 64-character limit for names, so it cannot be created here.
+-- ShiftSchedules_SelectShiftSchedules_SchedulePlan_ForEmployeePortal, cut to MariaDB's 64-character
+-- limit for names as the data library stand-in cuts the name it calls: the employee's published days.
+CREATE PROCEDURE ShiftSchedules_SelectShiftSchedules_SchedulePlan_ForEmployeePort(FromDate DATETIME, ToDate DATETIME, PageIndex INT,
+    PageRecord INT, SortExpression VARCHAR(100), SortDirection VARCHAR(10), UserIdRef INT, Employee VARCHAR(200), CompanyIdRef INT,
+    DepartmentIdRef INT, WorkingRulesList TEXT, EmployeeStatus VARCHAR(200), EmployeeID VARCHAR(20))
+BEGIN
+    CALL ShiftSchedules_Planner(FromDate, ToDate, PageIndex, PageRecord, SortExpression, SortDirection, UserIdRef, CompanyIdRef,
+        DepartmentIdRef, WorkingRulesList, EmployeeStatus, Employee, EmployeeID, 1, 0);
+END //
 
 -- Export: the page's shift days as one flat table, then the employee count.
 CREATE PROCEDURE SchedulePlanner_ExportToExcel(FromDate DATETIME, ToDate DATETIME, PageIndex INT, PageRecord INT,

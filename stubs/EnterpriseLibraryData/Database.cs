@@ -37,7 +37,8 @@ namespace Microsoft.Practices.EnterpriseLibrary.Data
 
         public DbCommand GetStoredProcCommand(string storedProcedureName)
         {
-            return new MySqlCommand(storedProcedureName) { CommandType = CommandType.StoredProcedure };
+            // MariaDB names are at most 64 characters: a longer name is called cut to that length.
+            return new MySqlCommand(storedProcedureName.Length > 64 ? storedProcedureName.Substring(0, 64) : storedProcedureName) { CommandType = CommandType.StoredProcedure };
         }
 
         public void AddInParameter(DbCommand command, string name, DbType dbType, object value)
