@@ -52,7 +52,7 @@ namespace Tests
         public void SavedClockingsGetTheirInOutTypeFromTheDefaultCalculation()
         {
             Assert.Equal(2, Save(new DateTime(2026, 3, 3), false, "08:00", "16:30"));
-            Assert.Equal(1, Save(new DateTime(2026, 3, 3), true, "08:00"));   // already clocked: skipped
+            Assert.Equal(0, Save(new DateTime(2026, 3, 3), true, "08:00"));   // already clocked: skipped
             Assert.Equal(1, Save(new DateTime(2026, 3, 3), true, "12:00"));
 
             dal.UpdteActualClockings(employee, new DateTime(2026, 3, 3));
