@@ -1,5 +1,9 @@
 using System.Configuration;
 using MySqlConnector;
+using Xunit;
+
+// The test classes share one database (and its single newest licence row): they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
