@@ -1,0 +1,312 @@
+-- Absence codes, warning codes, absence bookings and leave requests (clsAbsenceCodeDAL, clsAbsenceBookingsDAL),
+-- and the leave parts of clsEmployeeDAL (holiday planning, leave totals, entitlement periods, rejection).
+
+DROP PROCEDURE IF EXISTS AbsenceCode_SelectCustomRecords;
+DROP PROCEDURE IF EXISTS AbsenceCode_SelectCustomRecords_ForLeaverequests;
+DROP PROCEDURE IF EXISTS AbsenceCode_PagingData;
+DROP PROCEDURE IF EXISTS AbsenceCode_Insert;
+DROP PROCEDURE IF EXISTS AbsenceCode_Update;
+DROP PROCEDURE IF EXISTS AbsenceCode_Delete;
+DROP PROCEDURE IF EXISTS WarningCode_GetAll;
+DROP PROCEDURE IF EXISTS WarningCode_ForSchedulReportEmail;
+DROP PROCEDURE IF EXISTS Absence_Save;
+DROP PROCEDURE IF EXISTS Absence_List;
+DROP PROCEDURE IF EXISTS AbsenceBookings_Booking;
+DROP PROCEDURE IF EXISTS AbsenceBookings_Booking_ForLeaveRequests;
+DROP PROCEDURE IF EXISTS AbsenceBookings_UnBooking;
+DROP PROCEDURE IF EXISTS AbsenceBookings_UnBooking_ForLeaveRequests;
+DROP PROCEDURE IF EXISTS AbsenceBookings_SelectById;
+DROP PROCEDURE IF EXISTS AbsenceBookings_SelectByHeaderId;
+DROP PROCEDURE IF EXISTS AbsenceBookings_SelectByHeaderId_ForLeaveRequests;
+DROP PROCEDURE IF EXISTS AbsenceBookings_SelectBookedAbsenceDetails;
+DROP PROCEDURE IF EXISTS AbsenceBookings_SelectBookedAbsenceDetails_ForLeaveRequests;
+DROP PROCEDURE IF EXISTS AbsenceBookings_SelectBookedAbsenceDetails_ForDashboard;
+DROP PROCEDURE IF EXISTS Employee_SelectHolidayPlanningDetails;
+DROP PROCEDURE IF EXISTS Employee_SelectHolidayPlanningDetails_ForEmployeePortal;
+DROP PROCEDURE IF EXISTS EmployeeLeaveRequests_SelectCustomRecords;
+DROP PROCEDURE IF EXISTS EmployeeLeaveSelectByEmployeeIDAndDateRange;
+DROP PROCEDURE IF EXISTS EmployeeLeaves_SelectByEmployeeIdList;
+DROP PROCEDURE IF EXISTS Employee_SelectLeaveEntitlementPeriodsByEmployeeId;
+DROP PROCEDURE IF EXISTS Employee_LeaveRequestRejected;
+DROP FUNCTION IF EXISTS fn_LeaveTaken;
+
+-- Every absence day: booked days (Status 2) and leave request days that were not booked from the request
+-- (pending 1, rejected 3). Source 'B' = booking, 'R' = request.
+CREATE OR REPLACE VIEW vAbsenceDays AS
+SELECT 'B' AS Source, h.AbsenceBookingHeaderID, h.AbsenceBookingHeaderRequestID, b.AbsenceBookingID, b.EmployeeIdref, b.AbsenceCodeIDref,
+       b.AbsenceDate, b.AbsenceStartDate, b.AbsenceEndDate, b.IsFullDay, b.IsHalfDay, b.BookingMinutes, 2 AS Status,
+       h.FromDate, h.ToDate, h.BookingOption, h.BookingInTime, h.Note, h.CreatedDate
+  FROM AbsenceBookingHeader h JOIN AbsenceBookings b ON b.AbsenceBookingHeaderIDref = h.AbsenceBookingHeaderID
+UNION ALL
+SELECT 'R', h.AbsenceBookingHeaderID, NULL, r.AbsenceBookingID, r.EmployeeIdref, r.AbsenceCodeIDref,
+       r.AbsenceDate, r.AbsenceStartDate, r.AbsenceEndDate, r.IsFullDay, r.IsHalfDay, r.BookingMinutes, r.Status,
+       h.FromDate, h.ToDate, h.BookingOption, h.BookingInTime, h.Note, h.CreatedDate
+  FROM LeaveRequestHeader h JOIN LeaveRequests r ON r.AbsenceBookingHeaderIDref = h.AbsenceBookingHeaderID
+ WHERE NOT EXISTS (SELECT 1 FROM AbsenceBookingHeader x WHERE x.AbsenceBookingHeaderRequestID = h.AbsenceBookingHeaderID);
+
+DELIMITER //
+
+-- Leave an employee has used of a code between two dates, in days (half days 0.5) or hours ('H'):
+-- bookings and pending requests; a rejected request no longer counts.
+CREATE FUNCTION fn_LeaveTaken(emp INT, code INT, unit VARCHAR(5), d1 DATE, d2 DATE) RETURNS DECIMAL(18,4) READS SQL DATA
+RETURN (SELECT IFNULL(SUM(CASE WHEN unit = 'H' THEN IFNULL(v.BookingMinutes, 0) / 60 WHEN v.IsHalfDay = 1 THEN 0.5 ELSE 1 END), 0)
+          FROM vAbsenceDays v WHERE v.EmployeeIdref = emp AND v.AbsenceCodeIDref = code AND v.Status IN (1, 2)
+           AND v.AbsenceDate BETWEEN d1 AND d2) //
+
+-- DisplayAll 0 leaves out inactive codes.
+CREATE PROCEDURE AbsenceCode_SelectCustomRecords(AbsenceCodeId INT, AbsenceCode VARCHAR(100), TimeCategoryIDref INT, DisplayAll TINYINT(1))
+BEGIN
+    SELECT a.*, t.TimeCategoryName FROM AbsenceCode a LEFT JOIN TimeCategory t ON t.TimeCategoryId = a.TimeCategoryIDref
+     WHERE (AbsenceCodeId IS NULL OR a.AbsenceCodeId = AbsenceCodeId) AND (AbsenceCode IS NULL OR a.AbsenceCode = AbsenceCode)
+       AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref) AND (IFNULL(DisplayAll, 1) = 1 OR a.IsActive = 1)
+     ORDER BY a.AbsenceCode;
+END //
+
+-- Only the codes that employees may request as leave.
+CREATE PROCEDURE AbsenceCode_SelectCustomRecords_ForLeaverequests(AbsenceCodeId INT, AbsenceCode VARCHAR(100), TimeCategoryIDref INT, DisplayAll TINYINT(1))
+BEGIN
+    SELECT a.* FROM AbsenceCode a
+     WHERE a.IsAllowleaveType = 1 AND (AbsenceCodeId IS NULL OR a.AbsenceCodeId = AbsenceCodeId) AND (AbsenceCode IS NULL OR a.AbsenceCode = AbsenceCode)
+       AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref) AND (IFNULL(DisplayAll, 1) = 1 OR a.IsActive = 1)
+     ORDER BY a.AbsenceCode;
+END //
+
+-- PageIndex counts from 1; the second result is the number of matching rows.
+CREATE PROCEDURE AbsenceCode_PagingData(PageIndex INT, PageRecord VARCHAR(20), SortExpression VARCHAR(100), SortDirection VARCHAR(10),
+    AbsenceCode VARCHAR(100), TimeCategoryIDref INT)
+BEGIN
+    DECLARE n INT DEFAULT IFNULL(NULLIF(CAST(PageRecord AS UNSIGNED), 0), 10);
+    DECLARE skipRows INT DEFAULT (GREATEST(IFNULL(PageIndex, 1), 1) - 1) * n;
+    SELECT a.*, t.TimeCategoryName FROM AbsenceCode a LEFT JOIN TimeCategory t ON t.TimeCategoryId = a.TimeCategoryIDref
+     WHERE (AbsenceCode IS NULL OR a.AbsenceCode LIKE CONCAT('%', AbsenceCode, '%')) AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref)
+     ORDER BY CASE WHEN UPPER(SortDirection) = 'DESC' THEN NULL WHEN SortExpression = 'Description' THEN a.Description
+                   WHEN SortExpression = 'TimeCategoryName' THEN t.TimeCategoryName ELSE a.AbsenceCode END ASC,
+              CASE WHEN UPPER(SortDirection) <> 'DESC' THEN NULL WHEN SortExpression = 'Description' THEN a.Description
+                   WHEN SortExpression = 'TimeCategoryName' THEN t.TimeCategoryName ELSE a.AbsenceCode END DESC
+     LIMIT skipRows, n;
+    SELECT COUNT(*) AS TotalRecords FROM AbsenceCode a
+     WHERE (AbsenceCode IS NULL OR a.AbsenceCode LIKE CONCAT('%', AbsenceCode, '%')) AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref);
+END //
+
+-- Returns the new id, or 0 when the code is taken. BookingHours left out ("00:00") is stored as not set.
+CREATE PROCEDURE AbsenceCode_Insert(AbsenceCode VARCHAR(100), Description VARCHAR(500), TimeCategoryIDref INT, AbsenceBookingOption SMALLINT,
+    Reduce_E_H_S_DayUnit SMALLINT, BookingHours VARCHAR(20), DisplayColor VARCHAR(20), IsAllowleaveType TINYINT(1), CreatedBy INT, CreatedDate DATETIME)
+BEGIN
+    IF EXISTS (SELECT 1 FROM AbsenceCode a WHERE a.AbsenceCode = AbsenceCode) THEN
+        SELECT 0;
+    ELSE
+        INSERT INTO AbsenceCode (AbsenceCode, Description, TimeCategoryIDref, AbsenceBookingOption, Reduce_E_H_S_DayUnit, BookingHours,
+            DisplayColor, IsAllowleaveType, CreatedBy, CreatedDate)
+        VALUES (AbsenceCode, Description, NULLIF(TimeCategoryIDref, 0), AbsenceBookingOption, Reduce_E_H_S_DayUnit, BookingHours,
+            DisplayColor, IFNULL(IsAllowleaveType, 0), CreatedBy, CreatedDate);
+        SELECT LAST_INSERT_ID();
+    END IF;
+END //
+
+-- Returns the id, or 0 when another code has the same code.
+CREATE PROCEDURE AbsenceCode_Update(AbsenceCodeId INT, AbsenceCode VARCHAR(100), Description VARCHAR(500), TimeCategoryIDref INT,
+    AbsenceBookingOption SMALLINT, Reduce_E_H_S_DayUnit SMALLINT, BookingHours VARCHAR(20), DisplayColor VARCHAR(20),
+    IsAllowleaveType TINYINT(1), ModifiedBy INT, ModifiedDate DATETIME)
+BEGIN
+    IF EXISTS (SELECT 1 FROM AbsenceCode a WHERE a.AbsenceCode = AbsenceCode AND a.AbsenceCodeId <> AbsenceCodeId) THEN
+        SELECT 0;
+    ELSE
+        UPDATE AbsenceCode a SET a.AbsenceCode = AbsenceCode, a.Description = Description, a.TimeCategoryIDref = NULLIF(TimeCategoryIDref, 0),
+               a.AbsenceBookingOption = AbsenceBookingOption, a.Reduce_E_H_S_DayUnit = Reduce_E_H_S_DayUnit, a.BookingHours = BookingHours,
+               a.DisplayColor = DisplayColor, a.IsAllowleaveType = IFNULL(IsAllowleaveType, 0), a.ModifiedBy = ModifiedBy, a.ModifiedDate = ModifiedDate
+         WHERE a.AbsenceCodeId = AbsenceCodeId;
+        SELECT AbsenceCodeId;
+    END IF;
+END //
+
+-- Refused (error 1451, SqlException 547 in the DAL) while bookings, requests or entitlements use the code.
+CREATE PROCEDURE AbsenceCode_Delete(AbsenceCodeId INT)
+BEGIN
+    DELETE FROM AbsenceCode WHERE AbsenceCode.AbsenceCodeId = AbsenceCodeId;
+END //
+
+CREATE PROCEDURE WarningCode_GetAll()
+BEGIN
+    SELECT w.WarningCodeID, w.WarningCode, w.WarningName FROM WarningCode w ORDER BY w.WarningCodeID;
+END //
+
+-- Every warning code can be reported in a scheduled e-mail.
+CREATE PROCEDURE WarningCode_ForSchedulReportEmail()
+BEGIN
+    SELECT w.WarningCodeID, w.WarningCode, w.WarningName FROM WarningCode w ORDER BY w.WarningName;
+END //
+
+-- Saves a booking (IsRequest 0) or a leave request (1): the header (new, or the given one replaced), then one
+-- row per XMLEmployeeDetail employee (attribute EmployeeIDref or EmployeeId) per day FromDate..ToDate.
+-- BookingOption 1 = full day, 2 = half day, 3 = hours (IsFullDay / IsHalfDay, when sent, decide instead). A full
+-- day is the code's BookingHours (default 08:00), a half day half of it; an hours booking is the time of
+-- BookingInTime, starting at the day's start. Booking a request (RequestID) approves it.
+CREATE PROCEDURE Absence_Save(IsRequest TINYINT(1), HeaderID INT, RequestID INT, AbsenceCodeIDref INT, FromDate DATETIME, ToDate DATETIME,
+    BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime DATETIME, Note TEXT, CreatedBy INT, CreatedDate DATETIME,
+    XMLEmployeeDetail LONGTEXT)
+BEGIN
+    DECLARE i INT DEFAULT 1;
+    DECLARE n INT DEFAULT ExtractValue(IFNULL(XMLEmployeeDetail, ''), 'count(//Package)');
+    DECLARE emp INT;
+    DECLARE mins INT;
+    DECLARE fullMins INT DEFAULT IFNULL((SELECT TIME_TO_SEC(NULLIF(a.BookingHours, '')) DIV 60 FROM AbsenceCode a WHERE a.AbsenceCodeId = AbsenceCodeIDref), 480);
+    SET IsFullDay = IFNULL(IsFullDay, IFNULL(BookingOption, 1) = 1), IsHalfDay = IFNULL(IsHalfDay, IFNULL(BookingOption, 1) = 2) AND NOT IsFullDay;
+    SET mins = CASE WHEN IsFullDay THEN fullMins WHEN IsHalfDay THEN fullMins DIV 2 ELSE IFNULL(TIME_TO_SEC(BookingInTime) DIV 60, fullMins) END;
+    IF IsRequest = 1 THEN
+        DELETE FROM LeaveRequestHeader WHERE AbsenceBookingHeaderID = HeaderID;
+        INSERT INTO LeaveRequestHeader (AbsenceBookingHeaderID, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay, IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate)
+        VALUES (HeaderID, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay, IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate);
+    ELSE
+        DELETE FROM AbsenceBookingHeader WHERE AbsenceBookingHeaderID = HeaderID;
+        INSERT INTO AbsenceBookingHeader (AbsenceBookingHeaderID, AbsenceBookingHeaderRequestID, AbsenceCodeIDref, FromDate, ToDate, BookingOption,
+            IsFullDay, IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate)
+        VALUES (HeaderID, RequestID, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay, IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate);
+        UPDATE LeaveRequestHeader SET Status = 2 WHERE AbsenceBookingHeaderID = RequestID;
+        UPDATE LeaveRequests SET Status = 2 WHERE AbsenceBookingHeaderIDref = RequestID AND Status = 1;
+    END IF;
+    SET HeaderID = IFNULL(HeaderID, LAST_INSERT_ID());
+    DROP TEMPORARY TABLE IF EXISTS tmpAbsDays;
+    CREATE TEMPORARY TABLE tmpAbsDays (EmployeeIdref INT, AbsenceDate DATE);
+    WHILE i <= n DO
+        SET emp = COALESCE(NULLIF(ExtractValue(XMLEmployeeDetail, '//Package[$i]/@EmployeeIDref'), ''),
+                           NULLIF(ExtractValue(XMLEmployeeDetail, '//Package[$i]/@EmployeeId'), ''));
+        INSERT INTO tmpAbsDays
+        WITH RECURSIVE d (dt) AS (SELECT DATE(FromDate) UNION ALL SELECT dt + INTERVAL 1 DAY FROM d WHERE dt < DATE(ToDate))
+        SELECT emp, dt FROM d WHERE emp IS NOT NULL;
+        SET i = i + 1;
+    END WHILE;
+    IF IsRequest = 1 THEN
+        INSERT INTO LeaveRequests (AbsenceBookingHeaderIDref, EmployeeIdref, AbsenceCodeIDref, AbsenceDate, AbsenceStartDate, AbsenceEndDate,
+            BookingOption, IsFullDay, IsHalfDay, BookingInTime, BookingMinutes, Note, CreatedBy, CreatedDate)
+        SELECT HeaderID, t.EmployeeIdref, AbsenceCodeIDref, t.AbsenceDate, t.AbsenceDate, t.AbsenceDate + INTERVAL mins MINUTE,
+               BookingOption, IsFullDay, IsHalfDay, BookingInTime, mins, Note, CreatedBy, CreatedDate FROM tmpAbsDays t;
+    ELSE
+        INSERT INTO AbsenceBookings (AbsenceBookingHeaderIDref, EmployeeIdref, AbsenceCodeIDref, AbsenceDate, AbsenceStartDate, AbsenceEndDate,
+            BookingOption, IsFullDay, IsHalfDay, BookingInTime, BookingMinutes, Note, CreatedBy, CreatedDate)
+        SELECT HeaderID, t.EmployeeIdref, AbsenceCodeIDref, t.AbsenceDate, t.AbsenceDate, t.AbsenceDate + INTERVAL mins MINUTE,
+               BookingOption, IsFullDay, IsHalfDay, BookingInTime, mins, Note, CreatedBy, CreatedDate FROM tmpAbsDays t;
+    END IF;
+    DROP TEMPORARY TABLE tmpAbsDays;
+END //
+
+CREATE PROCEDURE AbsenceBookings_Booking(AbsenceBookingHeaderID INT, AbsenceBookingHeaderRequestID INT, AbsenceCodeIDref INT, FromDate DATETIME,
+    ToDate DATETIME, BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime DATETIME, Note TEXT, CreatedBy INT,
+    CreatedDate DATETIME, XMLEmployeeDetail LONGTEXT)
+BEGIN
+    CALL Absence_Save(0, AbsenceBookingHeaderID, AbsenceBookingHeaderRequestID, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay,
+        IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate, XMLEmployeeDetail);
+END //
+
+-- A new or changed request is pending (Status 1).
+CREATE PROCEDURE AbsenceBookings_Booking_ForLeaveRequests(AbsenceBookingHeaderID INT, AbsenceCodeIDref INT, FromDate DATETIME, ToDate DATETIME,
+    BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime DATETIME, Note TEXT, CreatedBy INT, CreatedDate DATETIME,
+    XMLEmployeeDetail LONGTEXT)
+BEGIN
+    CALL Absence_Save(1, AbsenceBookingHeaderID, NULL, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay,
+        IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate, XMLEmployeeDetail);
+END //
+
+-- Removes the booking with its days; a request it came from is pending again.
+CREATE PROCEDURE AbsenceBookings_UnBooking(AbsenceBookingHeaderID INT)
+BEGIN
+    DECLARE req INT DEFAULT (SELECT h.AbsenceBookingHeaderRequestID FROM AbsenceBookingHeader h WHERE h.AbsenceBookingHeaderID = AbsenceBookingHeaderID);
+    DELETE FROM AbsenceBookingHeader WHERE AbsenceBookingHeader.AbsenceBookingHeaderID = AbsenceBookingHeaderID;
+    UPDATE LeaveRequestHeader SET Status = 1 WHERE LeaveRequestHeader.AbsenceBookingHeaderID = req;
+    UPDATE LeaveRequests SET Status = 1 WHERE AbsenceBookingHeaderIDref = req AND Status = 2;
+END //
+
+-- Withdraws the request, with any booking made from it.
+CREATE PROCEDURE AbsenceBookings_UnBooking_ForLeaveRequests(AbsenceBookingHeaderID INT)
+BEGIN
+    DELETE FROM AbsenceBookingHeader WHERE AbsenceBookingHeaderRequestID = AbsenceBookingHeaderID;
+    DELETE FROM LeaveRequestHeader WHERE LeaveRequestHeader.AbsenceBookingHeaderID = AbsenceBookingHeaderID;
+END //
+
+CREATE PROCEDURE AbsenceBookings_SelectById(AbsenceBookingID INT)
+BEGIN
+    SELECT b.*, h.FromDate, h.ToDate FROM AbsenceBookings b JOIN AbsenceBookingHeader h ON h.AbsenceBookingHeaderID = b.AbsenceBookingHeaderIDref
+     WHERE b.AbsenceBookingID = AbsenceBookingID;
+END //
+
+-- The header once per employee booked on it.
+CREATE PROCEDURE AbsenceBookings_SelectByHeaderId(AbsenceBookingHeaderID INT)
+BEGIN
+    SELECT DISTINCT v.Source, v.AbsenceBookingHeaderID, v.AbsenceBookingHeaderRequestID, v.EmployeeIdref, e.EmployeeCode,
+           CONCAT(e.FirstName, ' ', e.LastName) AS EmployeeName, v.AbsenceCodeIDref, v.FromDate, v.ToDate, v.BookingOption, v.IsFullDay, v.IsHalfDay, v.BookingInTime, v.Note
+      FROM vAbsenceDays v JOIN Employee e ON e.EmployeeId = v.EmployeeIdref
+     WHERE v.Source = 'B' AND v.AbsenceBookingHeaderID = AbsenceBookingHeaderID;
+END //
+
+CREATE PROCEDURE AbsenceBookings_SelectByHeaderId_ForLeaveRequests(AbsenceBookingHeaderID INT)
+BEGIN
+    SELECT DISTINCT h.AbsenceBookingHeaderID, r.EmployeeIdref, e.EmployeeCode, CONCAT(e.FirstName, ' ', e.LastName) AS EmployeeName, h.AbsenceCodeIDref,
+           h.FromDate, h.ToDate, h.BookingOption, h.IsFullDay, h.IsHalfDay, h.BookingInTime, h.Note, h.Status
+      FROM LeaveRequestHeader h JOIN LeaveRequests r ON r.AbsenceBookingHeaderIDref = h.AbsenceBookingHeaderID JOIN Employee e ON e.EmployeeId = r.EmployeeIdref
+     WHERE h.AbsenceBookingHeaderID = AbsenceBookingHeaderID;
+END //
+
+-- One page of bookings ('B') or requests ('R', with booked ones) per header and employee, filtered, then the count.
+CREATE PROCEDURE Absence_List(Src CHAR(1), UserIdRef INT, FromDate DATETIME, ToDate DATETIME, Employee VARCHAR(200), EmployeeId INT,
+    CompanyIdRef INT, BranchIdRef INT, DepartmentIdRef INT, DesignationIdRef INT, GradeIdRef INT, AbsenceCodeList TEXT, Status INT,
+    PageIndex INT, PageRecord INT, SortExpression VARCHAR(100), SortDirection VARCHAR(10))
+BEGIN
+    DECLARE n INT DEFAULT IFNULL(NULLIF(PageRecord, 0), 10);
+    DECLARE skipRows INT DEFAULT (GREATEST(IFNULL(PageIndex, 1), 1) - 1) * n;
+    DROP TEMPORARY TABLE IF EXISTS tmpAbsList;
+    CREATE TEMPORARY TABLE tmpAbsList AS
+    SELECT v.AbsenceBookingHeaderID, MIN(v.AbsenceBookingID) AS AbsenceBookingID, v.EmployeeIdref, e.EmployeeCode,
+           CONCAT(e.FirstName, ' ', e.LastName) AS EmployeeName, v.AbsenceCodeIDref, a.AbsenceCode, a.Description, a.DisplayColor,
+           v.FromDate, v.ToDate, v.BookingOption, v.BookingInTime, v.Note, MIN(v.Status) AS Status,
+           SUM(IF(v.IsHalfDay = 1, 0.5, 1)) AS Days, SUM(IFNULL(v.BookingMinutes, 0)) AS BookingMinutes, MAX(v.CreatedDate) AS CreatedDate
+      FROM vAbsenceDays v JOIN Employee e ON e.EmployeeId = v.EmployeeIdref JOIN AbsenceCode a ON a.AbsenceCodeId = v.AbsenceCodeIDref
+     WHERE (v.Source = Src OR (Src = 'R' AND v.AbsenceBookingHeaderRequestID IS NOT NULL))
+       AND fn_EmployeeVisible(UserIdRef, e.CompanyIdRef, e.BranchIdRef, e.DepartmentIdRef, e.DesignationIdRef, e.GradeIdRef)
+       AND (FromDate IS NULL OR v.AbsenceDate >= DATE(FromDate)) AND (ToDate IS NULL OR v.AbsenceDate <= DATE(ToDate))
+       AND (Employee IS NULL OR e.EmployeeCode LIKE CONCAT('%', Employee, '%') OR CONCAT(e.FirstName, ' ', e.LastName) LIKE CONCAT('%', Employee, '%'))
+       AND (IFNULL(EmployeeId, 0) = 0 OR e.EmployeeId = EmployeeId)
+       AND (CompanyIdRef IS NULL OR e.CompanyIdRef = CompanyIdRef) AND (BranchIdRef IS NULL OR e.BranchIdRef = BranchIdRef)
+       AND (DepartmentIdRef IS NULL OR e.DepartmentIdRef = DepartmentIdRef) AND (DesignationIdRef IS NULL OR e.DesignationIdRef = DesignationIdRef)
+       AND (GradeIdRef IS NULL OR e.GradeIdRef = GradeIdRef) AND (IFNULL(AbsenceCodeList, '') = '' OR FIND_IN_SET(v.AbsenceCodeIDref, AbsenceCodeList))
+     GROUP BY v.Source, v.AbsenceBookingHeaderID, v.EmployeeIdref
+    HAVING IFNULL(Status, 0) = 0 OR MIN(v.Status) = Status;
+    SELECT * FROM tmpAbsList t
+     ORDER BY CASE WHEN UPPER(SortDirection) = 'DESC' THEN NULL WHEN SortExpression = 'EmployeeName' THEN t.EmployeeName
+                   WHEN SortExpression = 'AbsenceCode' THEN t.AbsenceCode ELSE DATE_FORMAT(t.FromDate, '%Y%m%d%H%i') END ASC,
+              CASE WHEN UPPER(SortDirection) <> 'DESC' THEN NULL WHEN SortExpression = 'EmployeeName' THEN t.EmployeeName
+                   WHEN SortExpression = 'AbsenceCode' THEN t.AbsenceCode ELSE DATE_FORMAT(t.FromDate, '%Y%m%d%H%i') END DESC, t.AbsenceBookingID
+     LIMIT skipRows, n;
+    SELECT COUNT(*) AS TotalRecords FROM tmpAbsList;
+    DROP TEMPORARY TABLE tmpAbsList;
+END //
+
+CREATE PROCEDURE AbsenceBookings_SelectBookedAbsenceDetails(UserIdRef INT, FromDate DATETIME, ToDate DATETIME, PageIndex INT, PageRecord INT,
+    SortExpression VARCHAR(100), SortDirection VARCHAR(10), Employee VARCHAR(200), CompanyIdRef INT, DepartmentIdRef INT, AbsenceCodeList TEXT)
+BEGIN
+    CALL Absence_List('B', UserIdRef, FromDate, ToDate, Employee, NULL, CompanyIdRef, NULL, DepartmentIdRef, NULL, NULL, AbsenceCodeList, NULL,
+        PageIndex, PageRecord, SortExpression, SortDirection);
+END //
+
+CREATE PROCEDURE AbsenceBookings_SelectBookedAbsenceDetails_ForLeaveRequests(UserIdRef INT, FromDate DATETIME, ToDate DATETIME, PageIndex INT,
+    PageRecord INT, SortExpression VARCHAR(100), SortDirection VARCHAR(10), Status INT, AbsenceCodeList TEXT, EmployeeId VARCHAR(20))
+BEGIN
+    CALL Absence_List('R', UserIdRef, FromDate, ToDate, NULL, EmployeeId, NULL, NULL, NULL, NULL, NULL, AbsenceCodeList, Status,
+        PageIndex, PageRecord, SortExpression, SortDirection);
+END //
+
+-- Bookings still to come or under way.
+CREATE PROCEDURE AbsenceBookings_SelectBookedAbsenceDetails_ForDashboard(UserIdRef INT, PageIndex INT, PageRecord INT,
+    SortExpression VARCHAR(100), SortDirection VARCHAR(10), EmployeeId VARCHAR(20))
+BEGIN
+    CALL Absence_List('B', UserIdRef, CURDATE(), NULL, NULL, EmployeeId, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
+        PageIndex, PageRecord, SortExpression, SortDirection);
+END //
+
+CREATE PROCEDURE EmployeeLeaveRequests_SelectCustomRecords(PageIndex INT, PageRecord INT, SortExpression VARCHAR(100), SortDirection VARCHAR(10),
+    UserIdRef INT, Status INT, EmployeeIDref INT, FromDate DATETIME, ToDate DATETIME, CompanyIdRef INT, BranchIdRef INT, DepartmentIdRef INT,
+    DesignationIdRef INT, GradeIdRef INT)
+BEGIN
+    CALL Absence_List('R', UserIdRef, FromDate, ToDate, NULL, EmployeeIDref, CompanyIdRef, BranchIdRef, DepartmentIdRef, DesignationIdRef, GradeIdRef,
+        NULL, Status, PageIndex, PageRecord, SortExpression, SortDirection);
+END //
+
+DELIMITER ;
