@@ -309,4 +309,103 @@ BEGIN
         NULL, Status, PageIndex, PageRecord, SortExpression, SortDirection);
 END //
 
+-- The planner: one page of visible employees (company, department, status list, employee), their count, then their
+-- booked and requested (not rejected) absence days between FromDate and ToDate, of the listed codes.
+CREATE PROCEDURE Employee_SelectHolidayPlanningDetails_ForEmployeePortal(FromDate DATETIME, ToDate DATETIME, PageIndex INT, PageRecord INT,
+    SortExpression VARCHAR(100), SortDirection VARCHAR(10), UserIdRef INT, CompanyIdRef INT, DepartmentIdRef INT, AbsenceCodeList TEXT,
+    EmployeeStatus VARCHAR(200), EmployeeId VARCHAR(20))
+BEGIN
+    DECLARE n INT DEFAULT IFNULL(NULLIF(PageRecord, 0), 10);
+    DECLARE skipRows INT DEFAULT (GREATEST(IFNULL(PageIndex, 1), 1) - 1) * n;
+    DROP TEMPORARY TABLE IF EXISTS tmpHolEmp;
+    CREATE TEMPORARY TABLE tmpHolEmp AS
+    SELECT e.EmployeeId, e.EmployeeCode, e.FirstName, e.LastName, CONCAT(e.FirstName, ' ', e.LastName) AS EmployeeName,
+           e.CompanyIdRef, e.DepartmentIdRef, e.EmployeeStatus
+      FROM Employee e
+     WHERE fn_EmployeeVisible(UserIdRef, e.CompanyIdRef, e.BranchIdRef, e.DepartmentIdRef, e.DesignationIdRef, e.GradeIdRef)
+       AND (CompanyIdRef IS NULL OR e.CompanyIdRef = CompanyIdRef) AND (DepartmentIdRef IS NULL OR e.DepartmentIdRef = DepartmentIdRef)
+       AND (IFNULL(EmployeeStatus, '') = '' OR FIND_IN_SET(e.EmployeeStatus, EmployeeStatus)) AND (IFNULL(EmployeeId, 0) = 0 OR e.EmployeeId = EmployeeId)
+     ORDER BY CASE WHEN UPPER(SortDirection) = 'DESC' THEN NULL WHEN SortExpression = 'EmployeeName' THEN CONCAT(e.FirstName, ' ', e.LastName)
+                   WHEN SortExpression = 'LastName' THEN e.LastName ELSE e.EmployeeCode END ASC,
+              CASE WHEN UPPER(SortDirection) <> 'DESC' THEN NULL WHEN SortExpression = 'EmployeeName' THEN CONCAT(e.FirstName, ' ', e.LastName)
+                   WHEN SortExpression = 'LastName' THEN e.LastName ELSE e.EmployeeCode END DESC, e.EmployeeId
+     LIMIT 1000000000;
+    SELECT COUNT(*) INTO @holCount FROM tmpHolEmp;
+    DROP TEMPORARY TABLE IF EXISTS tmpHolPage;
+    CREATE TEMPORARY TABLE tmpHolPage AS SELECT * FROM tmpHolEmp LIMIT skipRows, n;
+    SELECT * FROM tmpHolPage;
+    SELECT @holCount AS TotalRecords;
+    SELECT v.EmployeeIdref, v.AbsenceDate, v.Source, v.AbsenceBookingHeaderID, v.AbsenceBookingID, v.AbsenceCodeIDref, a.AbsenceCode,
+           a.Description, a.DisplayColor, v.IsFullDay, v.IsHalfDay, v.BookingMinutes, v.Status, v.Note
+      FROM tmpHolPage p JOIN vAbsenceDays v ON v.EmployeeIdref = p.EmployeeId JOIN AbsenceCode a ON a.AbsenceCodeId = v.AbsenceCodeIDref
+     WHERE v.Status IN (1, 2) AND (FromDate IS NULL OR v.AbsenceDate >= DATE(FromDate)) AND (ToDate IS NULL OR v.AbsenceDate <= DATE(ToDate))
+       AND (IFNULL(AbsenceCodeList, '') = '' OR FIND_IN_SET(v.AbsenceCodeIDref, AbsenceCodeList))
+     ORDER BY v.EmployeeIdref, v.AbsenceDate;
+    DROP TEMPORARY TABLE tmpHolPage;
+    DROP TEMPORARY TABLE tmpHolEmp;
+END //
+
+CREATE PROCEDURE Employee_SelectHolidayPlanningDetails(FromDate DATETIME, ToDate DATETIME, PageIndex INT, PageRecord INT, SortExpression VARCHAR(100),
+    SortDirection VARCHAR(10), UserIdRef INT, CompanyIdRef INT, DepartmentIdRef INT, AbsenceCodeList TEXT, EmployeeStatus VARCHAR(200))
+BEGIN
+    CALL Employee_SelectHolidayPlanningDetails_ForEmployeePortal(FromDate, ToDate, PageIndex, PageRecord, SortExpression, SortDirection,
+        UserIdRef, CompanyIdRef, DepartmentIdRef, AbsenceCodeList, EmployeeStatus, NULL);
+END //
+
+-- Per employee in the comma list and leave entitlement active in StartDate..EndDate: the entitlement of its periods
+-- overlapping the range (with carried forward; the yearly entitlement when none is generated), the leave taken in the
+-- range (fn_LeaveTaken) and the balance. CurrentBookingHours (the booking being made) comes back in hours.
+CREATE PROCEDURE EmployeeLeaves_SelectByEmployeeIdList(EmployeeIDList TEXT, StartDate DATETIME, EndDate DATETIME, CurrentBookingHours DATETIME)
+BEGIN
+    SELECT t.*, t.Entitlement - t.Taken AS Balance FROM (
+        SELECT l.EmployeeLeaveID, l.EmployeeIDref, l.AbsenceCodeIDref, a.AbsenceCode, a.Description, l.EntitlementUnit,
+               IFNULL((SELECT SUM(IFNULL(p.Entitlement, 0) + IFNULL(p.CarriedForward, 0)) FROM EmployeeLeaveEntitlementPeriods p
+                        WHERE p.EmployeeLeaveIDref = l.EmployeeLeaveID AND p.PeriodStartDate <= DATE(EndDate) AND p.PeriodEndDate >= DATE(StartDate)),
+                      IFNULL(l.Entitlement, 0)) AS Entitlement,
+               fn_LeaveTaken(l.EmployeeIDref, l.AbsenceCodeIDref, l.EntitlementUnit, DATE(StartDate), DATE(EndDate)) AS Taken,
+               TIME_TO_SEC(CurrentBookingHours) / 3600 AS CurrentBookingHours
+          FROM EmployeeLeaves l LEFT JOIN AbsenceCode a ON a.AbsenceCodeId = l.AbsenceCodeIDref
+         WHERE FIND_IN_SET(l.EmployeeIDref, REPLACE(EmployeeIDList, ' ', '')) AND l.IsActive = 1
+           AND IFNULL(l.StartDate, StartDate) <= EndDate AND IFNULL(l.EndDate, EndDate) >= StartDate) t
+     ORDER BY t.EmployeeIDref, t.AbsenceCode;
+END //
+
+-- The employee's leave totals in the range, then the absence days in it (rejected requests included, with their Status).
+CREATE PROCEDURE EmployeeLeaveSelectByEmployeeIDAndDateRange(EmployeeIDRef INT, StartDate DATETIME, EndDate DATETIME)
+BEGIN
+    CALL EmployeeLeaves_SelectByEmployeeIdList(EmployeeIDRef, StartDate, EndDate, NULL);
+    SELECT v.*, a.AbsenceCode, a.Description FROM vAbsenceDays v JOIN AbsenceCode a ON a.AbsenceCodeId = v.AbsenceCodeIDref
+     WHERE v.EmployeeIdref = EmployeeIDRef AND v.AbsenceDate BETWEEN DATE(StartDate) AND DATE(EndDate) ORDER BY v.AbsenceDate;
+END //
+
+-- Each generated entitlement period with the leave taken in it and what is left.
+CREATE PROCEDURE Employee_SelectLeaveEntitlementPeriodsByEmployeeId(EmployeeId INT, EmployeeLeaveID INT)
+BEGIN
+    SELECT t.*, IFNULL(t.Entitlement, 0) + IFNULL(t.CarriedForward, 0) - t.Taken AS Balance FROM (
+        SELECT p.EmployeeLeavePeriodID, p.EmployeeLeaveIDref, p.EmployeeIDref, l.AbsenceCodeIDref, a.AbsenceCode, l.EntitlementUnit,
+               p.PeriodStartDate, p.PeriodEndDate, p.Entitlement, p.CarriedForward,
+               fn_LeaveTaken(p.EmployeeIDref, l.AbsenceCodeIDref, l.EntitlementUnit, p.PeriodStartDate, p.PeriodEndDate) AS Taken
+          FROM EmployeeLeaveEntitlementPeriods p JOIN EmployeeLeaves l ON l.EmployeeLeaveID = p.EmployeeLeaveIDref
+          LEFT JOIN AbsenceCode a ON a.AbsenceCodeId = l.AbsenceCodeIDref
+         WHERE p.EmployeeIDref = EmployeeId AND (IFNULL(EmployeeLeaveID, 0) = 0 OR p.EmployeeLeaveIDref = EmployeeLeaveID)) t
+     ORDER BY t.AbsenceCode, t.PeriodStartDate;
+END //
+
+-- Rejects the request of the given request day's employee (all its days; Status 3), removes what was booked from
+-- it for that employee, and marks the request rejected when no employee's days remain open. Returns 1, or 0 if not found.
+CREATE PROCEDURE Employee_LeaveRequestRejected(AbsenceBookingId INT)
+BEGIN
+    DECLARE hdr INT;
+    DECLARE emp INT;
+    SELECT r.AbsenceBookingHeaderIDref, r.EmployeeIdref INTO hdr, emp FROM LeaveRequests r WHERE r.AbsenceBookingID = AbsenceBookingId;
+    UPDATE LeaveRequests SET Status = 3 WHERE AbsenceBookingHeaderIDref = hdr AND EmployeeIdref = emp;
+    DELETE b FROM AbsenceBookings b JOIN AbsenceBookingHeader h ON h.AbsenceBookingHeaderID = b.AbsenceBookingHeaderIDref
+     WHERE h.AbsenceBookingHeaderRequestID = hdr AND b.EmployeeIdref = emp;
+    DELETE FROM AbsenceBookingHeader WHERE AbsenceBookingHeaderRequestID = hdr
+       AND NOT EXISTS (SELECT 1 FROM AbsenceBookings b WHERE b.AbsenceBookingHeaderIDref = AbsenceBookingHeader.AbsenceBookingHeaderID);
+    UPDATE LeaveRequestHeader h SET h.Status = 3
+     WHERE h.AbsenceBookingHeaderID = hdr AND NOT EXISTS (SELECT 1 FROM LeaveRequests r WHERE r.AbsenceBookingHeaderIDref = hdr AND r.Status <> 3);
+    SELECT IF(hdr IS NULL, 0, 1);
+END //
+
 DELIMITER ;
