@@ -56,7 +56,7 @@ RETURN (SELECT IFNULL(SUM(CASE WHEN unit = 'H' THEN IFNULL(v.BookingMinutes, 0) 
 -- DisplayAll 0 leaves out inactive codes.
 CREATE PROCEDURE AbsenceCode_SelectCustomRecords(AbsenceCodeId INT, AbsenceCode VARCHAR(100), TimeCategoryIDref INT, DisplayAll TINYINT(1))
 BEGIN
-    SELECT a.*, t.TimeCategoryName FROM AbsenceCode a LEFT JOIN TimeCategory t ON t.TimeCategoryId = a.TimeCategoryIDref
+    SELECT a.*, t.CategoryName AS TimeCategoryName FROM AbsenceCode a LEFT JOIN TimeCategory t ON t.TimeCategoryId = a.TimeCategoryIDref
      WHERE (AbsenceCodeId IS NULL OR a.AbsenceCodeId = AbsenceCodeId) AND (AbsenceCode IS NULL OR a.AbsenceCode = AbsenceCode)
        AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref) AND (IFNULL(DisplayAll, 1) = 1 OR a.IsActive = 1)
      ORDER BY a.AbsenceCode;
@@ -77,12 +77,12 @@ CREATE PROCEDURE AbsenceCode_PagingData(PageIndex INT, PageRecord VARCHAR(20), S
 BEGIN
     DECLARE n INT DEFAULT IFNULL(NULLIF(CAST(PageRecord AS UNSIGNED), 0), 10);
     DECLARE skipRows INT DEFAULT (GREATEST(IFNULL(PageIndex, 1), 1) - 1) * n;
-    SELECT a.*, t.TimeCategoryName FROM AbsenceCode a LEFT JOIN TimeCategory t ON t.TimeCategoryId = a.TimeCategoryIDref
+    SELECT a.*, t.CategoryName AS TimeCategoryName FROM AbsenceCode a LEFT JOIN TimeCategory t ON t.TimeCategoryId = a.TimeCategoryIDref
      WHERE (AbsenceCode IS NULL OR a.AbsenceCode LIKE CONCAT('%', AbsenceCode, '%')) AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref)
      ORDER BY CASE WHEN UPPER(SortDirection) = 'DESC' THEN NULL WHEN SortExpression = 'Description' THEN a.Description
-                   WHEN SortExpression = 'TimeCategoryName' THEN t.TimeCategoryName ELSE a.AbsenceCode END ASC,
+                   WHEN SortExpression = 'TimeCategoryName' THEN t.CategoryName ELSE a.AbsenceCode END ASC,
               CASE WHEN UPPER(SortDirection) <> 'DESC' THEN NULL WHEN SortExpression = 'Description' THEN a.Description
-                   WHEN SortExpression = 'TimeCategoryName' THEN t.TimeCategoryName ELSE a.AbsenceCode END DESC
+                   WHEN SortExpression = 'TimeCategoryName' THEN t.CategoryName ELSE a.AbsenceCode END DESC
      LIMIT skipRows, n;
     SELECT COUNT(*) AS TotalRecords FROM AbsenceCode a
      WHERE (AbsenceCode IS NULL OR a.AbsenceCode LIKE CONCAT('%', AbsenceCode, '%')) AND (TimeCategoryIDref IS NULL OR a.TimeCategoryIDref = TimeCategoryIDref);
