@@ -70,25 +70,28 @@ BEGIN
      ORDER BY v.EmployeeCode, FirstDate;
 END //
 
--- Fills tmpLeaveSum: each active entitlement (of the employee / entitlement given) with the window reported:
--- its entitlement period holding CurrentDate, or with ShowCurrentQuarterData the calendar quarter of CurrentDate.
+-- Fills tmpLeaveSum: each active entitlement (of the employee / entitlement given) with its period holding CurrentDate
+-- (the stored period, else the PeriodMonths-long period counted from StartDate) and the window reported: that period,
+-- or with ShowCurrentQuarterData the calendar quarter of CurrentDate.
 CREATE PROCEDURE Report_LeaveSummaryRows(UserIdRef INT, ShowCurrentQuarterData TINYINT(1), EmployeeId INT, EmployeeLeaveID INT, CurrentDate DATE)
 BEGIN
     DECLARE today DATE DEFAULT IFNULL(CurrentDate, CURDATE());
     DECLARE q1 DATE DEFAULT MAKEDATE(YEAR(today), 1) + INTERVAL (QUARTER(today) - 1) QUARTER;
     DROP TEMPORARY TABLE IF EXISTS tmpLeaveSum;
     CREATE TEMPORARY TABLE tmpLeaveSum AS
-    SELECT l.EmployeeLeaveID, l.EmployeeIDref, v.EmployeeCode, v.EmployeeName, v.CompanyName, v.DepartmentName, l.AbsenceCodeIDref,
-           c.AbsenceCode, c.Description, l.EntitlementUnit,
-           COALESCE(p.PeriodStartDate, DATE(l.StartDate)) AS PeriodStartDate, COALESCE(p.PeriodEndDate, DATE(l.EndDate)) AS PeriodEndDate,
-           IF(ShowCurrentQuarterData, q1, COALESCE(p.PeriodStartDate, DATE(l.StartDate), '1900-01-01')) AS WindowStart,
-           IF(ShowCurrentQuarterData, q1 + INTERVAL 1 QUARTER - INTERVAL 1 DAY, COALESCE(p.PeriodEndDate, DATE(l.EndDate), '9999-12-31')) AS WindowEnd,
-           COALESCE(p.Entitlement, l.Entitlement) AS Entitlement, IFNULL(p.CarriedForward, 0) AS CarriedForward
-      FROM EmployeeLeaves l JOIN vEmployeeDetails v ON v.EmployeeId = l.EmployeeIDref JOIN AbsenceCode c ON c.AbsenceCodeId = l.AbsenceCodeIDref
-      LEFT JOIN EmployeeLeaveEntitlementPeriods p ON p.EmployeeLeaveIDref = l.EmployeeLeaveID AND today BETWEEN p.PeriodStartDate AND p.PeriodEndDate
-     WHERE l.IsActive = 1 AND (IFNULL(EmployeeId, 0) = 0 OR l.EmployeeIDref = EmployeeId)
-       AND (IFNULL(EmployeeLeaveID, 0) = 0 OR l.EmployeeLeaveID = EmployeeLeaveID)
-       AND fn_EmployeeVisible(UserIdRef, v.CompanyIdRef, v.BranchIdRef, v.DepartmentIdRef, v.DesignationIdRef, v.GradeIdRef);
+    SELECT x.*, IF(ShowCurrentQuarterData, q1, x.PeriodStartDate) AS WindowStart,
+           IF(ShowCurrentQuarterData, q1 + INTERVAL 1 QUARTER - INTERVAL 1 DAY, x.PeriodEndDate) AS WindowEnd
+      FROM (SELECT l.EmployeeLeaveID, l.EmployeeIDref, v.EmployeeCode, v.EmployeeName, v.CompanyName, v.DepartmentName, l.AbsenceCodeIDref,
+                   c.AbsenceCode, c.Description, l.EntitlementUnit, IFNULL(p.PeriodStartDate, f.PeriodStart) AS PeriodStartDate,
+                   IFNULL(p.PeriodEndDate, LEAST(f.PeriodStart + INTERVAL l.PeriodMonths MONTH - INTERVAL 1 DAY, IFNULL(DATE(l.EndDate), '9999-12-31'))) AS PeriodEndDate,
+                   IFNULL(p.Entitlement, l.Entitlement) AS Entitlement, IFNULL(p.CarriedForward, 0) AS CarriedForward
+              FROM EmployeeLeaves l JOIN vEmployeeDetails v ON v.EmployeeId = l.EmployeeIDref JOIN AbsenceCode c ON c.AbsenceCodeId = l.AbsenceCodeIDref
+              JOIN (SELECT z.EmployeeLeaveID AS Id, DATE(IFNULL(z.StartDate, today)) + INTERVAL (FLOOR(GREATEST(TIMESTAMPDIFF(MONTH, IFNULL(z.StartDate, today), today), 0)
+                           / GREATEST(z.PeriodMonths, 1)) * GREATEST(z.PeriodMonths, 1)) MONTH AS PeriodStart FROM EmployeeLeaves z) f ON f.Id = l.EmployeeLeaveID
+              LEFT JOIN EmployeeLeaveEntitlementPeriods p ON p.EmployeeLeaveIDref = l.EmployeeLeaveID AND today BETWEEN p.PeriodStartDate AND p.PeriodEndDate
+             WHERE l.IsActive = 1 AND (IFNULL(EmployeeId, 0) = 0 OR l.EmployeeIDref = EmployeeId)
+               AND (IFNULL(EmployeeLeaveID, 0) = 0 OR l.EmployeeLeaveID = EmployeeLeaveID)
+               AND fn_EmployeeVisible(UserIdRef, v.CompanyIdRef, v.BranchIdRef, v.DepartmentIdRef, v.DesignationIdRef, v.GradeIdRef)) x;
 END //
 
 -- One row per entitlement: entitled, carried forward, taken in the window and remaining.
