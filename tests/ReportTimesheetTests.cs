@@ -66,7 +66,7 @@ namespace Tests
             later.ToDate = DateTime.MinValue;   // open end
             Assert.Equal(0, dal.SelectTimesheetReport(later, 0).Rows.Count);
 
-            DataRow adjusted = dal.SelectTimesheetReport_ManuallyAdjustedClockings(Filter(null), 0).Rows[0];
+            DataRow adjusted = dal.SelectTimesheetReport_ManuallyAdjustedClockings(Filter(null), 0).Rows[1];   // after the 08:00 added by hand
             Assert.Equal(new DateTime(2026, 3, 3, 17, 0, 0), adjusted["OriginalClockingDateTime"]);
             Assert.Equal(new DateTime(2026, 3, 3, 16, 30, 0), adjusted["ClockingDateTime"]);
 
