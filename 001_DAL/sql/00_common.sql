@@ -1,6 +1,7 @@
 -- Shared helpers for the stored procedures.
 
 DROP FUNCTION IF EXISTS fn_ParseDate;
+DROP FUNCTION IF EXISTS fn_XmlAttr;
 DELIMITER //
 -- Turns a date text into a DATETIME: 'yyyy-MM-dd', 'yyyy/MM/dd' or 'dd/MM/yyyy' (also 'dd-MM-yyyy'),
 -- each optionally followed by ' HH:mm' or ' HH:mm:ss' ('T' also separates, fractions of a second
@@ -50,4 +51,8 @@ BEGIN
     END IF;
     RETURN STR_TO_DATE(CONCAT(d, ' ', t), fmt);
 END //
+
+-- Attribute a of the i-th Package row of an XML table (the DAL's DataTable as XML); blank gives NULL.
+CREATE FUNCTION fn_XmlAttr(x LONGTEXT, i INT, a VARCHAR(64)) RETURNS VARCHAR(1000) DETERMINISTIC
+RETURN NULLIF(TRIM(ExtractValue(x, CONCAT('//Package[', i, ']/@', a))), '') //
 DELIMITER ;

@@ -19,12 +19,7 @@ DROP PROCEDURE IF EXISTS GetWorkingRulEndDateFromStartDate;
 DROP PROCEDURE IF EXISTS EmployeeWorkingRules_SelectByEmployeeId;
 DROP PROCEDURE IF EXISTS EmployeeWorkingRules_SelectDefaultWorkingRule;
 DROP PROCEDURE IF EXISTS AppliedPattern_Select;
-DROP FUNCTION IF EXISTS fn_XmlAttr;
 DELIMITER //
-
--- Attribute a of the i-th Package row of x ('' becomes NULL).
-CREATE FUNCTION fn_XmlAttr(x LONGTEXT, i INT, a VARCHAR(64)) RETURNS VARCHAR(500) DETERMINISTIC
-RETURN NULLIF(ExtractValue(x, CONCAT('//Package[', i, ']/@', a)), '') //
 
 -- ---------------------------------------------------------------- time categories
 CREATE PROCEDURE TimeCategory_SelectByCriteria(TimeCategoryId INT, CategoryCode VARCHAR(100), CategoryName VARCHAR(200))

@@ -4,7 +4,6 @@
 -- row, attributes named as the table columns. Status 'Active' employees count towards the limit.
 
 DROP VIEW IF EXISTS vEmployeeDetails;
-DROP FUNCTION IF EXISTS fn_EmpXml;
 DROP FUNCTION IF EXISTS fn_EmployeeVisible;
 DROP FUNCTION IF EXISTS fn_EmployeeRoom;
 DROP PROCEDURE IF EXISTS Employee_Match;
@@ -37,10 +36,6 @@ SELECT e.*, CONCAT(e.FirstName, ' ', e.LastName) AS EmployeeName, c.CompanyCode,
   LEFT JOIN PayrollCalendar p ON p.PayrollCalendarId = e.PayrollCalendarIdref;
 
 DELIMITER //
-
--- Attribute a of the i-th Package row of an XML table; blank gives NULL.
-CREATE FUNCTION fn_EmpXml(x LONGTEXT, i INT, a VARCHAR(64)) RETURNS VARCHAR(1000) DETERMINISTIC
-RETURN NULLIF(TRIM(ExtractValue(x, CONCAT('//Package[', i, ']/@', a))), '') //
 
 -- Whether user u may see an employee of this company, branch, department, designation and grade:
 -- a user with no rows of a kind sees every value of that kind.
@@ -97,11 +92,11 @@ BEGIN
        AND NOT FIND_IN_SET(EmployeeLeaveID, REPLACE(ExtractValue(IFNULL(xLeave, ''), '//Package/@EmployeeLeaveID'), ' ', ','));
     INSERT INTO EmployeeLeaves (EmployeeLeaveID, EmployeeIDref, AbsenceCodeIDref, StartDate, EndDate, Entitlement, EntitlementUnit,
         CarryForward, PeriodMonths, IsActive, CreatedBy, CreatedDate)
-    SELECT (SELECT l.EmployeeLeaveID FROM EmployeeLeaves l WHERE l.EmployeeIDref = emp AND l.EmployeeLeaveID = fn_EmpXml(xLeave, s.seq, 'EmployeeLeaveID')),
-           emp, NULLIF(fn_EmpXml(xLeave, s.seq, 'AbsenceCodeIDref'), '0'), fn_ParseDate(fn_EmpXml(xLeave, s.seq, 'StartDate')),
-           fn_ParseDate(fn_EmpXml(xLeave, s.seq, 'EndDate')), fn_EmpXml(xLeave, s.seq, 'Entitlement'), fn_EmpXml(xLeave, s.seq, 'EntitlementUnit'),
-           fn_EmpXml(xLeave, s.seq, 'CarryForward'), IFNULL(fn_EmpXml(xLeave, s.seq, 'PeriodMonths'), 12),
-           IF(fn_EmpXml(xLeave, s.seq, 'IsActive') IN ('false', '0'), 0, 1), byUser, at
+    SELECT (SELECT l.EmployeeLeaveID FROM EmployeeLeaves l WHERE l.EmployeeIDref = emp AND l.EmployeeLeaveID = fn_XmlAttr(xLeave, s.seq, 'EmployeeLeaveID')),
+           emp, NULLIF(fn_XmlAttr(xLeave, s.seq, 'AbsenceCodeIDref'), '0'), fn_ParseDate(fn_XmlAttr(xLeave, s.seq, 'StartDate')),
+           fn_ParseDate(fn_XmlAttr(xLeave, s.seq, 'EndDate')), fn_XmlAttr(xLeave, s.seq, 'Entitlement'), fn_XmlAttr(xLeave, s.seq, 'EntitlementUnit'),
+           fn_XmlAttr(xLeave, s.seq, 'CarryForward'), IFNULL(fn_XmlAttr(xLeave, s.seq, 'PeriodMonths'), 12),
+           IF(fn_XmlAttr(xLeave, s.seq, 'IsActive') IN ('false', '0'), 0, 1), byUser, at
       FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(IFNULL(xLeave, ''), 'count(//Package)')
     ON DUPLICATE KEY UPDATE AbsenceCodeIDref = VALUES(AbsenceCodeIDref), StartDate = VALUES(StartDate), EndDate = VALUES(EndDate),
            Entitlement = VALUES(Entitlement), EntitlementUnit = VALUES(EntitlementUnit), CarryForward = VALUES(CarryForward),
@@ -109,22 +104,22 @@ BEGIN
 
     DELETE FROM EmployeeWorkingRules WHERE EmployeeIDref = emp;
     INSERT INTO EmployeeWorkingRules (EmployeeIDref, WorkingRuleIDref, StartDate, EndDate, CreatedBy, CreatedDate)
-    SELECT emp, fn_EmpXml(xRules, s.seq, 'WorkingRuleIDref'), fn_ParseDate(fn_EmpXml(xRules, s.seq, 'StartDate')),
-           fn_ParseDate(fn_EmpXml(xRules, s.seq, 'EndDate')), byUser, at
+    SELECT emp, fn_XmlAttr(xRules, s.seq, 'WorkingRuleIDref'), fn_ParseDate(fn_XmlAttr(xRules, s.seq, 'StartDate')),
+           fn_ParseDate(fn_XmlAttr(xRules, s.seq, 'EndDate')), byUser, at
       FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(IFNULL(xRules, ''), 'count(//Package)');
 
     DELETE FROM EmployeeDeviceConfiguration WHERE EmployeeIDref = emp;
     INSERT IGNORE INTO EmployeeDeviceConfiguration (EmployeeIDref, ClockingDeviceConfigIDref, CreatedBy, CreatedDate)
-    SELECT emp, fn_EmpXml(xDevices, s.seq, 'ClockingDeviceConfigIDref'), byUser, at
+    SELECT emp, fn_XmlAttr(xDevices, s.seq, 'ClockingDeviceConfigIDref'), byUser, at
       FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(IFNULL(xDevices, ''), 'count(//Package)');
 
     DELETE FROM AppliedPatterns WHERE AppliedToEmployeeIDref = emp
        AND NOT FIND_IN_SET(AppliedPatternID, REPLACE(ExtractValue(IFNULL(xPatterns, ''), '//Package/@AppliedPatternID'), ' ', ','));
     INSERT INTO AppliedPatterns (SchedulePatternIdref, AppliedToEmployeeIDref, AppliedFromDate, AppliedToDate, WorkingRuleIDref, CreatedBy, CreatedDate)
-    SELECT fn_EmpXml(xPatterns, s.seq, 'SchedulePatternIdref'), emp, fn_ParseDate(fn_EmpXml(xPatterns, s.seq, 'AppliedFromDate')),
-           fn_ParseDate(fn_EmpXml(xPatterns, s.seq, 'AppliedToDate')), NULLIF(fn_EmpXml(xPatterns, s.seq, 'WorkingRuleIDref'), '0'), byUser, at
+    SELECT fn_XmlAttr(xPatterns, s.seq, 'SchedulePatternIdref'), emp, fn_ParseDate(fn_XmlAttr(xPatterns, s.seq, 'AppliedFromDate')),
+           fn_ParseDate(fn_XmlAttr(xPatterns, s.seq, 'AppliedToDate')), NULLIF(fn_XmlAttr(xPatterns, s.seq, 'WorkingRuleIDref'), '0'), byUser, at
       FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(IFNULL(xPatterns, ''), 'count(//Package)')
-       AND NOT EXISTS (SELECT 1 FROM AppliedPatterns a WHERE a.AppliedToEmployeeIDref = emp AND a.AppliedPatternID = fn_EmpXml(xPatterns, s.seq, 'AppliedPatternID'));
+       AND NOT EXISTS (SELECT 1 FROM AppliedPatterns a WHERE a.AppliedToEmployeeIDref = emp AND a.AppliedPatternID = fn_XmlAttr(xPatterns, s.seq, 'AppliedPatternID'));
     INSERT INTO EmployeeShiftSchedules (ShiftScheduleIDref, EmployeeIDref, ShiftDate, AppliedPatternIDref, CreatedBy, CreatedDate)
     SELECT pd.ShiftScheduleIDref, emp, a.AppliedFromDate + INTERVAL s.seq DAY, a.AppliedPatternID, byUser, at
       FROM AppliedPatterns a
@@ -348,18 +343,18 @@ BEGIN
            (SELECT DesignationId FROM Designation WHERE r.Designation IN (DesignationCode, DesignationName) LIMIT 1) AS DesignationIdRef,
            (SELECT GradeId FROM Grade WHERE r.Grade IN (GradeCode, GradeName) LIMIT 1) AS GradeIdRef,
            ROW_NUMBER() OVER (PARTITION BY r.EmployeeCode ORDER BY r.seq) AS CodeNo, CAST(NULL AS CHAR(200)) AS ErrorMessage
-      FROM (SELECT s.seq, IFNULL(fn_EmpXml(x, s.seq, 'RowIndex'), s.seq) AS RowIndex,
-                   fn_EmpXml(x, s.seq, 'EmployeeCode') AS EmployeeCode, fn_EmpXml(x, s.seq, 'ClockingNumber') AS ClockingNumber,
-                   fn_EmpXml(x, s.seq, 'Title') AS Title, fn_EmpXml(x, s.seq, 'FirstName') AS FirstName,
-                   fn_EmpXml(x, s.seq, 'MiddleNameInitial') AS MiddleNameInitial, fn_EmpXml(x, s.seq, 'LastName') AS LastName,
-                   fn_EmpXml(x, s.seq, 'Gender') AS Gender, fn_EmpXml(x, s.seq, 'BirthDate') AS BirthDate,
-                   fn_EmpXml(x, s.seq, 'StartDate') AS StartDate, fn_EmpXml(x, s.seq, 'Company') AS Company,
-                   fn_EmpXml(x, s.seq, 'Branch') AS Branch, fn_EmpXml(x, s.seq, 'Department') AS Department,
-                   fn_EmpXml(x, s.seq, 'Designation') AS Designation, fn_EmpXml(x, s.seq, 'Grade') AS Grade,
-                   fn_EmpXml(x, s.seq, 'PayrollNumber') AS PayrollNumber, fn_EmpXml(x, s.seq, 'Email') AS Email,
-                   fn_EmpXml(x, s.seq, 'Mobile') AS Mobile, fn_EmpXml(x, s.seq, 'Telephone1') AS Telephone1,
-                   fn_EmpXml(x, s.seq, 'Address') AS Address, fn_EmpXml(x, s.seq, 'PostalCode') AS PostalCode,
-                   IFNULL(fn_EmpXml(x, s.seq, 'EmployeeStatus'), 'Active') AS EmployeeStatus
+      FROM (SELECT s.seq, IFNULL(fn_XmlAttr(x, s.seq, 'RowIndex'), s.seq) AS RowIndex,
+                   fn_XmlAttr(x, s.seq, 'EmployeeCode') AS EmployeeCode, fn_XmlAttr(x, s.seq, 'ClockingNumber') AS ClockingNumber,
+                   fn_XmlAttr(x, s.seq, 'Title') AS Title, fn_XmlAttr(x, s.seq, 'FirstName') AS FirstName,
+                   fn_XmlAttr(x, s.seq, 'MiddleNameInitial') AS MiddleNameInitial, fn_XmlAttr(x, s.seq, 'LastName') AS LastName,
+                   fn_XmlAttr(x, s.seq, 'Gender') AS Gender, fn_XmlAttr(x, s.seq, 'BirthDate') AS BirthDate,
+                   fn_XmlAttr(x, s.seq, 'StartDate') AS StartDate, fn_XmlAttr(x, s.seq, 'Company') AS Company,
+                   fn_XmlAttr(x, s.seq, 'Branch') AS Branch, fn_XmlAttr(x, s.seq, 'Department') AS Department,
+                   fn_XmlAttr(x, s.seq, 'Designation') AS Designation, fn_XmlAttr(x, s.seq, 'Grade') AS Grade,
+                   fn_XmlAttr(x, s.seq, 'PayrollNumber') AS PayrollNumber, fn_XmlAttr(x, s.seq, 'Email') AS Email,
+                   fn_XmlAttr(x, s.seq, 'Mobile') AS Mobile, fn_XmlAttr(x, s.seq, 'Telephone1') AS Telephone1,
+                   fn_XmlAttr(x, s.seq, 'Address') AS Address, fn_XmlAttr(x, s.seq, 'PostalCode') AS PostalCode,
+                   IFNULL(fn_XmlAttr(x, s.seq, 'EmployeeStatus'), 'Active') AS EmployeeStatus
               FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(x, 'count(//Package)')) r;
     UPDATE tmpEmpImport t SET t.ErrorMessage = CASE
         WHEN t.EmployeeCode IS NULL OR t.FirstName IS NULL OR t.LastName IS NULL THEN 'Employee code, first name and last name are required'

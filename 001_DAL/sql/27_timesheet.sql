@@ -43,8 +43,8 @@ BEGIN
     DROP TEMPORARY TABLE IF EXISTS tmpSave;
     CREATE TEMPORARY TABLE tmpSave AS
     SELECT r.*, IFNULL(fn_ParseDate(r.v), TIMESTAMP(DATE(onDay), r.v)) AS At
-      FROM (SELECT IF(quick, NULL, fn_EmpXml(x, s.seq, 'ActualClockingID')) AS Id, fn_EmpXml(x, s.seq, 'ClockingDateTime') AS v,
-                   fn_EmpXml(x, s.seq, 'ClockingType') AS Typ, fn_EmpXml(x, s.seq, 'Note') AS Note
+      FROM (SELECT IF(quick, NULL, fn_XmlAttr(x, s.seq, 'ActualClockingID')) AS Id, fn_XmlAttr(x, s.seq, 'ClockingDateTime') AS v,
+                   fn_XmlAttr(x, s.seq, 'ClockingType') AS Typ, fn_XmlAttr(x, s.seq, 'Note') AS Note
               FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(IFNULL(x, ''), 'count(//Package)')) r;
     IF EXISTS (SELECT 1 FROM tmpSave WHERE At IS NULL) THEN
         SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Invalid clocking time';

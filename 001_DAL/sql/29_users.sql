@@ -327,20 +327,20 @@ BEGIN
 END //
 
 -- Replaces the user's rights with the XML rows (Package elements, attributes MenuIdRef, IsView,
--- IsAdd, IsEdit, IsDelete, IsQuickMenu; fn_EmpXml reads them); returns the user id.
+-- IsAdd, IsEdit, IsDelete, IsQuickMenu; fn_XmlAttr reads them); returns the user id.
 CREATE PROCEDURE UserRightsDetail_InsertUpdate(UserId INT, CreatedBy INT, CreatedDate DATETIME, XMLRightsDetail LONGTEXT)
 BEGIN
     DELETE FROM UserRightsDetail WHERE UserIdRef = UserId;
     INSERT INTO UserRightsDetail (UserIdRef, MenuIdRef, IsView, IsAdd, IsEdit, IsDelete, IsQuickMenu, CreatedBy, CreatedDate)
     SELECT UserId, m.MenuId,
-           IFNULL(fn_EmpXml(XMLRightsDetail, s.seq, 'IsView'), '') IN ('true', '1'),
-           IFNULL(fn_EmpXml(XMLRightsDetail, s.seq, 'IsAdd'), '') IN ('true', '1'),
-           IFNULL(fn_EmpXml(XMLRightsDetail, s.seq, 'IsEdit'), '') IN ('true', '1'),
-           IFNULL(fn_EmpXml(XMLRightsDetail, s.seq, 'IsDelete'), '') IN ('true', '1'),
-           IFNULL(fn_EmpXml(XMLRightsDetail, s.seq, 'IsQuickMenu'), '') IN ('true', '1'),
+           IFNULL(fn_XmlAttr(XMLRightsDetail, s.seq, 'IsView'), '') IN ('true', '1'),
+           IFNULL(fn_XmlAttr(XMLRightsDetail, s.seq, 'IsAdd'), '') IN ('true', '1'),
+           IFNULL(fn_XmlAttr(XMLRightsDetail, s.seq, 'IsEdit'), '') IN ('true', '1'),
+           IFNULL(fn_XmlAttr(XMLRightsDetail, s.seq, 'IsDelete'), '') IN ('true', '1'),
+           IFNULL(fn_XmlAttr(XMLRightsDetail, s.seq, 'IsQuickMenu'), '') IN ('true', '1'),
            CreatedBy, CreatedDate
       FROM seq_1_to_100000 s
-      JOIN Menu m ON m.MenuId = fn_EmpXml(XMLRightsDetail, s.seq, 'MenuIdRef')
+      JOIN Menu m ON m.MenuId = fn_XmlAttr(XMLRightsDetail, s.seq, 'MenuIdRef')
      WHERE s.seq <= ExtractValue(IFNULL(XMLRightsDetail, ''), 'count(//Package)');
     SELECT UserId;
 END //
