@@ -36,19 +36,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CalculationPairsTheDaysClockingsAndFlagsAnOddOne()
-        {
-            string id = NewEmployee();
-            foreach (string at in new[] { "2026-03-02 08:00", "2026-03-02 12:00", "2026-03-02 12:30", "2026-03-02 17:00", "2026-03-03 08:00" })
-                Sql.Execute("INSERT INTO ActualClockings (ActualClockingID, EmployeeIDref, ClockingDateTime) VALUES (UUID(), " + id + ", '" + at + "')");
-            EAL.clsEmployeeEAL employee = new EAL.clsEmployeeEAL { EmployeeId = Convert.ToDecimal(id), CalculationStartDate = new DateTime(2026, 3, 1).ToString("dd MMM yyyy"), IsSingleWorkingRule = false };
-
-            Assert.Equal("", new DAL.clsEmployeeDAL().CalculateClockingData(employee).Rows[0]["Result"]);
-            Assert.Equal("510,0", Sql.Execute("SELECT GROUP_CONCAT(WorkedMinutes, ',', IsForgotten ORDER BY ShiftDate SEPARATOR ';') FROM EmployeeTimeSheetDetails WHERE EmployeeIDref = " + id + " AND ShiftDate = '2026-03-02'"));
-            Assert.Equal(1, Convert.ToInt32(Sql.Execute("SELECT IsForgotten FROM EmployeeTimeSheetDetails WHERE EmployeeIDref = " + id + " AND ShiftDate = '2026-03-03'")));
-        }
-
-        [Fact]
         public void LeaveEntitlementOpensTheCurrentPeriodWithWhatIsCarriedOver()
         {
             string id = NewEmployee();

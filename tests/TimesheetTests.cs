@@ -119,6 +119,48 @@ namespace Tests
             Assert.Equal(role, Convert.ToDecimal(dal.SelectScheduleInfo(range).Rows[0]["Role"]));
         }
 
+        /// <summary>The employee works the shift from start to end (next day when the end is earlier) on each day.</summary>
+        void Roster(string start, string end, params int[] days)
+        {
+            string shift = Sql.Execute("INSERT INTO ShiftSchedules (WorkingRuleIDref, StartTime, EndTime) VALUES (" + rule + ", '2026-03-02 " + start + "', '2026-03-02 "
+                + end + "'); SELECT LAST_INSERT_ID()").ToString();
+            foreach (int day in days)
+                Sql.Execute("INSERT INTO EmployeeShiftSchedules (ShiftScheduleIDref, EmployeeIDref, ShiftDate) VALUES (" + shift + ", " + employee + ", '2026-03-0" + day + "')");
+        }
+
+        [Fact]
+        public void RotaDaysAreCalculatedWithTheWorkingRulesBreakLateAndEarlyOut()
+        {
+            Sql.Execute("UPDATE WorkingRules SET LateAfterMinutes = 5 WHERE WorkingRuleID = " + rule
+                + "; INSERT INTO WorkingRuleBreaks (WorkingRuleIDref, AfterWorkedMinutes, BreakMinutes) VALUES (" + rule + ", 360, 30)");
+            Roster("09:00", "17:00", 2, 3, 4);
+            Roster("22:00", "06:00", 5);
+            Save(Period, false, "07:00", "15:00");
+            Save(Period.AddDays(1), false, "08:55", "18:00");
+            Save(Period.AddDays(2), false, "09:20", "17:00");
+            Save(Period.AddDays(3), false, new DateTime(2026, 3, 5, 22, 0, 0), new DateTime(2026, 3, 6, 6, 0, 0));
+
+            Assert.Equal("", dal.CalculateClockingData(Filter()).Rows[0]["Result"]);
+
+            string days = "";
+            foreach (DataRow day in dal.SelectClockingDataWithEmployee(Filter(), 0).Tables[0].Rows)
+                days += string.Format("{0:dd} {1}/{2} late {3} early {4}; ", day["ShiftDate"], day["WorkedMinutes"], day["PaidMinutes"], day["LateMinutes"], day["EarlyOutMinutes"]);
+            Assert.Equal("02 480/450 late 0 early 120; 03 545/515 late 0 early 0; 04 460/430 late 20 early 0; 05 480/450 late 0 early 0; ", days);
+        }
+
+        [Fact]
+        public void RosteredDayWithoutClockingsIsAbsentWithItsWarning()
+        {
+            Roster("09:00", "17:00", 2);
+
+            dal.CalculateClockingData(Filter());
+
+            DataRow day = dal.SelectClockingDataWithEmployee(Filter(), 0).Tables[0].Rows[0];
+            Assert.Equal("True 480", day["IsAbsent"] + " " + day["AbsenceMinutes"]);
+            DataRow warning = dal.SelectEmployeeWarningsCustomRecords(Filter(), false, 0, 0, 0).Tables[0].Rows[0];
+            Assert.Equal("Absent 480", warning["WarningName"] + " " + warning["WarningMinutes"]);
+        }
+
         [Fact]
         public void OddClockingsTodayShowTheEmployeeClockedIn()
         {

@@ -12,6 +12,10 @@ DROP PROCEDURE IF EXISTS Employee_SelectAll;
 DROP PROCEDURE IF EXISTS EmployeeDeviceConfiguration_Select;
 DROP PROCEDURE IF EXISTS Clocking_Calculation;
 DROP PROCEDURE IF EXISTS Clocking_CalculateRange;
+DROP FUNCTION IF EXISTS fn_EmployeeWorkingRule;
+DROP FUNCTION IF EXISTS fn_ClockingZoneTime;
+DROP FUNCTION IF EXISTS fn_DayBreakMinutes;
+DROP FUNCTION IF EXISTS fn_MinutesBeyond;
 DROP PROCEDURE IF EXISTS Clocking_BulkCalculation;
 DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_PagingData;
 DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_Delete;
@@ -130,10 +134,12 @@ END //
 
 -- Recalculates each day from CalculationStartDate (text, such as '01 Mar 2026' or 'yyyy-MM-dd';
 -- default: the earliest clocking) for the chosen employee, or those under the chosen working rule,
--- or everyone: the day's clockings alternate in and out, the pairs give the worked minutes, and an
--- odd count marks a forgotten clocking. Manually adjusted days are kept. Result is '' on success.
+-- or everyone, from the rota and the working rule (Clocking_CalculateRange). Result is '' on
+-- success, else the error.
 CREATE PROCEDURE Clocking_Calculation(WorkingRuleIDref INT, EmployeeIDref INT, CalculationStartDate VARCHAR(50), IsSingleWorkingRule TINYINT(1))
 BEGIN
+    DECLARE msg TEXT;
+    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN GET DIAGNOSTICS CONDITION 1 msg = MESSAGE_TEXT; SELECT msg AS Result; END;
     CALL Clocking_CalculateRange(WorkingRuleIDref, EmployeeIDref,
         COALESCE(fn_ParseDate(CalculationStartDate), STR_TO_DATE(CalculationStartDate, '%d %b %Y')), NULL);
     SELECT '' AS Result;
@@ -143,42 +149,164 @@ END //
 CREATE PROCEDURE Clocking_BulkCalculation(WorkingRuleIDref INT, EmployeeIDref INT, BulkCalculationStartDate DATETIME,
     BulkCalculationEndDate DATETIME, IsSingleWorkingRule TINYINT(1))
 BEGIN
+    DECLARE msg TEXT;
+    DECLARE EXIT HANDLER FOR SQLEXCEPTION BEGIN GET DIAGNOSTICS CONDITION 1 msg = MESSAGE_TEXT; SELECT msg AS Result; END;
     CALL Clocking_CalculateRange(WorkingRuleIDref, EmployeeIDref, BulkCalculationStartDate, BulkCalculationEndDate);
     SELECT '' AS Result;
 END //
 
+-- The working rule the employee works under on day d.
+CREATE FUNCTION fn_EmployeeWorkingRule(emp INT, d DATE) RETURNS INT READS SQL DATA
+RETURN (SELECT w.WorkingRuleIDref FROM EmployeeWorkingRules w WHERE w.EmployeeIDref = emp AND w.IsActive = 1
+           AND IFNULL(w.StartDate, d) <= d AND IFNULL(w.EndDate, d) >= d ORDER BY w.StartDate DESC LIMIT 1) //
+
+-- A clocking as the working rule's zones take it: before the shift start s (within RoundForwardZone),
+-- during the shift, or after its end e (within RoundBackZone) it takes that zone's IN or OUT grace
+-- (within it, the clocking counts as the shift's start or end) and rounding (IN up, OUT down, to that
+-- many minutes). Time in the after-shift zone counts only when IsAfterShiftZoneUse is set (else the
+-- clocking counts as the end). Outside the zones, or with zero or empty settings, it stays as it is.
+CREATE FUNCTION fn_ClockingZoneTime(t DATETIME, isIn TINYINT(1), s DATETIME, e DATETIME, ruleId INT) RETURNS DATETIME READS SQL DATA
+BEGIN
+    DECLARE zone, grace, rounding INT;
+    DECLARE ref DATETIME;
+    SELECT CASE WHEN t BETWEEN s AND e THEN 2
+                WHEN t < s AND t >= s - INTERVAL IFNULL(w.RoundForwardZone, 0) MINUTE THEN 1
+                WHEN t > e AND t <= e + INTERVAL IFNULL(w.RoundBackZone, 0) MINUTE THEN IF(w.IsAfterShiftZoneUse = 1, 3, 4) END,
+           CASE WHEN t < s THEN IF(isIn, w.BeforeShiftINClockingGrace, w.BeforeShiftOUTClockingGrace)
+                WHEN t > e THEN IF(isIn, w.AfterShiftINClockingGrace, w.AfterShiftOUTClockingGrace)
+                ELSE IF(isIn, w.DuringShiftINClockingGrace, w.DuringShiftOUTClockingGrace) END,
+           CASE WHEN t < s THEN IF(isIn, w.BeforeShiftINClockingRounding, w.BeforeShiftOUTClockingRounding)
+                WHEN t > e THEN IF(isIn, w.AfterShiftINClockingRounding, w.AfterShiftOUTClockingRounding)
+                ELSE IF(isIn, w.DuringShiftINClockingRounding, w.DuringShiftOUTClockingRounding) END
+      INTO zone, grace, rounding FROM WorkingRules w WHERE w.WorkingRuleID = ruleId;
+    IF zone IS NULL THEN
+        RETURN t;
+    ELSEIF zone = 4 THEN
+        RETURN e;
+    END IF;
+    SET ref = IF(zone = 1 OR (zone = 2 AND isIn), s, e);
+    IF ABS(TIMESTAMPDIFF(SECOND, t, ref)) <= IFNULL(grace, 0) * 60 THEN
+        RETURN ref;
+    ELSEIF rounding > 0 THEN
+        RETURN DATE(t) + INTERVAL IF(isIn, CEIL(TIME_TO_SEC(t) / (rounding * 60)), FLOOR(TIME_TO_SEC(t) / (rounding * 60))) * rounding MINUTE;
+    END IF;
+    RETURN t;
+END //
+
+-- The breaks of a shift day for the minutes worked: the shift's own breaks where it has them, else the
+-- working rule's (none when the shift ignores the break rule). A break counts once AfterWorkedMinutes
+-- (for a shift's break: the minutes from the shift start to the break) are worked, with its
+-- BreakMinutes, or the WorkingRuleBreakDetails' DeductMinutes where the worked minutes fall in
+-- FromMinutes-ToMinutes. unpaid = 1 gives the unpaid breaks alone, 0 all that are allowed.
+CREATE FUNCTION fn_DayBreakMinutes(shiftId INT, ignoreRule TINYINT(1), ruleId INT, worked INT, unpaid TINYINT(1)) RETURNS INT READS SQL DATA
+RETURN (SELECT IFNULL(SUM(COALESCE((SELECT d.DeductMinutes FROM WorkingRuleBreakDetails d WHERE d.WorkingRuleIDref = b.ruleId AND d.BreakNo = b.BreakNo
+                  AND worked BETWEEN IFNULL(d.FromMinutes, 0) AND IFNULL(d.ToMinutes, worked) LIMIT 1), IF(worked >= b.afterWorked, b.breakMins, 0))), 0)
+          FROM (SELECT NULL AS ruleId, sb.BreakNo, sb.IsPaid, IFNULL(sb.BreakMinutes, TIMESTAMPDIFF(MINUTE, sb.BreakStartTime, sb.BreakEndTime)) AS breakMins,
+                       IFNULL(MOD(TIME_TO_SEC(TIMEDIFF(TIME(sb.BreakStartTime), TIME(s.StartTime))) DIV 60 + 1440, 1440), 0) AS afterWorked
+                  FROM ShiftScheduleBreaks sb JOIN ShiftSchedules s ON s.ShiftScheduleID = sb.ShiftScheduleIDref WHERE sb.ShiftScheduleIDref = shiftId
+                UNION ALL
+                SELECT rb.WorkingRuleIDref, rb.BreakNo, rb.IsPaid, rb.BreakMinutes, IFNULL(rb.AfterWorkedMinutes, 0)
+                  FROM WorkingRuleBreaks rb
+                 WHERE rb.WorkingRuleIDref = ruleId AND IFNULL(ignoreRule, 0) = 0
+                   AND NOT EXISTS (SELECT 1 FROM ShiftScheduleBreaks x WHERE x.ShiftScheduleIDref = shiftId)) b
+         WHERE unpaid = 0 OR b.IsPaid = 0) //
+
+-- Minutes from a to b beyond the allowed minutes (0 when not beyond or unknown).
+CREATE FUNCTION fn_MinutesBeyond(a DATETIME, b DATETIME, allowed INT) RETURNS INT DETERMINISTIC
+RETURN IF(TIMESTAMPDIFF(MINUTE, a, b) > IFNULL(allowed, 0), TIMESTAMPDIFF(MINUTE, a, b), 0) //
+
+-- The days from fromDate to toDate (open ends: the earliest clocking, no end) of the chosen
+-- employees. Each rostered day (vEmployeeShiftDays, as the planner shows them) is one row on its
+-- shift date, with the clockings whose window it holds: from PhaseHours (else RoundForwardZone)
+-- before the start to the end of the after-shift zone (RoundBackZone); without these, the half of the
+-- day outside the shift on either side, so a night shift is one day. A clocking in no window makes a
+-- day without a shift on its date, paired as it is. The clockings alternate in and out, taken as
+-- the zones say (fn_ClockingZoneTime); the pairs give the worked minutes, less the unpaid breaks not
+-- already clocked out (fn_DayBreakMinutes) for the paid ones. Late, early out (the first IN and last
+-- OUT, and for a split shift those around its second part unless IsFirstClockingisLateMarked /
+-- IsLastClockingisEarlyOutMarked), absent (a past rostered day with no clocking and no booking),
+-- break exceeded and forgotten clockings each give an EmployeeWarnings row. Manually adjusted days
+-- are kept; the others in the range are replaced.
 CREATE PROCEDURE Clocking_CalculateRange(WorkingRuleIDref INT, EmployeeIDref INT, fromDate DATE, toDate DATE)
 BEGIN
     DECLARE startDate DATE DEFAULT IFNULL(fromDate, (SELECT MIN(ClockingDateTime) FROM ActualClockings));
-    DECLARE endDate DATE DEFAULT IFNULL(toDate, '9999-12-31');
-    DROP TEMPORARY TABLE IF EXISTS tmpClockings;
-    CREATE TEMPORARY TABLE tmpClockings AS
-    SELECT a.ActualClockingID, a.EmployeeIDref, DATE(a.ClockingDateTime) AS ShiftDate, a.ClockingDateTime,
-           ROW_NUMBER() OVER (PARTITION BY a.EmployeeIDref, DATE(a.ClockingDateTime) ORDER BY a.ClockingDateTime) AS rn,
-           LAG(a.ClockingDateTime) OVER (PARTITION BY a.EmployeeIDref, DATE(a.ClockingDateTime) ORDER BY a.ClockingDateTime) AS prevAt
-      FROM ActualClockings a
-     WHERE a.ClockingDateTime >= startDate AND DATE(a.ClockingDateTime) <= endDate
-       AND (EmployeeIDref IS NULL OR a.EmployeeIDref = EmployeeIDref)
-       AND (WorkingRuleIDref IS NULL OR a.EmployeeIDref IN
+    DECLARE endDate DATE DEFAULT IFNULL(toDate, '9000-12-31');
+    DECLARE lastId INT DEFAULT (SELECT IFNULL(MAX(EmployeeTimeSheetDetailID), 0) FROM EmployeeTimeSheetDetails);
+    DROP TEMPORARY TABLE IF EXISTS tmpCalcEmp, tmpCalcDays, tmpClockings, tmpCalcClk, tmpCalcTotals;
+    CREATE TEMPORARY TABLE tmpCalcEmp (emp INT PRIMARY KEY) AS
+    SELECT e.EmployeeId AS emp FROM Employee e
+     WHERE (EmployeeIDref IS NULL OR e.EmployeeId = EmployeeIDref)
+       AND (WorkingRuleIDref IS NULL OR e.EmployeeId IN
             (SELECT w.EmployeeIDref FROM EmployeeWorkingRules w WHERE w.WorkingRuleIDref = WorkingRuleIDref AND w.IsActive = 1));
-    UPDATE ActualClockings a JOIN tmpClockings t ON t.ActualClockingID = a.ActualClockingID
-       SET a.ClockingType = IF(t.rn % 2 = 1, 'I', 'O');
-    DELETE d FROM EmployeeTimeSheetDetails d
-     WHERE d.IsManuallyAdjusted = 0 AND d.ShiftDate BETWEEN startDate AND endDate
-       AND d.EmployeeIDref IN (SELECT t.EmployeeIDref FROM tmpClockings t);
-    INSERT INTO EmployeeTimeSheetDetails (EmployeeIDref, WorkingRuleIDref, ShiftDate, FirstIn, LastOut, WorkedMinutes, PaidMinutes, IsForgotten, HasClockingError, ErrorMessage, CalculatedDate)
-    SELECT g.EmployeeIDref,
-           (SELECT w.WorkingRuleIDref FROM EmployeeWorkingRules w WHERE w.EmployeeIDref = g.EmployeeIDref AND w.IsActive = 1
-               AND IFNULL(w.StartDate, g.ShiftDate) <= g.ShiftDate AND IFNULL(w.EndDate, g.ShiftDate) >= g.ShiftDate
-             ORDER BY w.StartDate DESC LIMIT 1),
-           g.ShiftDate, g.FirstIn, g.LastOut, g.Worked, g.Worked, g.Odd, g.Odd, IF(g.Odd = 1, 'Missing clocking', NULL), NOW()
-      FROM (SELECT t.EmployeeIDref, t.ShiftDate, MIN(t.ClockingDateTime) AS FirstIn,
-                   IF(COUNT(*) > 1, MAX(t.ClockingDateTime), NULL) AS LastOut,
-                   SUM(IF(t.rn % 2 = 0, TIMESTAMPDIFF(MINUTE, t.prevAt, t.ClockingDateTime), 0)) AS Worked,
-                   COUNT(*) % 2 AS Odd
-              FROM tmpClockings t GROUP BY t.EmployeeIDref, t.ShiftDate) g
-     WHERE NOT EXISTS (SELECT 1 FROM EmployeeTimeSheetDetails d WHERE d.EmployeeIDref = g.EmployeeIDref AND d.ShiftDate = g.ShiftDate);
-    DROP TEMPORARY TABLE tmpClockings;
+    CREATE TEMPORARY TABLE tmpCalcDays (k INT AUTO_INCREMENT PRIMARY KEY, emp INT, dayDate DATE, shiftId INT, roleId INT, ruleId INT,
+        s DATETIME, e DATETIME, e1 DATETIME, s2 DATETIME, ignoreBreakRule TINYINT(1), ws DATETIME, we DATETIME, KEY (emp, ws));
+    INSERT INTO tmpCalcDays (emp, dayDate, shiftId, roleId, ruleId, s, e, e1, s2, ignoreBreakRule)
+    SELECT v.EmployeeIDref, v.ShiftDate, v.ShiftScheduleID, v.Role, IFNULL(fn_EmployeeWorkingRule(v.EmployeeIDref, v.ShiftDate), v.WorkingRuleIDref),
+           v.ExpectedStartTime, IFNULL(v.ExpectedEndTime2, v.ExpectedEndTime), v.ExpectedEndTime, v.ExpectedStartTime2, v.IsIgnoreBreakRule
+      FROM vEmployeeShiftDays v JOIN tmpCalcEmp t ON t.emp = v.EmployeeIDref
+     WHERE v.ShiftDate BETWEEN startDate - INTERVAL 1 DAY AND endDate + INTERVAL 1 DAY;
+    UPDATE tmpCalcDays d LEFT JOIN WorkingRules w ON w.WorkingRuleID = d.ruleId
+       SET d.ws = d.s - INTERVAL COALESCE(NULLIF(CASE WHEN w.PhaseHours REGEXP '^[0-9]+:[0-9]{2}' THEN TIME_TO_SEC(w.PhaseHours) DIV 60
+                                                     WHEN w.PhaseHours REGEXP '^[0-9]+([.][0-9]+)?$' THEN w.PhaseHours * 60 END, 0),
+                                          NULLIF(w.RoundForwardZone, 0), GREATEST(1440 - TIMESTAMPDIFF(MINUTE, d.s, d.e), 0) DIV 2) MINUTE,
+           d.we = d.e + INTERVAL COALESCE(NULLIF(w.RoundBackZone, 0), GREATEST(1440 - TIMESTAMPDIFF(MINUTE, d.s, d.e), 0) DIV 2) MINUTE;
+    CREATE TEMPORARY TABLE tmpClockings (KEY (k)) AS
+    SELECT a.ActualClockingID AS id, a.EmployeeIDref AS emp, a.ClockingDateTime AS at, CAST(NULL AS SIGNED) AS k
+      FROM ActualClockings a JOIN tmpCalcEmp t ON t.emp = a.EmployeeIDref
+     WHERE a.ClockingDateTime >= startDate - INTERVAL 1 DAY AND a.ClockingDateTime < endDate + INTERVAL 2 DAY;
+    UPDATE tmpClockings c SET c.k = (SELECT d.k FROM tmpCalcDays d WHERE d.emp = c.emp AND c.at BETWEEN d.ws AND d.we
+                                      ORDER BY GREATEST(TIMESTAMPDIFF(SECOND, c.at, d.s), TIMESTAMPDIFF(SECOND, d.e, c.at), 0), d.s LIMIT 1);
+    INSERT INTO tmpCalcDays (emp, dayDate, ruleId)
+    SELECT DISTINCT c.emp, DATE(c.at), fn_EmployeeWorkingRule(c.emp, DATE(c.at)) FROM tmpClockings c WHERE c.k IS NULL;
+    UPDATE tmpClockings c SET c.k = (SELECT d.k FROM tmpCalcDays d WHERE d.emp = c.emp AND d.dayDate = DATE(c.at) AND d.shiftId IS NULL)
+     WHERE c.k IS NULL;
+    CREATE TEMPORARY TABLE tmpCalcClk AS
+    SELECT z.*, LAG(z.adj) OVER (PARTITION BY z.k ORDER BY z.rn) AS prevAdj
+      FROM (SELECT y.*, d.dayDate, fn_ClockingZoneTime(y.at, y.rn % 2, d.s, d.e, d.ruleId) AS adj
+              FROM (SELECT c.id, c.k, c.at, ROW_NUMBER() OVER (PARTITION BY c.k ORDER BY c.at) AS rn FROM tmpClockings c) y
+              JOIN tmpCalcDays d ON d.k = y.k) z;
+    UPDATE ActualClockings a JOIN tmpCalcClk t ON t.id = a.ActualClockingID
+       SET a.ClockingType = IF(t.rn % 2 = 1, 'I', 'O')
+     WHERE t.dayDate BETWEEN startDate AND endDate;
+    CREATE TEMPORARY TABLE tmpCalcTotals (PRIMARY KEY (k)) AS
+    SELECT t.k, MIN(t.at) AS firstIn, IF(COUNT(*) > 1, MAX(t.at), NULL) AS lastOut, COUNT(*) % 2 AS odd,
+           SUM(IF(t.rn % 2 = 0, GREATEST(TIMESTAMPDIFF(MINUTE, t.prevAdj, t.adj), 0), 0)) AS worked,
+           SUM(IF(t.rn % 2 = 1 AND t.rn > 1, GREATEST(TIMESTAMPDIFF(MINUTE, t.prevAdj, t.adj), 0), 0)) AS clockedBreak,
+           MIN(IF(t.rn = 1, t.adj, NULL)) AS firstInAt, IF(COUNT(*) % 2 = 0, MAX(t.adj), NULL) AS lastOutAt,
+           MIN(IF(t.rn % 2 = 1 AND t.adj >= d.e1, t.adj, NULL)) AS secondInAt, MAX(IF(t.rn % 2 = 0 AND t.adj <= d.s2, t.adj, NULL)) AS firstOutAt
+      FROM tmpCalcClk t JOIN tmpCalcDays d ON d.k = t.k GROUP BY t.k;
+    DELETE d FROM EmployeeTimeSheetDetails d JOIN tmpCalcEmp t ON t.emp = d.EmployeeIDref
+     WHERE d.IsManuallyAdjusted = 0 AND d.ShiftDate BETWEEN startDate AND endDate;
+    INSERT INTO EmployeeTimeSheetDetails (EmployeeIDref, WorkingRuleIDref, ShiftDate, ShiftScheduleIDref, RoleIDref, ExpectedStartTime, ExpectedEndTime,
+        FirstIn, LastOut, ExpectedMinutes, WorkedMinutes, BreakMinutes, PaidMinutes, AbsenceMinutes, LateMinutes, EarlyOutMinutes,
+        IsAbsent, IsLate, IsEarlyOut, IsBreakExceeded, IsForgotten, HasClockingError, ErrorMessage, CalculatedDate)
+    SELECT x.emp, x.ruleId, x.dayDate, x.shiftId, x.roleId, x.s, x.e, x.firstIn, x.lastOut, x.expected, x.worked, x.clockedBreak + x.deducted,
+           x.worked - x.deducted, IF(x.absent, x.expected, x.absence), x.late, x.early, x.absent, x.late > 0, x.early > 0,
+           x.allowed > 0 AND x.clockedBreak > x.allowed, x.odd, x.odd, IF(x.odd = 1, 'Missing clocking', NULL), NOW()
+      FROM (SELECT y.*, IF(y.shiftId IS NULL, 0, GREATEST(fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, 1) - y.clockedBreak, 0)) AS deducted,
+                   IF(y.shiftId IS NULL, 0, fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, 0)) AS allowed,
+                   y.shiftId IS NOT NULL AND y.firstIn IS NULL AND y.absence = 0 AS absent,
+                   fn_MinutesBeyond(y.s, y.firstInAt, w.LateAfterMinutes)
+                     + IF(w.IsFirstClockingisLateMarked = 1, 0, fn_MinutesBeyond(y.s2, y.secondInAt, w.LateAfterMinutes)) AS late,
+                   fn_MinutesBeyond(y.lastOutAt, y.e, w.EarlyOutBeforeMinutes)
+                     + IF(w.IsLastClockingisEarlyOutMarked = 1, 0, fn_MinutesBeyond(y.firstOutAt, y.e1, w.EarlyOutBeforeMinutes)) AS early
+              FROM (SELECT d.*, g.firstIn, g.lastOut, g.firstInAt, g.lastOutAt, g.secondInAt, g.firstOutAt, IFNULL(g.odd, 0) AS odd,
+                           IFNULL(g.worked, 0) AS worked, IFNULL(g.clockedBreak, 0) AS clockedBreak,
+                           IFNULL(TIMESTAMPDIFF(MINUTE, d.s, d.e1), 0) + IFNULL(TIMESTAMPDIFF(MINUTE, d.s2, d.e), 0) AS expected,
+                           IFNULL((SELECT SUM(b.BookingMinutes) FROM AbsenceBookings b WHERE b.EmployeeIdref = d.emp AND b.AbsenceDate = d.dayDate), 0) AS absence
+                      FROM tmpCalcDays d LEFT JOIN tmpCalcTotals g ON g.k = d.k
+                     WHERE d.dayDate BETWEEN startDate AND endDate AND (g.k IS NOT NULL OR d.e <= NOW())
+                       AND NOT EXISTS (SELECT 1 FROM EmployeeTimeSheetDetails m WHERE m.EmployeeIDref = d.emp AND m.ShiftDate = d.dayDate)) y
+              LEFT JOIN WorkingRules w ON w.WorkingRuleID = y.ruleId) x;
+    INSERT INTO EmployeeWarnings (EmployeeTimeSheetDetailIDref, EmployeeIDref, ShiftDate, WarningCodeIDref, WarningMinutes, IsClockingError, Description)
+    SELECT d.EmployeeTimeSheetDetailID, d.EmployeeIDref, d.ShiftDate, c.WarningCodeID,
+           CASE c.WarningCodeID WHEN 1 THEN d.AbsenceMinutes WHEN 2 THEN d.LateMinutes WHEN 3 THEN d.EarlyOutMinutes WHEN 4 THEN d.BreakMinutes END,
+           c.WarningCodeID = 5, c.WarningName
+      FROM EmployeeTimeSheetDetails d JOIN WarningCode c
+        ON (c.WarningCodeID = 1 AND d.IsAbsent = 1) OR (c.WarningCodeID = 2 AND d.IsLate = 1) OR (c.WarningCodeID = 3 AND d.IsEarlyOut = 1)
+        OR (c.WarningCodeID = 4 AND d.IsBreakExceeded = 1) OR (c.WarningCodeID = 5 AND d.IsForgotten = 1)
+     WHERE d.EmployeeTimeSheetDetailID > lastId;
+    DROP TEMPORARY TABLE tmpCalcEmp, tmpCalcDays, tmpClockings, tmpCalcClk, tmpCalcTotals;
 END //
 
 -- Opens, for every active leave entitlement, the period (PeriodMonths long, counted from its
