@@ -55,9 +55,10 @@ namespace Tests
         {
             string code = NewCode();
             int company, emp = AddEmployee(code, out company);
-            Sql.Execute("INSERT INTO EmployeeTimeSheetDetails (EmployeeIDref, ShiftDate, IsForgotten, HasClockingError) VALUES (" + emp + ", " + D(Today) + ", 1, 1)");
-            Sql.Execute("INSERT INTO EmployeeWarnings (EmployeeIDref, ShiftDate, WarningCodeIDref, WarningMinutes) VALUES (" + emp + ", " + D(Today) + ", 2, 15)");
+            Sql.Execute("INSERT INTO ShiftSchedules (StartTime, EndTime) VALUES ('2026-03-02 09:00', '2026-03-02 17:00'); INSERT INTO EmployeeShiftSchedules (ShiftScheduleIDref, EmployeeIDref, ShiftDate) VALUES (LAST_INSERT_ID(), "
+                + emp + ", " + D(Today) + "); INSERT INTO ActualClockings (ActualClockingID, EmployeeIDref, ClockingDateTime) VALUES (UUID(), " + emp + ", '" + Today.AddMinutes(555).ToString("yyyy-MM-dd HH:mm") + "')");
             clsEmployeeDAL dal = new clsEmployeeDAL();
+            dal.CalculateClockingData(new clsEmployeeEAL { EmployeeId = emp, CalculationStartDate = Today.ToString("yyyy-MM-dd") });   // late 15 minutes, forgotten clocking
 
             DataRow employee = dal.SelectForReport(0, "", company, 0, "Active", code).Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(code, employee["EmployeeCode"]);

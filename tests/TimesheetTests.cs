@@ -149,6 +149,28 @@ namespace Tests
         }
 
         [Fact]
+        public void MinutesBeyondTheDayAndPeriodTargetsGoToTheOvertimeCategory()
+        {
+            string normal = Sql.Execute("INSERT INTO TimeCategory (CategoryCode, CategoryName) VALUES (CONCAT('N', UUID()), 'NORM'); SELECT LAST_INSERT_ID()").ToString();
+            string overtime = Sql.Execute("INSERT INTO TimeCategory (CategoryCode, CategoryName) VALUES (CONCAT('O', UUID()), 'OT15'); SELECT LAST_INSERT_ID()").ToString();
+            Sql.Execute("UPDATE WorkingRules SET StartDate = '2026-03-02', NormalRateTimeCategoryIDref = " + normal + " WHERE WorkingRuleID = " + rule
+                + "; INSERT INTO WorkingRuleOverTimeTargetsWeekday (WorkingRuleIDref, WeekDay, TargetMinutes, TimeCategoryIDref) SELECT " + rule + ", seq, 480, " + overtime
+                + " FROM seq_2_to_6; INSERT INTO WorkingRuleOverTimeTargets (WorkingRuleIDref, TargetMinutes, TimeCategoryIDref) VALUES (" + rule + ", 2400, " + overtime + ")");
+            Save(Period, false, "08:00", "17:00");   // a day 60 minutes over its target
+            for (int day = 7; day < 12; day++)
+                Save(Period.AddDays(day), false, "08:00", "16:00");
+            Save(Period.AddDays(12), false, "08:00", "10:00");   // Saturday: no day target, 120 minutes over the week's
+
+            dal.CalculateClockingData(Filter());
+
+            clsEmployeeEAL range = Filter();
+            range.FromDate = Period;
+            range.ToDate = Period.AddDays(13);
+            DataTable hours = dal.SelectCategorywiseHours(range, 0).Tables[0];
+            Assert.Equal("NORM 48.00 OT15 3.00", hours.Rows[0]["CategoryName"] + " " + hours.Rows[0]["Hours"] + " " + hours.Rows[1]["CategoryName"] + " " + hours.Rows[1]["Hours"]);
+        }
+
+        [Fact]
         public void RosteredDayWithoutClockingsIsAbsentWithItsWarning()
         {
             Roster("09:00", "17:00", 2);

@@ -16,6 +16,8 @@ DROP FUNCTION IF EXISTS fn_EmployeeWorkingRule;
 DROP FUNCTION IF EXISTS fn_ClockingZoneTime;
 DROP FUNCTION IF EXISTS fn_DayBreakMinutes;
 DROP FUNCTION IF EXISTS fn_MinutesBeyond;
+DROP FUNCTION IF EXISTS fn_PeriodStart;
+DROP PROCEDURE IF EXISTS Clocking_CalculateCategories;
 DROP PROCEDURE IF EXISTS Clocking_BulkCalculation;
 DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_PagingData;
 DROP PROCEDURE IF EXISTS ClockingDeviceConfiguration_Delete;
@@ -197,19 +199,20 @@ END //
 -- working rule's (none when the shift ignores the break rule). A break counts once AfterWorkedMinutes
 -- (for a shift's break: the minutes from the shift start to the break) are worked, with its
 -- BreakMinutes, or the WorkingRuleBreakDetails' DeductMinutes where the worked minutes fall in
--- FromMinutes-ToMinutes. unpaid = 1 gives the unpaid breaks alone, 0 all that are allowed.
-CREATE FUNCTION fn_DayBreakMinutes(shiftId INT, ignoreRule TINYINT(1), ruleId INT, worked INT, unpaid TINYINT(1)) RETURNS INT READS SQL DATA
+-- FromMinutes-ToMinutes. which = -1 gives the unpaid breaks, 0 all that are allowed, a time category
+-- the paid breaks into that category.
+CREATE FUNCTION fn_DayBreakMinutes(shiftId INT, ignoreRule TINYINT(1), ruleId INT, worked INT, which INT) RETURNS INT READS SQL DATA
 RETURN (SELECT IFNULL(SUM(COALESCE((SELECT d.DeductMinutes FROM WorkingRuleBreakDetails d WHERE d.WorkingRuleIDref = b.ruleId AND d.BreakNo = b.BreakNo
                   AND worked BETWEEN IFNULL(d.FromMinutes, 0) AND IFNULL(d.ToMinutes, worked) LIMIT 1), IF(worked >= b.afterWorked, b.breakMins, 0))), 0)
-          FROM (SELECT NULL AS ruleId, sb.BreakNo, sb.IsPaid, IFNULL(sb.BreakMinutes, TIMESTAMPDIFF(MINUTE, sb.BreakStartTime, sb.BreakEndTime)) AS breakMins,
+          FROM (SELECT NULL AS ruleId, NULL AS cat, sb.BreakNo, sb.IsPaid, IFNULL(sb.BreakMinutes, TIMESTAMPDIFF(MINUTE, sb.BreakStartTime, sb.BreakEndTime)) AS breakMins,
                        IFNULL(MOD(TIME_TO_SEC(TIMEDIFF(TIME(sb.BreakStartTime), TIME(s.StartTime))) DIV 60 + 1440, 1440), 0) AS afterWorked
                   FROM ShiftScheduleBreaks sb JOIN ShiftSchedules s ON s.ShiftScheduleID = sb.ShiftScheduleIDref WHERE sb.ShiftScheduleIDref = shiftId
                 UNION ALL
-                SELECT rb.WorkingRuleIDref, rb.BreakNo, rb.IsPaid, rb.BreakMinutes, IFNULL(rb.AfterWorkedMinutes, 0)
+                SELECT rb.WorkingRuleIDref, rb.TimeCategoryIDref, rb.BreakNo, rb.IsPaid, rb.BreakMinutes, IFNULL(rb.AfterWorkedMinutes, 0)
                   FROM WorkingRuleBreaks rb
                  WHERE rb.WorkingRuleIDref = ruleId AND IFNULL(ignoreRule, 0) = 0
                    AND NOT EXISTS (SELECT 1 FROM ShiftScheduleBreaks x WHERE x.ShiftScheduleIDref = shiftId)) b
-         WHERE unpaid = 0 OR b.IsPaid = 0) //
+         WHERE which = 0 OR IF(which = -1, b.IsPaid = 0, b.IsPaid = 1 AND b.cat = which)) //
 
 -- Minutes from a to b beyond the allowed minutes (0 when not beyond or unknown).
 CREATE FUNCTION fn_MinutesBeyond(a DATETIME, b DATETIME, allowed INT) RETURNS INT DETERMINISTIC
@@ -238,6 +241,8 @@ BEGIN
      WHERE (EmployeeIDref IS NULL OR e.EmployeeId = EmployeeIDref)
        AND (WorkingRuleIDref IS NULL OR e.EmployeeId IN
             (SELECT w.EmployeeIDref FROM EmployeeWorkingRules w WHERE w.WorkingRuleIDref = WorkingRuleIDref AND w.IsActive = 1));
+    SET startDate = LEAST(startDate, IFNULL((SELECT MIN(fn_PeriodStart(r.rule, startDate)) FROM (SELECT fn_EmployeeWorkingRule(t.emp, startDate) AS rule FROM tmpCalcEmp t) r
+                                              WHERE EXISTS (SELECT 1 FROM WorkingRuleOverTimeTargets o WHERE o.WorkingRuleIDref = r.rule)), startDate));
     CREATE TEMPORARY TABLE tmpCalcDays (k INT AUTO_INCREMENT PRIMARY KEY, emp INT, dayDate DATE, shiftId INT, roleId INT, ruleId INT,
         s DATETIME, e DATETIME, e1 DATETIME, s2 DATETIME, ignoreBreakRule TINYINT(1), ws DATETIME, we DATETIME, KEY (emp, ws));
     INSERT INTO tmpCalcDays (emp, dayDate, shiftId, roleId, ruleId, s, e, e1, s2, ignoreBreakRule)
@@ -283,7 +288,7 @@ BEGIN
     SELECT x.emp, x.ruleId, x.dayDate, x.shiftId, x.roleId, x.s, x.e, x.firstIn, x.lastOut, x.expected, x.worked, x.clockedBreak + x.deducted,
            x.worked - x.deducted, IF(x.absent, x.expected, x.absence), x.late, x.early, x.absent, x.late > 0, x.early > 0,
            x.allowed > 0 AND x.clockedBreak > x.allowed, x.odd, x.odd, IF(x.odd = 1, 'Missing clocking', NULL), NOW()
-      FROM (SELECT y.*, IF(y.shiftId IS NULL, 0, GREATEST(fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, 1) - y.clockedBreak, 0)) AS deducted,
+      FROM (SELECT y.*, IF(y.shiftId IS NULL, 0, GREATEST(fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, -1) - y.clockedBreak, 0)) AS deducted,
                    IF(y.shiftId IS NULL, 0, fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, 0)) AS allowed,
                    y.shiftId IS NOT NULL AND y.firstIn IS NULL AND y.absence = 0 AS absent,
                    fn_MinutesBeyond(y.s, y.firstInAt, w.LateAfterMinutes)
@@ -306,7 +311,87 @@ BEGIN
         ON (c.WarningCodeID = 1 AND d.IsAbsent = 1) OR (c.WarningCodeID = 2 AND d.IsLate = 1) OR (c.WarningCodeID = 3 AND d.IsEarlyOut = 1)
         OR (c.WarningCodeID = 4 AND d.IsBreakExceeded = 1) OR (c.WarningCodeID = 5 AND d.IsForgotten = 1)
      WHERE d.EmployeeTimeSheetDetailID > lastId;
+    CALL Clocking_CalculateCategories(lastId);
     DROP TEMPORARY TABLE tmpCalcEmp, tmpCalcDays, tmpClockings, tmpCalcClk, tmpCalcTotals;
+END //
+
+-- The pay period of working rule r that holds day d starts on this day.
+CREATE FUNCTION fn_PeriodStart(r INT, d DATE) RETURNS DATE READS SQL DATA
+RETURN (SELECT IF(t.NoOfDays IS NULL, DATE(w.StartDate) + INTERVAL TIMESTAMPDIFF(MONTH, w.StartDate, d) DIV t.NoOfMonths * t.NoOfMonths MONTH,
+                  DATE(w.StartDate) + INTERVAL FLOOR(DATEDIFF(d, w.StartDate) / t.NoOfDays) * t.NoOfDays DAY)
+          FROM WorkingRules w JOIN PayrollPeriodType t ON t.PayrollPeriodTypeID = w.PayrollPeriodTypeID WHERE w.WorkingRuleID = r) //
+
+-- The time categories of the days Clocking_CalculateRange wrote (ids above lastId): minutes worked in
+-- a time band (WorkingRuleOverTimeTargetTimebands) and paid breaks with a category go to theirs; the
+-- rest of the paid minutes go to the rule's normal rate category up to the day's target and beyond
+-- it, tier by tier (TargetNo), to the target's category. The day's targets are the shift day's own
+-- (ShiftDayWiseOvertimeTargets), else the shift's, else the rule's for the weekday. The normal
+-- minutes of the pay period then count against the rule's period targets (WorkingRuleOverTimeTargets),
+-- beyond which they go to the target's category. OvertimeMinutes is what went beyond the targets.
+CREATE PROCEDURE Clocking_CalculateCategories(lastId INT)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpCalcCat, tmpCalcRest;
+    CREATE TEMPORARY TABLE tmpCalcCat (id INT, cat INT, minutes INT, overtime TINYINT(1));
+    INSERT INTO tmpCalcCat
+    SELECT d.EmployeeTimeSheetDetailID, b.TimeCategoryIDref, SUM(GREATEST(TIMESTAMPDIFF(MINUTE,
+               GREATEST(c.prevAdj, TIMESTAMP(d.ShiftDate + INTERVAL o.seq DAY, b.FromTime)),
+               LEAST(c.adj, TIMESTAMP(d.ShiftDate + INTERVAL o.seq DAY, b.FromTime)
+                   + INTERVAL MOD(TIME_TO_SEC(TIMEDIFF(b.ToTime, b.FromTime)) DIV 60 + 1439, 1440) + 1 MINUTE)), 0)), 0
+      FROM EmployeeTimeSheetDetails d
+      JOIN tmpCalcDays k ON k.emp = d.EmployeeIDref AND k.dayDate = d.ShiftDate AND k.shiftId <=> d.ShiftScheduleIDref
+      JOIN tmpCalcClk c ON c.k = k.k AND c.rn % 2 = 0
+      JOIN WorkingRuleOverTimeTargetTimebands b ON b.WorkingRuleIDref = d.WorkingRuleIDref AND b.TimeCategoryIDref IS NOT NULL
+      JOIN seq_0_to_1 o ON b.WeekDay IS NULL OR b.WeekDay = DAYOFWEEK(d.ShiftDate + INTERVAL o.seq DAY)
+     WHERE d.EmployeeTimeSheetDetailID > lastId
+     GROUP BY d.EmployeeTimeSheetDetailID, b.TimeCategoryIDref
+    UNION ALL
+    SELECT d.EmployeeTimeSheetDetailID, r.cat, fn_DayBreakMinutes(d.ShiftScheduleIDref, s.IsIgnoreBreakRule, d.WorkingRuleIDref, d.WorkedMinutes, r.cat), 0
+      FROM EmployeeTimeSheetDetails d JOIN ShiftSchedules s ON s.ShiftScheduleID = d.ShiftScheduleIDref
+      JOIN (SELECT DISTINCT rb.WorkingRuleIDref, rb.TimeCategoryIDref AS cat FROM WorkingRuleBreaks rb WHERE rb.IsPaid = 1 AND rb.TimeCategoryIDref IS NOT NULL) r
+        ON r.WorkingRuleIDref = d.WorkingRuleIDref
+     WHERE d.EmployeeTimeSheetDetailID > lastId;
+    CREATE TEMPORARY TABLE tmpCalcRest AS
+    SELECT d.EmployeeTimeSheetDetailID AS id, d.EmployeeIDref AS emp, d.ShiftDate, d.ShiftScheduleIDref AS shiftId, d.WorkingRuleIDref AS rule,
+           fn_PeriodStart(d.WorkingRuleIDref, d.ShiftDate) AS periodStart,
+           GREATEST(d.PaidMinutes - IFNULL((SELECT SUM(c.minutes) FROM tmpCalcCat c WHERE c.id = d.EmployeeTimeSheetDetailID), 0), 0) AS rest, 0 AS daily
+      FROM EmployeeTimeSheetDetails d WHERE d.EmployeeTimeSheetDetailID > lastId;
+    INSERT INTO tmpCalcCat
+    SELECT x.id, x.cat, GREATEST(LEAST(x.rest, IFNULL(x.nextTarget, x.rest)) - x.target, 0), 1
+      FROM (SELECT g.id, g.rest, g.cat, g.target, LEAD(g.target) OVER (PARTITION BY g.id ORDER BY g.TargetNo) AS nextTarget
+              FROM (SELECT r.id, r.rest, t.TargetNo, t.TargetMinutes AS target, t.TimeCategoryIDref AS cat
+                      FROM tmpCalcRest r JOIN ShiftDayWiseOvertimeTargets t ON t.EmployeeIDref = r.emp AND t.ShiftDate = r.ShiftDate
+                    UNION ALL
+                    SELECT r.id, r.rest, t.TargetNo, t.TargetMinutes, t.TimeCategoryIDref
+                      FROM tmpCalcRest r JOIN ShiftScheduleOverTimeTargets t ON t.ShiftScheduleIDref = r.shiftId
+                     WHERE NOT EXISTS (SELECT 1 FROM ShiftDayWiseOvertimeTargets x WHERE x.EmployeeIDref = r.emp AND x.ShiftDate = r.ShiftDate)
+                    UNION ALL
+                    SELECT r.id, r.rest, t.TargetNo, t.TargetMinutes, t.TimeCategoryIDref
+                      FROM tmpCalcRest r JOIN WorkingRuleOverTimeTargetsWeekday t ON t.WorkingRuleIDref = r.rule AND t.WeekDay = DAYOFWEEK(r.ShiftDate)
+                     WHERE NOT EXISTS (SELECT 1 FROM ShiftDayWiseOvertimeTargets x WHERE x.EmployeeIDref = r.emp AND x.ShiftDate = r.ShiftDate)
+                       AND NOT EXISTS (SELECT 1 FROM ShiftScheduleOverTimeTargets x WHERE x.ShiftScheduleIDref = r.shiftId)) g) x;
+    UPDATE tmpCalcRest r SET r.daily = IFNULL((SELECT SUM(c.minutes) FROM tmpCalcCat c WHERE c.id = r.id AND c.overtime = 1), 0);
+    INSERT INTO tmpCalcCat
+    SELECT x.id, x.cat, GREATEST(LEAST(x.done + x.normal, IFNULL(x.nextTarget, x.done + x.normal)) - GREATEST(x.done, x.target), 0), 1
+      FROM (SELECT p.id, p.normal, p.done, t.TimeCategoryIDref AS cat, t.TargetMinutes AS target,
+                   LEAD(t.TargetMinutes) OVER (PARTITION BY p.id ORDER BY t.TargetNo) AS nextTarget
+              FROM (SELECT r.id, r.rule, r.rest - r.daily AS normal,
+                           SUM(r.rest - r.daily) OVER (PARTITION BY r.emp, r.rule, r.periodStart ORDER BY r.ShiftDate, r.id) - (r.rest - r.daily) AS done
+                      FROM tmpCalcRest r) p
+              JOIN WorkingRuleOverTimeTargets t ON t.WorkingRuleIDref = p.rule) x;
+    INSERT INTO tmpCalcCat
+    SELECT r.id, w.NormalRateTimeCategoryIDref, r.rest, 0 FROM tmpCalcRest r JOIN WorkingRules w ON w.WorkingRuleID = r.rule
+     WHERE w.NormalRateTimeCategoryIDref IS NOT NULL;
+    INSERT INTO tmpCalcCat SELECT c.id, w.NormalRateTimeCategoryIDref, -SUM(c.minutes), 0
+      FROM tmpCalcCat c JOIN tmpCalcRest r ON r.id = c.id JOIN WorkingRules w ON w.WorkingRuleID = r.rule
+     WHERE c.overtime = 1 AND w.NormalRateTimeCategoryIDref IS NOT NULL GROUP BY c.id, w.NormalRateTimeCategoryIDref;
+    UPDATE EmployeeTimeSheetDetails d JOIN (SELECT c.id, SUM(c.minutes) AS overtime FROM tmpCalcCat c WHERE c.overtime = 1 GROUP BY c.id) o
+        ON o.id = d.EmployeeTimeSheetDetailID
+       SET d.OvertimeMinutes = o.overtime;
+    INSERT INTO EmployeeClockingCategories (EmployeeTimeSheetDetailIDref, EmployeeIDref, ShiftDate, TimeCategoryIDref, RoleIDref, Minutes)
+    SELECT d.EmployeeTimeSheetDetailID, d.EmployeeIDref, d.ShiftDate, c.cat, d.RoleIDref, SUM(c.minutes)
+      FROM tmpCalcCat c JOIN EmployeeTimeSheetDetails d ON d.EmployeeTimeSheetDetailID = c.id
+     WHERE c.cat IS NOT NULL GROUP BY c.id, c.cat HAVING SUM(c.minutes) > 0;
+    DROP TEMPORARY TABLE tmpCalcCat, tmpCalcRest;
 END //
 
 -- Opens, for every active leave entitlement, the period (PeriodMonths long, counted from its
