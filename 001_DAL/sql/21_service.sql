@@ -220,9 +220,9 @@ RETURN IF(TIMESTAMPDIFF(MINUTE, a, b) > IFNULL(allowed, 0), TIMESTAMPDIFF(MINUTE
 
 -- The days from fromDate to toDate (open ends: the earliest clocking, no end) of the chosen
 -- employees. Each rostered day (vEmployeeShiftDays, as the planner shows them) is one row on its
--- shift date, with the clockings whose window it holds: from PhaseHours (else RoundForwardZone)
--- before the start to the end of the after-shift zone (RoundBackZone); without these, the half of the
--- day outside the shift on either side, so a night shift is one day. A clocking in no window makes a
+-- shift date, with the clockings whose window it holds: from PhaseHours before the start (else the
+-- zone before the start, RoundForwardZone) to the end of the after-shift zone (RoundBackZone), a zone
+-- reaching at least half of the day outside the shift, so a night shift is one day. A clocking in no window makes a
 -- day without a shift on its date, paired as it is. The clockings alternate in and out, taken as
 -- the zones say (fn_ClockingZoneTime); the pairs give the worked minutes, less the unpaid breaks not
 -- already clocked out (fn_DayBreakMinutes) for the paid ones. Late, early out (the first IN and last
@@ -253,8 +253,8 @@ BEGIN
     UPDATE tmpCalcDays d LEFT JOIN WorkingRules w ON w.WorkingRuleID = d.ruleId
        SET d.ws = d.s - INTERVAL COALESCE(NULLIF(CASE WHEN w.PhaseHours REGEXP '^[0-9]+:[0-9]{2}' THEN TIME_TO_SEC(w.PhaseHours) DIV 60
                                                      WHEN w.PhaseHours REGEXP '^[0-9]+([.][0-9]+)?$' THEN w.PhaseHours * 60 END, 0),
-                                          NULLIF(w.RoundForwardZone, 0), GREATEST(1440 - TIMESTAMPDIFF(MINUTE, d.s, d.e), 0) DIV 2) MINUTE,
-           d.we = d.e + INTERVAL COALESCE(NULLIF(w.RoundBackZone, 0), GREATEST(1440 - TIMESTAMPDIFF(MINUTE, d.s, d.e), 0) DIV 2) MINUTE;
+                                          GREATEST(IFNULL(w.RoundForwardZone, 0), (1440 - TIMESTAMPDIFF(MINUTE, d.s, d.e)) DIV 2, 0)) MINUTE,
+           d.we = d.e + INTERVAL GREATEST(IFNULL(w.RoundBackZone, 0), (1440 - TIMESTAMPDIFF(MINUTE, d.s, d.e)) DIV 2, 0) MINUTE;
     CREATE TEMPORARY TABLE tmpClockings (KEY (k)) AS
     SELECT a.ActualClockingID AS id, a.EmployeeIDref AS emp, a.ClockingDateTime AS at, CAST(NULL AS SIGNED) AS k
       FROM ActualClockings a JOIN tmpCalcEmp t ON t.emp = a.EmployeeIDref
