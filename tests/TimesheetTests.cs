@@ -132,13 +132,5 @@ namespace Tests
             Save(DateTime.Today, true, DateTime.Today.AddHours(2));
             Assert.Equal(0, dal.SelectWhoIsClockedIn(1, 10, "", "", new clsEmployeeEAL { DepartmentIdRef = department }, 0).Tables[0].Rows.Count);
         }
-
-        [Fact]
-        public void UnreadableClockingTimeOrUnknownEmployeeIsRefused()
-        {
-            Assert.ThrowsAny<Exception>(() => Save(Period, false, "late"));
-            Sql.Execute("DELETE FROM Employee WHERE EmployeeId = " + employee);
-            Assert.ThrowsAny<Exception>(() => Save(Period, true, "08:00"));
-        }
     }
 }

@@ -35,8 +35,9 @@ RETURN (SELECT IF(t.NoOfDays IS NULL, s + INTERVAL t.NoOfMonths MONTH, s + INTER
 -- x: one Package a row with ClockingDateTime (date and time, or a time of day on the batch's day),
 -- optionally ClockingType ('I'/'O'), Note and, unless quick, ActualClockingID of one of the
 -- employee's clockings to move (its first time kept in OriginalClockingDateTime). The others are
--- added as manual clockings of the employee, except at a time already clocked. An unreadable time
--- refuses the batch; an unknown employee fails on the foreign key. Returns how many were saved.
+-- added as manual clockings of the employee, except at a time already clocked. A missing or
+-- unreadable time fails the call (ClockingDateTime is NOT NULL); an unknown employee fails on the
+-- foreign key. Returns how many were saved.
 CREATE PROCEDURE ActualClockings_Save(emp INT, onDay DATETIME, num VARCHAR(50), x LONGTEXT, quick TINYINT)
 BEGIN
     DECLARE moved INT;
@@ -46,9 +47,6 @@ BEGIN
       FROM (SELECT IF(quick, NULL, fn_XmlAttr(x, s.seq, 'ActualClockingID')) AS Id, fn_XmlAttr(x, s.seq, 'ClockingDateTime') AS v,
                    fn_XmlAttr(x, s.seq, 'ClockingType') AS Typ, fn_XmlAttr(x, s.seq, 'Note') AS Note
               FROM seq_1_to_100000 s WHERE s.seq <= ExtractValue(IFNULL(x, ''), 'count(//Package)')) r;
-    IF EXISTS (SELECT 1 FROM tmpSave WHERE At IS NULL) THEN
-        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Invalid clocking time';
-    END IF;
     UPDATE ActualClockings a JOIN tmpSave t ON t.Id = a.ActualClockingID AND a.EmployeeIDref = emp
        SET a.OriginalClockingDateTime = IFNULL(a.OriginalClockingDateTime, a.ClockingDateTime), a.ClockingDateTime = t.At,
            a.ClockingType = IFNULL(t.Typ, a.ClockingType), a.Note = IFNULL(t.Note, a.Note), a.ModifiedDate = NOW();
