@@ -6,7 +6,7 @@
 
 SET FOREIGN_KEY_CHECKS = 0;
 DROP TABLE IF EXISTS ErrorLog, ScheduleReportParameters, ScheduleReportEmail, EmailTemplate, SystemSettings,
-    LicenseInfo, EmployeeLoginLog, UserLoginLog, UserRightsDetail, Menu, UserGrade, UserDesignation,
+    LicenseInfo, UserRightsDetail, Menu, UserGrade, UserDesignation,
     UserDepartment, UserBranch, UserCompany, Users, EmployeeWarnings, EmployeeClockingCategories,
     EmployeeTimeSheetDetails, EmployeeTimeSheet, ActualClockings, InvalidClockings, OriginalClockings,
     ClockingDataStatus, ClockingDeviceTemplateManagement, EmployeeDeviceConfiguration,
@@ -18,7 +18,7 @@ DROP TABLE IF EXISTS ErrorLog, ScheduleReportParameters, ScheduleReportEmail, Em
     WorkingRuleOverTimeTargetTimebands, WorkingRuleOverTimeTargetsWeekday, WorkingRuleOverTimeTargets,
     WorkingRuleOverTimeOptions, WorkingRuleBreakDetails, WorkingRuleBreaks, WorkingRules, TimeCategory,
     Role, PayrollCalendar, PayrollPeriodType, Grade, Designation, CompanyDepartment, Department, Branch,
-    CompanyCalculationDate, Company, Temp_Date;
+    CompanyCalculationDate, Company;
 SET FOREIGN_KEY_CHECKS = 1;
 
 -- ---------------------------------------------------------------- organisation
@@ -636,8 +636,7 @@ CREATE TABLE ClockingDataStatus (
     ClockingDeviceConfigurationIDref INT NULL,
     TotalRecords INT NOT NULL DEFAULT 0,
     ValidRecords INT NOT NULL DEFAULT 0,
-    InvalidRecords INT NOT NULL DEFAULT 0,
-    CreatedBy INT NULL
+    InvalidRecords INT NOT NULL DEFAULT 0
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- Raw clockings as read from terminals / files (OriginalClockingID is the reader's GUID text).
@@ -847,25 +846,6 @@ CREATE TABLE UserRightsDetail (
     FOREIGN KEY (MenuIdRef) REFERENCES Menu (MenuId) ON DELETE CASCADE
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
-CREATE TABLE UserLoginLog (
-    UserLoginLogID INT AUTO_INCREMENT PRIMARY KEY,
-    UserIdRef INT NULL,
-    UserName VARCHAR(100) NULL,
-    LoginDateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-    IsSuccess TINYINT(1) NOT NULL DEFAULT 0,
-    FOREIGN KEY (UserIdRef) REFERENCES Users (UserId) ON DELETE CASCADE
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
--- Employee portal / mobile logins (the credentials are Employee.UserName/Password).
-CREATE TABLE EmployeeLoginLog (
-    EmployeeLoginLogID INT AUTO_INCREMENT PRIMARY KEY,
-    EmployeeIDref INT NULL,
-    UserName VARCHAR(100) NULL,
-    LoginDateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-    IsSuccess TINYINT(1) NOT NULL DEFAULT 0,
-    FOREIGN KEY (EmployeeIDref) REFERENCES Employee (EmployeeId) ON DELETE CASCADE
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
 -- ---------------------------------------------------------------- licence, settings, e-mail, errors
 -- Filled only by LicenseInfo_Registration; values arrive as (encrypted) text. No row is seeded.
 CREATE TABLE LicenseInfo (
@@ -929,7 +909,6 @@ CREATE TABLE ScheduleReportEmail (
     EmailRecipient TEXT NULL,
     IsScheduleReportSend TINYINT(1) NOT NULL DEFAULT 0,
     LastMailSendTime DATETIME NULL,   -- read as LastEmailSendDate by clsEmployeeEAL
-    NextEmailSendDate DATETIME NULL,
     CreatedBy INT NULL, CreatedDate DATETIME NULL, ModifiedBy INT NULL, ModifiedDate DATETIME NULL
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
@@ -954,9 +933,4 @@ CREATE TABLE ErrorLog (
     QueryString TEXT NULL,
     PostData TEXT NULL,
     SessionInfo TEXT NULL
-) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
-
--- Scratch list of dates (Temp_Date procedure: dates of a period for the calculation and reports).
-CREATE TABLE Temp_Date (
-    dtDate DATETIME NOT NULL PRIMARY KEY
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
