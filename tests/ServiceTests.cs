@@ -21,12 +21,12 @@ namespace Tests
             string key = "LastPingDateTime_for_" + configId;
             if (!clsCommon.CheckAppSettingKeyExist(key))
                 clsCommon.AddAppSettingKey(key, "");
-            clsCommon.ReadClockingDeviceData(2, 1, "127.0.0.2", "", "5005", new DateTime(2026, 3, 1), configId, DateTime.Now, "");
+            DateTime polled = DateTime.Now;
+            clsCommon.ReadClockingDeviceData(2, 1, "127.0.0.2", "", "5005", new DateTime(2026, 3, 1), configId, polled, "");
 
             Assert.Equal(2L, Sql.Execute("SELECT COUNT(*) FROM ActualClockings a JOIN Employee e ON e.EmployeeId = a.EmployeeIDref WHERE e.ClockingNumber = '" + number + "'"));
             Assert.Equal(1L, Sql.Execute("SELECT COUNT(*) FROM InvalidClockings WHERE ClockingDeviceConfigurationIDref = " + configId));
-            Assert.True(clsCommon.CheckAppSettingKeyExist(key));
-            Assert.NotEmpty(clsCommon.GetAppSettingKey(key));
+            Assert.Equal(polled.ToString("yyyy-MM-dd HH:mm:ss"), clsCommon.GetAppSettingKey(key));
         }
     
         static string NewEmployee()
