@@ -189,21 +189,22 @@ BEGIN
     DROP TEMPORARY TABLE tmpAbsDays;
 END //
 
+-- BookingInTime is the "HH:mm" text (blank = none), kept as that time of 1 Jan 1900.
 CREATE PROCEDURE AbsenceBookings_Booking(AbsenceBookingHeaderID INT, AbsenceBookingHeaderRequestID INT, AbsenceCodeIDref INT, FromDate DATETIME,
-    ToDate DATETIME, BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime DATETIME, Note TEXT, CreatedBy INT,
+    ToDate DATETIME, BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime VARCHAR(20), Note TEXT, CreatedBy INT,
     CreatedDate DATETIME, XMLEmployeeDetail LONGTEXT)
 BEGIN
     CALL Absence_Save(0, AbsenceBookingHeaderID, AbsenceBookingHeaderRequestID, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay,
-        IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate, XMLEmployeeDetail);
+        IsHalfDay, TIMESTAMP('1900-01-01', TIME(NULLIF(BookingInTime, ''))), Note, CreatedBy, CreatedDate, XMLEmployeeDetail);
 END //
 
--- A new or changed request is pending (Status 1).
+-- A new or changed request is pending (Status 1). BookingInTime as for AbsenceBookings_Booking.
 CREATE PROCEDURE AbsenceBookings_Booking_ForLeaveRequests(AbsenceBookingHeaderID INT, AbsenceCodeIDref INT, FromDate DATETIME, ToDate DATETIME,
-    BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime DATETIME, Note TEXT, CreatedBy INT, CreatedDate DATETIME,
+    BookingOption BIGINT, IsFullDay TINYINT(1), IsHalfDay TINYINT(1), BookingInTime VARCHAR(20), Note TEXT, CreatedBy INT, CreatedDate DATETIME,
     XMLEmployeeDetail LONGTEXT)
 BEGIN
     CALL Absence_Save(1, AbsenceBookingHeaderID, NULL, AbsenceCodeIDref, FromDate, ToDate, BookingOption, IsFullDay,
-        IsHalfDay, BookingInTime, Note, CreatedBy, CreatedDate, XMLEmployeeDetail);
+        IsHalfDay, TIMESTAMP('1900-01-01', TIME(NULLIF(BookingInTime, ''))), Note, CreatedBy, CreatedDate, XMLEmployeeDetail);
 END //
 
 -- Removes the booking with its days; a request it came from is pending again.
@@ -246,6 +247,7 @@ BEGIN
 END //
 
 -- One page of bookings ('B') or requests ('R', with booked ones) per header and employee, filtered, then the count.
+-- A booked request's row carries the request's header id and the employee's first request day id.
 CREATE PROCEDURE Absence_List(Src CHAR(1), UserIdRef INT, FromDate DATETIME, ToDate DATETIME, Employee VARCHAR(200), EmployeeId INT,
     CompanyIdRef INT, BranchIdRef INT, DepartmentIdRef INT, DesignationIdRef INT, GradeIdRef INT, AbsenceCodeList TEXT, Status INT,
     PageIndex INT, PageRecord INT, SortExpression VARCHAR(100), SortDirection VARCHAR(10))
@@ -254,7 +256,10 @@ BEGIN
     DECLARE skipRows INT DEFAULT (GREATEST(IFNULL(PageIndex, 1), 1) - 1) * n;
     DROP TEMPORARY TABLE IF EXISTS tmpAbsList;
     CREATE TEMPORARY TABLE tmpAbsList AS
-    SELECT v.AbsenceBookingHeaderID, MIN(v.AbsenceBookingID) AS AbsenceBookingID, v.EmployeeIdref, e.EmployeeCode,
+    SELECT IF(Src = 'R', IFNULL(v.AbsenceBookingHeaderRequestID, v.AbsenceBookingHeaderID), v.AbsenceBookingHeaderID) AS AbsenceBookingHeaderID,
+           IF(Src = 'R' AND v.Source = 'B', (SELECT MIN(r.AbsenceBookingID) FROM LeaveRequests r
+               WHERE r.AbsenceBookingHeaderIDref = v.AbsenceBookingHeaderRequestID AND r.EmployeeIdref = v.EmployeeIdref), MIN(v.AbsenceBookingID)) AS AbsenceBookingID,
+           v.EmployeeIdref, e.EmployeeCode,
            CONCAT(e.FirstName, ' ', e.LastName) AS EmployeeName, v.AbsenceCodeIDref, a.AbsenceCode, a.Description, a.DisplayColor,
            v.FromDate, v.ToDate, v.BookingOption, v.BookingInTime, v.Note, MIN(v.Status) AS Status,
            SUM(IF(v.IsHalfDay = 1, 0.5, 1)) AS Days, SUM(IFNULL(v.BookingMinutes, 0)) AS BookingMinutes, MAX(v.CreatedDate) AS CreatedDate
@@ -354,8 +359,8 @@ END //
 
 -- Per employee in the comma list and leave entitlement active in StartDate..EndDate: the entitlement of its periods
 -- overlapping the range (with carried forward; the yearly entitlement when none is generated), the leave taken in the
--- range (fn_LeaveTaken) and the balance. CurrentBookingHours (the booking being made) comes back in hours.
-CREATE PROCEDURE EmployeeLeaves_SelectByEmployeeIdList(EmployeeIDList TEXT, StartDate DATETIME, EndDate DATETIME, CurrentBookingHours DATETIME)
+-- range (fn_LeaveTaken) and the balance. CurrentBookingHours (the booking being made, "HH:mm" text, blank = none) comes back in hours.
+CREATE PROCEDURE EmployeeLeaves_SelectByEmployeeIdList(EmployeeIDList TEXT, StartDate DATETIME, EndDate DATETIME, CurrentBookingHours VARCHAR(20))
 BEGIN
     SELECT t.*, t.Entitlement - t.Taken AS Balance FROM (
         SELECT l.EmployeeLeaveID, l.EmployeeIDref, l.AbsenceCodeIDref, a.AbsenceCode, a.Description, l.EntitlementUnit,
@@ -363,7 +368,7 @@ BEGIN
                         WHERE p.EmployeeLeaveIDref = l.EmployeeLeaveID AND p.PeriodStartDate <= DATE(EndDate) AND p.PeriodEndDate >= DATE(StartDate)),
                       IFNULL(l.Entitlement, 0)) AS Entitlement,
                fn_LeaveTaken(l.EmployeeIDref, l.AbsenceCodeIDref, l.EntitlementUnit, DATE(StartDate), DATE(EndDate)) AS Taken,
-               TIME_TO_SEC(CurrentBookingHours) / 3600 AS CurrentBookingHours
+               TIME_TO_SEC(NULLIF(CurrentBookingHours, '')) / 3600 AS CurrentBookingHours
           FROM EmployeeLeaves l LEFT JOIN AbsenceCode a ON a.AbsenceCodeId = l.AbsenceCodeIDref
          WHERE FIND_IN_SET(l.EmployeeIDref, REPLACE(EmployeeIDList, ' ', '')) AND l.IsActive = 1
            AND IFNULL(l.StartDate, StartDate) <= EndDate AND IFNULL(l.EndDate, EndDate) >= StartDate) t

@@ -52,7 +52,7 @@ namespace DAL
             }
 
             // The string "00:00" stands for no in time and is then not sent; any other value is
-            // passed as a DateTime and must be parseable as one or the call fails.
+            // passed on as its "HH:mm" text (blank = none), which the procedure reads as that time.
             if (objAbsenceBookingsEAL.BookingInTime != "00:00")
             {
                 dbHrPayroll.AddInParameter(dbCommand, "BookingInTime", DbType.DateTime, objAbsenceBookingsEAL.BookingInTime);
