@@ -93,19 +93,40 @@ namespace Tests
         }
 
         [Fact]
-        public void RejectedLeaveRequestNoLongerCounts()
+        public void HourBookingKeepsItsMinutes()
+        {
+            decimal code = AddCode(NewCode()), emp = AddEmployee(code);
+            clsAbsenceBookingsEAL hours = Booking(code);
+            hours.ToDate = From; hours.BookingOption = 3; hours.IsFullDay = false; hours.BookingInTime = "02:30";
+            new clsAbsenceBookingsDAL().Booking(hours, Employees(emp));
+
+            DataRow row = new clsAbsenceBookingsDAL().SelectBookedAbsenceDetails(new clsAbsenceBookingsEAL { PageIndex = 1, PageRecord = 10,
+                SortExpression = "", SortDirection = "", AbsenceCodeList = code.ToString() }, 0).Tables[0].Rows[0];
+            Assert.Equal(150m, Convert.ToDecimal(row["BookingMinutes"]));
+            Assert.Equal("02:30", new clsAbsenceBookingsEAL(new clsAbsenceBookingsDAL().SelectByHeaderId(Convert.ToDecimal(row["AbsenceBookingHeaderID"]))).BookingInTime);
+            Assert.Equal(2.5m, Convert.ToDecimal(new clsEmployeeDAL().SelectLeaveTotalByEmployeeIdList(emp.ToString(), From, To, "02:30").Rows[0]["CurrentBookingHours"]));
+        }
+
+        [Fact]
+        public void ApprovedLeaveRequestIsOpenedAndRejectedFromItsList()
         {
             decimal code = AddCode(NewCode()), emp = AddEmployee(code);
             new clsAbsenceBookingsDAL().BookingForLeaveRequest(Booking(code), Employees(emp));
-            Assert.Equal(3m, Convert.ToDecimal(Total(emp)["Taken"]));
+            clsEmployeeEAL filter = new clsEmployeeEAL { PageIndex = 1, PageRecord = 10, SortExpression = "", SortDirection = "", EmployeeId = emp, Status = 1 };
+            decimal request = Convert.ToDecimal(new clsEmployeeDAL().SelectEmployeeLeaveRequestsCustomRecords(filter, 0, 0, 0).Tables[0].Rows[0]["AbsenceBookingHeaderID"]);
+            clsAbsenceBookingsEAL approval = Booking(code);
+            approval.AbsenceBookingHeaderRequestID = request;
+            new clsAbsenceBookingsDAL().Booking(approval, Employees(emp));
 
-            DataTable requests = new clsEmployeeDAL().SelectEmployeeLeaveRequestsCustomRecords(new clsEmployeeEAL { PageIndex = 1, PageRecord = 10,
-                SortExpression = "", SortDirection = "", EmployeeId = emp, Status = 1 }, 0, 0, 0).Tables[0];
-            Assert.Equal(1m, new clsEmployeeDAL().RejectLeaveRequest(Convert.ToInt32(requests.Rows[0]["AbsenceBookingID"])));
+            filter.Status = 2;
+            DataRow row = new clsEmployeeDAL().SelectEmployeeLeaveRequestsCustomRecords(filter, 0, 0, 0).Tables[0].Rows[0];
+            Assert.Equal(request, Convert.ToDecimal(row["AbsenceBookingHeaderID"]));
+            Assert.Equal(emp, new clsAbsenceBookingsEAL(new clsAbsenceBookingsDAL().SelectByHeaderId_ForLeaveRequests(request)).EmployeeIdref);
+            Assert.Equal(1m, new clsEmployeeDAL().RejectLeaveRequest(Convert.ToInt32(row["AbsenceBookingID"])));
 
             Assert.Equal(0m, Convert.ToDecimal(Total(emp)["Taken"]));
-            Assert.Equal(3, Convert.ToInt32(new clsEmployeeDAL().SelectEmployeeLeaveRequestsCustomRecords(new clsEmployeeEAL { PageIndex = 1, PageRecord = 10,
-                SortExpression = "", SortDirection = "", EmployeeId = emp, Status = 3 }, 0, 0, 0).Tables[0].Rows[0]["Status"]));
+            filter.Status = 3;
+            Assert.Equal(request, Convert.ToDecimal(new clsEmployeeDAL().SelectEmployeeLeaveRequestsCustomRecords(filter, 0, 0, 0).Tables[0].Rows[0]["AbsenceBookingHeaderID"]));
         }
     }
 }
