@@ -53,6 +53,24 @@ BEGIN
 END //
 
 -- Attribute a of the i-th Package row of an XML table (the DAL's DataTable as XML); blank gives NULL.
+-- ExtractValue leaves entities in, so they are decoded here (&amp; last; a reference to '&' becomes
+-- &amp; first so that it is not read again).
 CREATE FUNCTION fn_XmlAttr(x LONGTEXT, i INT, a VARCHAR(64)) RETURNS VARCHAR(1000) DETERMINISTIC
-RETURN NULLIF(TRIM(ExtractValue(x, CONCAT('//Package[', i, ']/@', a))), '') //
+BEGIN
+    DECLARE s VARCHAR(1000) DEFAULT REPLACE(REPLACE(REPLACE(REPLACE(
+        ExtractValue(x, CONCAT('//Package[', i, ']/@', a)), '&lt;', '<'), '&gt;', '>'), '&quot;', '"'), '&apos;', '''');
+    DECLARE p INT DEFAULT LOCATE('&#', s);
+    DECLARE e INT;
+    DECLARE c BIGINT;
+    WHILE p > 0 DO
+        SET e = LOCATE(';', s, p);
+        SET c = IF(e = 0, NULL, IF(SUBSTRING(s, p + 2, 1) IN ('x', 'X'), CONV(SUBSTRING(s, p + 3, e - p - 3), 16, 10),
+                                   IF(SUBSTRING(s, p + 2, e - p - 2) REGEXP '^[0-9]+$', SUBSTRING(s, p + 2, e - p - 2), NULL)));
+        IF c > 0 AND c <= 1114111 THEN
+            SET s = INSERT(s, p, e - p + 1, IF(c = 38, '&amp;', CONVERT(CHAR(c USING utf32) USING utf8mb4)));
+        END IF;
+        SET p = LOCATE('&#', s, p + 1);
+    END WHILE;
+    RETURN NULLIF(TRIM(REPLACE(s, '&amp;', '&')), '');
+END //
 DELIMITER ;

@@ -82,9 +82,9 @@ BEGIN
     WHILE i <= n DO
         SET rowIdx = ExtractValue(XMLClockingDataTable, '//Package[$i]/@RowIndex'),
             origId = ExtractValue(XMLClockingDataTable, '//Package[$i]/@OriginalClockingID'),
-            clockNo = TRIM(ExtractValue(XMLClockingDataTable, '//Package[$i]/@ClockingNumber')),
+            clockNo = fn_XmlAttr(XMLClockingDataTable, i, 'ClockingNumber'),
             clockDate = ExtractValue(XMLClockingDataTable, '//Package[$i]/@ClockingDateTime'),
-            terminal = ExtractValue(XMLClockingDataTable, '//Package[$i]/@ClockingTermailIDref'),
+            terminal = fn_XmlAttr(XMLClockingDataTable, i, 'ClockingTermailIDref'),
             deviceConfig = NULLIF(ExtractValue(XMLClockingDataTable, '//Package[$i]/@ClockingDeviceConfigurationIDref'), ''),
             clockAt = fn_ParseDate(clockDate), err = NULL,
             empId = (SELECT EmployeeId FROM Employee WHERE ClockingNumber = clockNo ORDER BY EmployeeId LIMIT 1);

@@ -33,7 +33,7 @@ BEGIN
     END IF;
     WHILE i <= n DO
         INSERT INTO ScheduleReportParameters (ScheduleReportIDref, ParameterName, ParameterValue)
-        VALUES (id, ExtractValue(XMLReportParameters, '//Package[$i]/@ParameterName'), ExtractValue(XMLReportParameters, '//Package[$i]/@ParameterValue'));
+        VALUES (id, IFNULL(fn_XmlAttr(XMLReportParameters, i, 'ParameterName'), ''), fn_XmlAttr(XMLReportParameters, i, 'ParameterValue'));
         SET i = i + 1;
     END WHILE;
 END //
