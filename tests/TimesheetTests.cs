@@ -140,5 +140,21 @@ namespace Tests
             Sql.Execute("DELETE FROM Employee WHERE EmployeeId = " + employee);
             Assert.ThrowsAny<Exception>(() => Save(Period, true, "08:00"));
         }
+
+        [Fact]
+        public void ClockingNoteIsReadBackAsItWasSent()
+        {
+            clsEmployeeEAL batch = Filter();
+            batch.ClockingDate = Period;
+            batch.ClockingNumber = "";
+            batch.dtClockingData = new DataTable();
+            batch.dtClockingData.Columns.Add("ClockingDateTime");
+            batch.dtClockingData.Columns.Add("Note");
+            batch.dtClockingData.Rows.Add("08:00", "Left & back <ok> \"fine\" 'R&#38;D'");
+            dal.InsertClockingDataBulk(batch);
+
+            DataTable clockings = dal.SelectClockingData(new clsEmployeeEAL { EmployeeId = employee, ClockingDate = Period });
+            Assert.Equal("Left & back <ok> \"fine\" 'R&#38;D'", clockings.Rows[0]["Note"]);
+        }
     }
 }
