@@ -196,5 +196,21 @@ namespace Tests
             Save(DateTime.Today, true, DateTime.Today.AddHours(2));
             Assert.Equal(0, dal.SelectWhoIsClockedIn(1, 10, "", "", new clsEmployeeEAL { DepartmentIdRef = department }, 0).Tables[0].Rows.Count);
         }
+
+        [Fact]
+        public void ClockingNoteIsReadBackAsItWasSent()
+        {
+            clsEmployeeEAL batch = Filter();
+            batch.ClockingDate = Period;
+            batch.ClockingNumber = "";
+            batch.dtClockingData = new DataTable();
+            batch.dtClockingData.Columns.Add("ClockingDateTime");
+            batch.dtClockingData.Columns.Add("Note");
+            batch.dtClockingData.Rows.Add("08:00", "Left & back <ok> \"fine\" 'R&#38;D'");
+            dal.InsertClockingDataBulk(batch);
+
+            DataTable clockings = dal.SelectClockingData(new clsEmployeeEAL { EmployeeId = employee, ClockingDate = Period });
+            Assert.Equal("Left & back <ok> \"fine\" 'R&#38;D'", clockings.Rows[0]["Note"]);
+        }
     }
 }
