@@ -3,15 +3,17 @@
 DROP FUNCTION IF EXISTS fn_ParseDate;
 DROP FUNCTION IF EXISTS fn_XmlAttr;
 DELIMITER //
--- Turns a date text into a DATETIME: 'yyyy-MM-dd', 'yyyy/MM/dd' or 'dd/MM/yyyy' (also 'dd-MM-yyyy'),
--- each optionally followed by ' HH:mm' or ' HH:mm:ss' ('T' also separates, fractions of a second
--- are dropped, a trailing AM/PM is honoured). NULL or blank gives NULL, as does unreadable text.
+-- Turns a date text into a DATETIME: 'yyyy-MM-dd', 'yyyy/MM/dd', 'dd/MM/yyyy' (also 'dd.MM.yyyy') or
+-- 'MM-dd-yyyy' (the CSV reader's month-day-year text), each optionally followed by ' HH:mm' or
+-- ' HH:mm:ss' ('T' also separates, fractions of a second are dropped, a trailing AM/PM is honoured).
+-- NULL or blank gives NULL, as does unreadable text or an impossible date.
 CREATE FUNCTION fn_ParseDate(s VARCHAR(50)) RETURNS DATETIME DETERMINISTIC
 BEGIN
     DECLARE d VARCHAR(50);
     DECLARE t VARCHAR(50) DEFAULT '';
     DECLARE p INT;
     DECLARE fmt VARCHAR(40);
+    DECLARE EXIT HANDLER FOR 1292, 1411 RETURN NULL;
     IF s IS NULL OR TRIM(s) = '' THEN
         RETURN NULL;
     END IF;
@@ -27,7 +29,7 @@ BEGIN
     IF d REGEXP '^[0-9]{4}/[0-9]{1,2}/[0-9]{1,2}$' THEN
         SET fmt = '%Y/%m/%d';
     ELSEIF d REGEXP '^[0-9]{1,2}/[0-9]{1,2}/[0-9]{4}$' THEN
-        SET fmt = '%d/%m/%Y';
+        SET fmt = IF(s REGEXP '^[0-9]{1,2}-', '%m/%d/%Y', '%d/%m/%Y');
     ELSE
         RETURN NULL;
     END IF;
