@@ -99,12 +99,12 @@ namespace Tests
         }
 
         [Fact]
-        public void DefaultWorkingRuleIsTheOneMarkedDefault()
+        public void DefaultWorkingRuleIsTheFirstActiveOneCreated()
         {
-            decimal id = new clsWorkingRuleDAL().Insert(NewRule(Code(), 0));
-            Sql.Execute("UPDATE WorkingRules SET IsDefault = 1 WHERE WorkingRuleID = " + id);
+            new clsWorkingRuleDAL().Insert(NewRule(Code(), 0));
+            DataRow[] active = new clsWorkingRuleDAL().SelectByCriteria(new clsWorkingRuleEAL()).Select("IsActive = true", "WorkingRuleID");
 
-            Assert.Equal(id, Convert.ToDecimal(new clsEmployeeDAL().SelectDefaultWorkingRule().Rows[0]["WorkingRuleID"]));
+            Assert.Equal(active[0]["WorkingRuleID"].ToString(), new clsEmployeeDAL().SelectDefaultWorkingRule().Rows[0]["WorkingRuleID"].ToString());
         }
     }
 }

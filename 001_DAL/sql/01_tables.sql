@@ -154,7 +154,6 @@ CREATE TABLE WorkingRules (
     EarlyOutBeforeMinutes INT NULL,
     IsLastClockingisEarlyOutMarked TINYINT(1) NOT NULL DEFAULT 0,
     NormalRateTimeCategoryIDref INT NULL,
-    IsDefault TINYINT(1) NOT NULL DEFAULT 0, -- EmployeeWorkingRules_SelectDefaultWorkingRule
     IsActive TINYINT(1) NOT NULL DEFAULT 1,
     CreatedBy INT NULL, CreatedDate DATETIME NULL, ModifiedBy INT NULL, ModifiedDate DATETIME NULL,
     FOREIGN KEY (PayrollPeriodTypeID) REFERENCES PayrollPeriodType (PayrollPeriodTypeID),

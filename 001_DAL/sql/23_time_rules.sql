@@ -273,11 +273,11 @@ BEGIN
      ORDER BY e.EmployeeIDref, e.StartDate DESC;
 END //
 
--- The active rule marked default (the newest if several are).
+-- The default rule: the first one created that is active.
 CREATE PROCEDURE EmployeeWorkingRules_SelectDefaultWorkingRule()
 BEGIN
     SELECT w.WorkingRuleID, w.WorkingRuleName, w.PayrollPeriodTypeID, w.StartDate
-      FROM WorkingRules w WHERE w.IsDefault = 1 AND w.IsActive = 1 ORDER BY w.WorkingRuleID DESC LIMIT 1;
+      FROM WorkingRules w WHERE w.IsActive = 1 ORDER BY w.WorkingRuleID LIMIT 1;
 END //
 
 -- Where a schedule pattern was applied (NULL = every pattern).
