@@ -201,16 +201,17 @@ namespace Tests
         }
 
         [Fact]
-        public void PatternAppliedToAnEmployeeIsNotDeletedUntilTheApplicationIs()
+        public void AppliedPatternListedIsDeletedWithItsDaysAndTheSavedPatternStays()
         {
             decimal pattern = SavePattern(out decimal shift);
-            decimal applied = shifts.ApplyPattern(Apply(pattern, employee));
+            shifts.ApplyPattern(Apply(pattern, employee));
+            clsWorkingRuleEAL applications = new clsWorkingRuleEAL { SchedulePatternID = pattern };
+            object applied = new clsWorkingRuleDAL().SelectByCriteriaPattern(applications).Rows[0]["AppliedPatternID"];
 
-            Assert.False(patterns.DeleteAppliedPatternData(pattern.ToString()));
-            Assert.Equal("InUse", patterns.SchedulePatterns_Delete(employee, pattern));
-            Assert.Equal("Deleted", patterns.AppliedPatterns_Delete(employee, applied));
-            Assert.True(patterns.DeleteAppliedPatternData(pattern.ToString()));
-            Assert.Equal(0, patterns.SelectCustomRecords(new clsSchedulePatternsEAL { SchedulePatternID = pattern }).Rows.Count);
+            Assert.True(patterns.DeleteAppliedPatternData(applied.ToString()));
+            Assert.Empty(new clsWorkingRuleDAL().SelectByCriteriaPattern(applications).Rows);
+            Assert.Single(shifts.SelectShiftScheduleDetailsById(shift).Tables[3].Rows);
+            Assert.Equal(1, patterns.SelectCustomRecords(new clsSchedulePatternsEAL { SchedulePatternID = pattern }).Rows.Count);
         }
     }
 }

@@ -226,10 +226,10 @@ CREATE PROCEDURE EmployeeSchedulePlanner_PublishRota(FromDate DATETIME, ToDate D
 BEGIN
     DROP TEMPORARY TABLE IF EXISTS tmpPublish;
     CREATE TEMPORARY TABLE tmpPublish AS
-    SELECT e.EmployeeShiftScheduleID, e.EmployeeIDref FROM EmployeeShiftSchedules e JOIN ShiftSchedules s ON s.ShiftScheduleID = e.ShiftScheduleIDref
-     WHERE e.IsPublished = 0 AND e.ShiftDate BETWEEN DATE(FromDate) AND DATE(ToDate)
-       AND (IFNULL(EmployeeId, 0) = 0 OR e.EmployeeIDref = EmployeeId)
-       AND (IFNULL(WorkingRulesList, '') = '' OR FIND_IN_SET(s.WorkingRuleIDref, WorkingRulesList));
+    SELECT v.EmployeeShiftScheduleID, v.EmployeeIDref FROM vEmployeeShiftDays v
+     WHERE v.IsPublished = 0 AND v.ShiftDate BETWEEN DATE(FromDate) AND DATE(ToDate)
+       AND (IFNULL(EmployeeId, 0) = 0 OR v.EmployeeIDref = EmployeeId)
+       AND (IFNULL(WorkingRulesList, '') = '' OR FIND_IN_SET(v.WorkingRuleIDref, WorkingRulesList));
     UPDATE EmployeeShiftSchedules e JOIN tmpPublish t ON t.EmployeeShiftScheduleID = e.EmployeeShiftScheduleID
        SET e.IsPublished = 1, e.ModifiedDate = NOW();
     SELECT m.EmployeeId, m.EmployeeCode, m.FirstName, m.LastName, m.Email, COUNT(*) AS PublishedShifts
@@ -250,10 +250,10 @@ BEGIN
       FROM ShiftScheduleBreaks b WHERE b.ShiftScheduleIDref = ShiftScheduleID ORDER BY b.BreakNo;
     SELECT t.ShiftScheduleOverTimeTargetID, t.ShiftScheduleIDref, t.TargetNo, t.TargetMinutes, t.TimeCategoryIDref
       FROM ShiftScheduleOverTimeTargets t WHERE t.ShiftScheduleIDref = ShiftScheduleID ORDER BY t.TargetNo;
-    SELECT e.EmployeeShiftScheduleID, e.EmployeeIDref, m.EmployeeCode, CONCAT(m.FirstName, ' ', m.LastName) AS EmployeeName,
-           e.ShiftDate, e.AppliedPatternIDref, e.IsPublished
-      FROM EmployeeShiftSchedules e JOIN Employee m ON m.EmployeeId = e.EmployeeIDref
-     WHERE e.ShiftScheduleIDref = ShiftScheduleID ORDER BY e.ShiftDate, m.EmployeeCode;
+    SELECT v.EmployeeShiftScheduleID, v.EmployeeIDref, m.EmployeeCode, CONCAT(m.FirstName, ' ', m.LastName) AS EmployeeName,
+           v.ShiftDate, v.AppliedPatternIDref, v.IsPublished
+      FROM vEmployeeShiftDays v JOIN Employee m ON m.EmployeeId = v.EmployeeIDref
+     WHERE v.ShiftScheduleID = ShiftScheduleID ORDER BY v.ShiftDate, m.EmployeeCode;
 END //
 
 -- Saves a pattern (adds it when SchedulePatternID is 0) from the employee's shift days between its
@@ -446,11 +446,11 @@ BEGIN
     DROP TEMPORARY TABLE tmpApplied;
 END //
 
--- Deletes a schedule pattern offered for applying (as AppliedPattern_Select lists them). Refused
--- (error 1451, SqlException 547 in the DAL) while the pattern is applied to an employee.
+-- Deletes an applied pattern (as AppliedPattern_Select lists them) with the days it laid. Refused
+-- (error 1451, SqlException 547 in the DAL) while another row refers to it.
 CREATE PROCEDURE AppliedPattern_Delete(AppliedpatternID VARCHAR(20))
 BEGIN
-    DELETE FROM SchedulePatterns WHERE SchedulePatternID = AppliedpatternID;
+    DELETE FROM AppliedPatterns WHERE AppliedPatterns.AppliedPatternID = AppliedpatternID;
 END //
 
 -- Deletes the employee's saved pattern: 'Deleted', 'InUse' while it is applied, or 'NotFound'.
