@@ -38,5 +38,15 @@ namespace Tests
             Assert.Equal("", dal.DeleteScheduleReport(new clsEmployeeEAL { ScheduleReportID = id }));
             Assert.Equal(0, dal.SelectScheduleReportsById(id).Tables[0].Rows.Count);
         }
+
+        [Fact]
+        public void SchedulePastItsEndDateIsNotDue()
+        {
+            string name = "Ended " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            dal.ScheduleReportEmailInsert(new clsEmployeeEAL { ScheduleName = name, Report = 2, ScheduleStartDate = DateTime.Today.AddDays(-10),
+                ScheduleEndDate = DateTime.Today.AddDays(-1), EmailSendDuration = 7, EmailSendTime = "00:00", EmailRecipient = "pay@example.org" });
+
+            Assert.Empty(dal.SendEmailScheduleReports().Tables[0].Select("ScheduleName = '" + name + "'"));
+        }
     }
 }

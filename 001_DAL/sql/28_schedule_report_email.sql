@@ -107,7 +107,7 @@ BEGIN
     SELECT v.* FROM vScheduleReportEmail v
      WHERE (IFNULL(ScheduleReportID, 0) = 0 OR v.ScheduleReportID = ScheduleReportID)
        AND v.NextEmailSendDate <= NOW()
-       AND (v.ScheduleEndDate IS NULL OR DATE(v.NextEmailSendDate) <= DATE(v.ScheduleEndDate));
+       AND (v.ScheduleEndDate IS NULL OR CURDATE() <= DATE(v.ScheduleEndDate));
     SELECT * FROM tmpDue;
     SELECT p.ScheduleReportIDref AS ScheduleReportID, p.ParameterName, p.ParameterValue
       FROM ScheduleReportParameters p JOIN tmpDue d ON d.ScheduleReportID = p.ScheduleReportIDref;
