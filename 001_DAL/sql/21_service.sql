@@ -316,7 +316,7 @@ BEGIN
 END //
 
 -- The pay period of working rule r that holds day d starts on this day.
-CREATE FUNCTION fn_PeriodStart(r INT, d DATE) RETURNS DATE READS SQL DATA
+CREATE FUNCTION fn_PeriodStart(r INT, d DATETIME) RETURNS DATE READS SQL DATA
 RETURN (SELECT IF(t.NoOfDays IS NULL, DATE(w.StartDate) + INTERVAL TIMESTAMPDIFF(MONTH, w.StartDate, d) DIV t.NoOfMonths * t.NoOfMonths MONTH,
                   DATE(w.StartDate) + INTERVAL FLOOR(DATEDIFF(d, w.StartDate) / t.NoOfDays) * t.NoOfDays DAY)
           FROM WorkingRules w JOIN PayrollPeriodType t ON t.PayrollPeriodTypeID = w.PayrollPeriodTypeID WHERE w.WorkingRuleID = r) //
@@ -379,11 +379,8 @@ BEGIN
                       FROM tmpCalcRest r) p
               JOIN WorkingRuleOverTimeTargets t ON t.WorkingRuleIDref = p.rule) x;
     INSERT INTO tmpCalcCat
-    SELECT r.id, w.NormalRateTimeCategoryIDref, r.rest, 0 FROM tmpCalcRest r JOIN WorkingRules w ON w.WorkingRuleID = r.rule
-     WHERE w.NormalRateTimeCategoryIDref IS NOT NULL;
-    INSERT INTO tmpCalcCat SELECT c.id, w.NormalRateTimeCategoryIDref, -SUM(c.minutes), 0
-      FROM tmpCalcCat c JOIN tmpCalcRest r ON r.id = c.id JOIN WorkingRules w ON w.WorkingRuleID = r.rule
-     WHERE c.overtime = 1 AND w.NormalRateTimeCategoryIDref IS NOT NULL GROUP BY c.id, w.NormalRateTimeCategoryIDref;
+    SELECT r.id, w.NormalRateTimeCategoryIDref, r.rest - IFNULL((SELECT SUM(c.minutes) FROM tmpCalcCat c WHERE c.id = r.id AND c.overtime = 1), 0), 0
+      FROM tmpCalcRest r JOIN WorkingRules w ON w.WorkingRuleID = r.rule WHERE w.NormalRateTimeCategoryIDref IS NOT NULL;
     UPDATE EmployeeTimeSheetDetails d JOIN (SELECT c.id, SUM(c.minutes) AS overtime FROM tmpCalcCat c WHERE c.overtime = 1 GROUP BY c.id) o
         ON o.id = d.EmployeeTimeSheetDetailID
        SET d.OvertimeMinutes = o.overtime;

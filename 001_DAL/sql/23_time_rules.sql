@@ -254,9 +254,7 @@ END //
 CREATE PROCEDURE GetWorkingRulEndDateFromStartDate(EmployeeIDRef INT, StartDate DATETIME)
 BEGIN
     SELECT p.WorkingRuleID, p.PeriodStartDate, fn_PeriodEnd(p.WorkingRuleID, p.PeriodStartDate) AS EndDate
-      FROM (SELECT w.WorkingRuleID, IF(t.NoOfDays IS NULL,
-                       DATE(w.StartDate) + INTERVAL TIMESTAMPDIFF(MONTH, w.StartDate, StartDate) DIV t.NoOfMonths * t.NoOfMonths MONTH,
-                       DATE(w.StartDate) + INTERVAL FLOOR(DATEDIFF(StartDate, w.StartDate) / t.NoOfDays) * t.NoOfDays DAY) AS PeriodStartDate
+      FROM (SELECT w.WorkingRuleID, fn_PeriodStart(w.WorkingRuleID, StartDate) AS PeriodStartDate
               FROM EmployeeWorkingRules e JOIN WorkingRules w ON w.WorkingRuleID = e.WorkingRuleIDref
               JOIN PayrollPeriodType t ON t.PayrollPeriodTypeID = w.PayrollPeriodTypeID
              WHERE e.EmployeeIDref = EmployeeIDRef AND e.IsActive = 1

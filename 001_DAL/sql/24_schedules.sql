@@ -446,8 +446,8 @@ BEGIN
     DROP TEMPORARY TABLE tmpApplied;
 END //
 
--- Deletes an applied pattern (as AppliedPattern_Select lists them) with the days it laid. Refused
--- (error 1451, SqlException 547 in the DAL) while another row refers to it.
+-- Deletes an applied pattern (as AppliedPattern_Select lists them); the days it laid go with it by
+-- cascade. A foreign key refusing the delete would come out as error 1451 (SqlException 547 in the DAL).
 CREATE PROCEDURE AppliedPattern_Delete(AppliedpatternID VARCHAR(20))
 BEGIN
     DELETE FROM AppliedPatterns WHERE AppliedPatterns.AppliedPatternID = AppliedpatternID;
