@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using DAL;
 using EAL;
 using Xunit;
@@ -17,7 +18,8 @@ namespace Tests
             DataTable parameters = new DataTable();
             parameters.Columns.Add("ParameterName");
             parameters.Columns.Add("ParameterValue");
-            parameters.Rows.Add("DepartmentIdRef", "3");
+            string employees = string.Join(",", Enumerable.Range(1, 700));   // longer than 1000 characters
+            parameters.Rows.Add("EmployeeIdList", employees);
             dal.ScheduleReportEmailInsert(new clsEmployeeEAL { ScheduleName = name, Report = 2, ScheduleStartDate = DateTime.Today.AddDays(-1), EmailSendDuration = 7,
                 EmailSendTime = "00:00", EmailRecipient = "pay@example.org", dtReportParameters = parameters });
 
@@ -32,7 +34,7 @@ namespace Tests
                 IsScheduleReportSend = true }, DateTime.Now));
             DataSet read = dal.SelectScheduleReportsById(id);
             Assert.Equal(DateTime.Today.AddDays(7), Convert.ToDateTime(read.Tables[0].Rows[0]["NextEmailSendDate"]));
-            Assert.Equal("3", read.Tables[1].Rows[0]["ParameterValue"]);
+            Assert.Equal(employees, read.Tables[1].Rows[0]["ParameterValue"]);
             Assert.Equal(0, dal.SendEmailScheduleReports(id).Tables[0].Rows.Count);
 
             Assert.Equal("", dal.DeleteScheduleReport(new clsEmployeeEAL { ScheduleReportID = id }));

@@ -143,9 +143,26 @@ namespace Tests
             Assert.Equal("", dal.CalculateClockingData(Filter()).Rows[0]["Result"]);
 
             string days = "";
-            foreach (DataRow day in dal.SelectClockingDataWithEmployee(Filter(), 0).Tables[0].Rows)
+            DataTable rows = dal.SelectClockingDataWithEmployee(Filter(), 0).Tables[0];
+            foreach (DataRow day in rows.Rows)
                 days += string.Format("{0:dd} {1}/{2} late {3} early {4}; ", day["ShiftDate"], day["WorkedMinutes"], day["PaidMinutes"], day["LateMinutes"], day["EarlyOutMinutes"]);
             Assert.Equal("02 480/450 late 0 early 120; 03 545/515 late 0 early 0; 04 460/430 late 20 early 0; 05 480/450 late 0 early 0; ", days);
+            Assert.Equal("22:00 06:00", rows.Rows[3]["Clockings"]);   // the night shift's own clockings
+        }
+
+        [Fact]
+        public void SplitShiftsGapIsNeitherAClockedBreakNorTheRulesBreak()
+        {
+            Sql.Execute("INSERT INTO WorkingRuleBreaks (WorkingRuleIDref, AfterWorkedMinutes, BreakMinutes) VALUES (" + rule + ", 360, 30); "
+                + "INSERT INTO ShiftSchedules (WorkingRuleIDref, StartTime, EndTime, IsSplitShift, StartTime2, EndTime2) VALUES (" + rule
+                + ", '2026-03-02 09:00', '2026-03-02 13:00', 1, '2026-03-02 17:00', '2026-03-02 21:00'); "
+                + "INSERT INTO EmployeeShiftSchedules (ShiftScheduleIDref, EmployeeIDref, ShiftDate) VALUES (LAST_INSERT_ID(), " + employee + ", '2026-03-02')");
+            Save(Period, false, "09:00", "13:00", "17:00", "21:00");
+
+            dal.CalculateClockingData(Filter());
+
+            DataRow day = dal.SelectClockingDataWithEmployee(Filter(), 0).Tables[0].Rows[0];
+            Assert.Equal("30 450 False", day["BreakMinutes"] + " " + day["PaidMinutes"] + " " + day["IsBreakExceeded"]);
         }
 
         [Fact]
@@ -159,26 +176,32 @@ namespace Tests
             Save(Period, false, "08:00", "17:00");   // a day 60 minutes over its target
             for (int day = 7; day < 12; day++)
                 Save(Period.AddDays(day), false, "08:00", "16:00");
-            Save(Period.AddDays(12), false, "08:00", "10:00");   // Saturday: no day target, 120 minutes over the week's
+            string night = Sql.Execute("INSERT INTO TimeCategory (CategoryCode, CategoryName) VALUES (CONCAT('P', UUID()), 'NGT'); SELECT LAST_INSERT_ID()").ToString();
+            Sql.Execute("INSERT INTO WorkingRuleOverTimeTargetTimebands (WorkingRuleIDref, FromTime, ToTime, TimeCategoryIDref) VALUES (" + rule + ", '22:00', '06:00', " + night + ")");
+            Save(Period.AddDays(12), false, "04:00", "08:00");   // Saturday: 120 minutes in Friday's night band; no day target, 120 minutes over the week's
 
             dal.CalculateClockingData(Filter());
+            Sql.Execute("UPDATE EmployeeTimeSheetDetails SET IsManuallyAdjusted = 1 WHERE EmployeeIDref = " + employee + " AND ShiftDate = '2026-03-09'");
+            Assert.Equal("", dal.CalculateClockingData(Filter()).Rows[0]["Result"]);   // the kept Monday still counts toward the week's target
 
             clsEmployeeEAL range = Filter();
             range.FromDate = Period;
             range.ToDate = Period.AddDays(13);
             DataTable hours = dal.SelectCategorywiseHours(range, 0).Tables[0];
-            Assert.Equal("NORM 48.00 OT15 3.00", hours.Rows[0]["CategoryName"] + " " + hours.Rows[0]["Hours"] + " " + hours.Rows[1]["CategoryName"] + " " + hours.Rows[1]["Hours"]);
+            Assert.Equal("NORM 48.00 OT15 3.00 NGT 2.00", hours.Rows[0]["CategoryName"] + " " + hours.Rows[0]["Hours"] + " " + hours.Rows[1]["CategoryName"] + " "
+                + hours.Rows[1]["Hours"] + " " + hours.Rows[2]["CategoryName"] + " " + hours.Rows[2]["Hours"]);
         }
 
         [Fact]
         public void RosteredDayWithoutClockingsIsAbsentWithItsWarning()
         {
+            Sql.Execute("INSERT INTO WorkingRuleBreaks (WorkingRuleIDref, BreakMinutes) VALUES (" + rule + ", 30)");   // due from the first minute
             Roster("09:00", "17:00", 2);
 
             dal.CalculateClockingData(Filter());
 
             DataRow day = dal.SelectClockingDataWithEmployee(Filter(), 0).Tables[0].Rows[0];
-            Assert.Equal("True 480", day["IsAbsent"] + " " + day["AbsenceMinutes"]);
+            Assert.Equal("True 480 0 0", day["IsAbsent"] + " " + day["AbsenceMinutes"] + " " + day["BreakMinutes"] + " " + day["PaidMinutes"]);
             DataRow warning = dal.SelectEmployeeWarningsCustomRecords(Filter(), false, 0, 0, 0).Tables[0].Rows[0];
             Assert.Equal("Absent 480", warning["WarningName"] + " " + warning["WarningMinutes"]);
         }

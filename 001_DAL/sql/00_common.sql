@@ -57,9 +57,9 @@ END //
 -- Attribute a of the i-th Package row of an XML table (the DAL's DataTable as XML); blank gives NULL.
 -- ExtractValue leaves entities in, so they are decoded here (&amp; last; a reference to '&' becomes
 -- &amp; first so that it is not read again).
-CREATE FUNCTION fn_XmlAttr(x LONGTEXT, i INT, a VARCHAR(64)) RETURNS VARCHAR(1000) DETERMINISTIC
+CREATE FUNCTION fn_XmlAttr(x LONGTEXT, i INT, a VARCHAR(64)) RETURNS LONGTEXT DETERMINISTIC
 BEGIN
-    DECLARE s VARCHAR(1000) DEFAULT REPLACE(REPLACE(REPLACE(REPLACE(
+    DECLARE s LONGTEXT DEFAULT REPLACE(REPLACE(REPLACE(REPLACE(
         ExtractValue(x, CONCAT('//Package[', i, ']/@', a)), '&lt;', '<'), '&gt;', '>'), '&quot;', '"'), '&apos;', '''');
     DECLARE p INT DEFAULT LOCATE('&#', s);
     DECLARE e INT;

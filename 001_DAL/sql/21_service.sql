@@ -225,7 +225,8 @@ RETURN IF(TIMESTAMPDIFF(MINUTE, a, b) > IFNULL(allowed, 0), TIMESTAMPDIFF(MINUTE
 -- reaching at least half of the day outside the shift, so a night shift is one day. A clocking in no window makes a
 -- day without a shift on its date, paired as it is. The clockings alternate in and out, taken as
 -- the zones say (fn_ClockingZoneTime); the pairs give the worked minutes, less the unpaid breaks not
--- already clocked out (fn_DayBreakMinutes) for the paid ones. Late, early out (the first IN and last
+-- already clocked out (fn_DayBreakMinutes), never more than was worked, for the paid ones. Time out
+-- between a split shift's two parts is no clocked break. Late, early out (the first IN and last
 -- OUT, and for a split shift those around its second part unless IsFirstClockingisLateMarked /
 -- IsLastClockingisEarlyOutMarked), absent (a past rostered day with no clocking and no booking),
 -- break exceeded and forgotten clockings each give an EmployeeWarnings row. Manually adjusted days
@@ -276,7 +277,8 @@ BEGIN
     CREATE TEMPORARY TABLE tmpCalcTotals (PRIMARY KEY (k)) AS
     SELECT t.k, MIN(t.at) AS firstIn, IF(COUNT(*) > 1, MAX(t.at), NULL) AS lastOut, COUNT(*) % 2 AS odd,
            SUM(IF(t.rn % 2 = 0, GREATEST(TIMESTAMPDIFF(MINUTE, t.prevAdj, t.adj), 0), 0)) AS worked,
-           SUM(IF(t.rn % 2 = 1 AND t.rn > 1, GREATEST(TIMESTAMPDIFF(MINUTE, t.prevAdj, t.adj), 0), 0)) AS clockedBreak,
+           SUM(IF(t.rn % 2 = 1 AND t.rn > 1, GREATEST(TIMESTAMPDIFF(MINUTE, t.prevAdj, t.adj)
+               - IFNULL(GREATEST(TIMESTAMPDIFF(MINUTE, GREATEST(t.prevAdj, d.e1), LEAST(t.adj, d.s2)), 0), 0), 0), 0)) AS clockedBreak,
            MIN(IF(t.rn = 1, t.adj, NULL)) AS firstInAt, IF(COUNT(*) % 2 = 0, MAX(t.adj), NULL) AS lastOutAt,
            MIN(IF(t.rn % 2 = 1 AND t.adj >= d.e1, t.adj, NULL)) AS secondInAt, MAX(IF(t.rn % 2 = 0 AND t.adj <= d.s2, t.adj, NULL)) AS firstOutAt
       FROM tmpCalcClk t JOIN tmpCalcDays d ON d.k = t.k GROUP BY t.k;
@@ -288,7 +290,7 @@ BEGIN
     SELECT x.emp, x.ruleId, x.dayDate, x.shiftId, x.roleId, x.s, x.e, x.firstIn, x.lastOut, x.expected, x.worked, x.clockedBreak + x.deducted,
            x.worked - x.deducted, IF(x.absent, x.expected, x.absence), x.late, x.early, x.absent, x.late > 0, x.early > 0,
            x.allowed > 0 AND x.clockedBreak > x.allowed, x.odd, x.odd, IF(x.odd = 1, 'Missing clocking', NULL), NOW()
-      FROM (SELECT y.*, IF(y.shiftId IS NULL, 0, GREATEST(fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, -1) - y.clockedBreak, 0)) AS deducted,
+      FROM (SELECT y.*, IF(y.shiftId IS NULL, 0, LEAST(GREATEST(fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, -1) - y.clockedBreak, 0), y.worked)) AS deducted,
                    IF(y.shiftId IS NULL, 0, fn_DayBreakMinutes(y.shiftId, y.ignoreBreakRule, y.ruleId, y.worked, 0)) AS allowed,
                    y.shiftId IS NOT NULL AND y.firstIn IS NULL AND y.absence = 0 AS absent,
                    fn_MinutesBeyond(y.s, y.firstInAt, w.LateAfterMinutes)
@@ -322,26 +324,28 @@ RETURN (SELECT IF(t.NoOfDays IS NULL, DATE(w.StartDate) + INTERVAL TIMESTAMPDIFF
           FROM WorkingRules w JOIN PayrollPeriodType t ON t.PayrollPeriodTypeID = w.PayrollPeriodTypeID WHERE w.WorkingRuleID = r) //
 
 -- The time categories of the days Clocking_CalculateRange wrote (ids above lastId): minutes worked in
--- a time band (WorkingRuleOverTimeTargetTimebands) and paid breaks with a category go to theirs; the
--- rest of the paid minutes go to the rule's normal rate category up to the day's target and beyond
--- it, tier by tier (TargetNo), to the target's category. The day's targets are the shift day's own
--- (ShiftDayWiseOvertimeTargets), else the shift's, else the rule's for the weekday. The normal
--- minutes of the pay period then count against the rule's period targets (WorkingRuleOverTimeTargets),
--- beyond which they go to the target's category. OvertimeMinutes is what went beyond the targets.
+-- a time band (WorkingRuleOverTimeTargetTimebands, from the day before the shift date on) and paid
+-- breaks with a category go to theirs; the rest of the paid minutes go to the rule's normal rate
+-- category up to the day's target and beyond it, tier by tier (TargetNo), to the target's category.
+-- The day's targets are the shift day's own (ShiftDayWiseOvertimeTargets), else the shift's, else the
+-- rule's for the weekday. The normal minutes of the pay period (a kept, manually adjusted day's: its
+-- PaidMinutes less OvertimeMinutes) then count against the rule's period targets
+-- (WorkingRuleOverTimeTargets), beyond which they go to the target's category. OvertimeMinutes is
+-- what went beyond the targets.
 CREATE PROCEDURE Clocking_CalculateCategories(lastId INT)
 BEGIN
     DROP TEMPORARY TABLE IF EXISTS tmpCalcCat, tmpCalcRest;
     CREATE TEMPORARY TABLE tmpCalcCat (id INT, cat INT, minutes INT, overtime TINYINT(1));
     INSERT INTO tmpCalcCat
     SELECT d.EmployeeTimeSheetDetailID, b.TimeCategoryIDref, SUM(GREATEST(TIMESTAMPDIFF(MINUTE,
-               GREATEST(c.prevAdj, TIMESTAMP(d.ShiftDate + INTERVAL o.seq DAY, b.FromTime)),
-               LEAST(c.adj, TIMESTAMP(d.ShiftDate + INTERVAL o.seq DAY, b.FromTime)
+               GREATEST(c.prevAdj, TIMESTAMP(d.ShiftDate + INTERVAL o.seq DAY - INTERVAL 1 DAY, b.FromTime)),
+               LEAST(c.adj, TIMESTAMP(d.ShiftDate + INTERVAL o.seq DAY - INTERVAL 1 DAY, b.FromTime)
                    + INTERVAL MOD(TIME_TO_SEC(TIMEDIFF(b.ToTime, b.FromTime)) DIV 60 + 1439, 1440) + 1 MINUTE)), 0)), 0
       FROM EmployeeTimeSheetDetails d
       JOIN tmpCalcDays k ON k.emp = d.EmployeeIDref AND k.dayDate = d.ShiftDate AND k.shiftId <=> d.ShiftScheduleIDref
       JOIN tmpCalcClk c ON c.k = k.k AND c.rn % 2 = 0
       JOIN WorkingRuleOverTimeTargetTimebands b ON b.WorkingRuleIDref = d.WorkingRuleIDref AND b.TimeCategoryIDref IS NOT NULL
-      JOIN seq_0_to_1 o ON b.WeekDay IS NULL OR b.WeekDay = DAYOFWEEK(d.ShiftDate + INTERVAL o.seq DAY)
+      JOIN seq_0_to_2 o ON b.WeekDay IS NULL OR b.WeekDay = DAYOFWEEK(d.ShiftDate + INTERVAL o.seq DAY - INTERVAL 1 DAY)
      WHERE d.EmployeeTimeSheetDetailID > lastId
      GROUP BY d.EmployeeTimeSheetDetailID, b.TimeCategoryIDref
     UNION ALL
@@ -375,7 +379,9 @@ BEGIN
       FROM (SELECT p.id, p.normal, p.done, t.TimeCategoryIDref AS cat, t.TargetMinutes AS target,
                    LEAD(t.TargetMinutes) OVER (PARTITION BY p.id ORDER BY t.TargetNo) AS nextTarget
               FROM (SELECT r.id, r.rule, r.rest - r.daily AS normal,
-                           SUM(r.rest - r.daily) OVER (PARTITION BY r.emp, r.rule, r.periodStart ORDER BY r.ShiftDate, r.id) - (r.rest - r.daily) AS done
+                           SUM(r.rest - r.daily) OVER (PARTITION BY r.emp, r.rule, r.periodStart ORDER BY r.ShiftDate, r.id) - (r.rest - r.daily)
+                           + (SELECT IFNULL(SUM(k.PaidMinutes - k.OvertimeMinutes), 0) FROM EmployeeTimeSheetDetails k WHERE k.EmployeeIDref = r.emp
+                                 AND k.WorkingRuleIDref = r.rule AND k.IsManuallyAdjusted = 1 AND k.ShiftDate >= r.periodStart AND k.ShiftDate < r.ShiftDate) AS done
                       FROM tmpCalcRest r) p
               JOIN WorkingRuleOverTimeTargets t ON t.WorkingRuleIDref = p.rule) x;
     INSERT INTO tmpCalcCat

@@ -103,8 +103,9 @@ END //
 
 -- Fills tmpTsDays with the calculated days the filters and the user's rights let through, with the
 -- employee's names, the role worked (else the rostered shift's), the minutes to pay (with roster to
--- roll: the expected minutes where the day had them) and the day's clockings. With both a working
--- rule and a period, the period's timesheets of those employees are opened.
+-- roll: the expected minutes where the day had them) and the day's clockings (from its FirstIn to its
+-- LastOut, else those of its date). With both a working rule and a period, the period's timesheets
+-- of those employees are opened.
 CREATE PROCEDURE Timesheet_Days(UserIdRef INT, EmployeeIDref INT, rule INT, periodStart DATE, Employee VARCHAR(200), EmployeeStatus VARCHAR(200),
     CompanyIdRef INT, BranchIdRef INT, DepartmentIdRef INT, DesignationIdRef INT, GradeIdRef INT, roster TINYINT, ver INT)
 BEGIN
@@ -118,7 +119,8 @@ BEGIN
            (SELECT GROUP_CONCAT(DATE_FORMAT(IF(ver = 2, IFNULL(a.OriginalClockingDateTime, a.ClockingDateTime), a.ClockingDateTime), '%H:%i')
                    ORDER BY IF(ver = 2, IFNULL(a.OriginalClockingDateTime, a.ClockingDateTime), a.ClockingDateTime) SEPARATOR ' ')
               FROM ActualClockings a WHERE a.EmployeeIDref = d.EmployeeIDref AND NOT (ver <=> 2 AND a.IsManual = 1)
-               AND DATE(IF(ver = 2, IFNULL(a.OriginalClockingDateTime, a.ClockingDateTime), a.ClockingDateTime)) = d.ShiftDate) AS Clockings
+               AND IF(d.FirstIn IS NULL OR d.LastOut IS NULL, DATE(IF(ver = 2, IFNULL(a.OriginalClockingDateTime, a.ClockingDateTime), a.ClockingDateTime)) = d.ShiftDate,
+                      a.ClockingDateTime BETWEEN d.FirstIn AND d.LastOut)) AS Clockings
       FROM EmployeeTimeSheetDetails d JOIN vEmployeeDetails v ON v.EmployeeId = d.EmployeeIDref
      WHERE (EmployeeIDref IS NULL OR d.EmployeeIDref = EmployeeIDref) AND (rule IS NULL OR d.WorkingRuleIDref = rule)
        AND d.ShiftDate BETWEEN IFNULL(periodStart, '1000-01-01') AND periodEnd
