@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using DAL;
 using EAL;
 using Xunit;
@@ -17,6 +18,17 @@ namespace Tests
 
             Assert.Equal(0, dal.SelectCustomRecords(new clsClockingDeviceConfigurationEAL { ClockingDeviceConfigurationID = id }, 1).Rows.Count);
             Assert.Equal(1, dal.SelectCustomRecords(new clsClockingDeviceConfigurationEAL { ClockingDeviceConfigurationID = id }, 0).Rows.Count);
+        }
+
+        [Fact]
+        public void TerminalReadBackIntoItsEntityKeepsItsFilePath()
+        {
+            clsClockingDeviceConfigurationDAL dal = new clsClockingDeviceConfigurationDAL();
+            decimal id = dal.InsertUpdate(new clsClockingDeviceConfigurationEAL { ClockingDeviceIDref = 5, FilePath = "/srv/csv", TerminalName = "CSV", IsActive = true });
+            DataSet read = new DataSet();
+            read.Tables.Add(dal.SelectCustomRecords(new clsClockingDeviceConfigurationEAL { ClockingDeviceConfigurationID = id }, -1).Copy());
+
+            Assert.Equal("/srv/csv", new clsClockingDeviceConfigurationEAL(read).FilePath);
         }
     }
 }

@@ -147,6 +147,11 @@ namespace EAL
                 PortNumber = clsCheckDBNull.ToStr(dr["PortNumber"]);
             }
 
+            if (dt.Columns.Contains("FilePath"))
+            {
+                FilePath = clsCheckDBNull.ToStr(dr["FilePath"]);
+            }
+
             if (dt.Columns.Contains("TerminalName"))
             {
                 TerminalName = clsCheckDBNull.ToStr(dr["TerminalName"]);
