@@ -92,6 +92,15 @@ namespace Tests
 
             byBranch.ClassificationTypeName = "South";
             Assert.Equal(0, dal.SelectEmployeeTimesheetWithClassification(byBranch, 0).Rows.Count);
+            byBranch.ClassificationTypeName = null;   // none chosen
+            Assert.Equal(rows.Rows.Count, dal.SelectEmployeeTimesheetWithClassification(byBranch, 0).Rows.Count);
+
+            // The timesheet summary by company classification, the company filter set as well.
+            clsEmployeeEAL ofCompany = Filter(null);
+            ofCompany.PageIndex = 1;
+            ofCompany.PageRecord = 10;
+            ofCompany.SortExpression = ofCompany.SortDirection = "";
+            Assert.Equal(1, dal.SelectTimesheetSummary(ofCompany, 0, false, 1, company).Tables[0].Rows.Count);
         }
     }
 }

@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Data;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Security.Principal;
+using System.Web;
+using System.Web.SessionState;
 using DAL;
 using EAL;
 using Xunit;
@@ -241,15 +248,40 @@ namespace Tests
             }
         }
 
+        // Logs an error from a page as ASP.NET hands it over: a signed-in user, a login form post and a
+        // session holding a null value.
+        static void LogFromLoginPage(string message)
+        {
+            FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            object programConfig = configSystem.GetValue(null);
+            HttpContext page = new HttpContext(new HttpRequest("", "http://localhost/Login.aspx", ""), new HttpResponse(new StringWriter()));
+            page.User = new GenericPrincipal(new GenericIdentity("1"), null);
+            SessionStateItemCollection session = new SessionStateItemCollection();
+            session["UserName"] = "ann";
+            session["PendingRequest"] = null;
+            SessionStateUtility.AddHttpSessionStateToContext(page, new HttpSessionStateContainer("s", session, new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page.Request.Form, false);
+            page.Request.Form["txtUserName"] = "ann";
+            page.Request.Form["txtPassword"] = "S3cret";
+            // Outside a web server Mono's web configuration reads no connection string: the program's is put back.
+            configSystem.SetValue(null, programConfig);
+            HttpContext.Current = page;
+            try { throw new InvalidOperationException(message); }
+            catch (Exception ex) { ErrorLog.Log(ex); }
+            finally { HttpContext.Current = null; }
+        }
+
         [Fact]
         public void TemplateErrorLogAndCommonHelpersWork()
         {
             decimal template = Id("INSERT INTO EmailTemplate (TemplateName, TemplateSubject) VALUES ('Leave', 'Your leave')");
             decimal role = Id("INSERT INTO Role (RoleCode, RoleName) VALUES ('" + NewCode() + "', 'Temp')");
-            Sql.Execute("CALL ErrorLog_Insert(NOW(), 0, '/x', 'Boom', '', 'Test', 'Run', '', '', '')");
+            LogFromLoginPage("Boom");
 
             Assert.Equal("Your leave", new clsEmailTemplateDAL().Select((int)template).Tables[0].Rows[0]["TemplateSubject"]);
-            Assert.Contains(ErrorLog.GetErrorList().Rows.Cast<DataRow>(), r => r["ErrorMessage"].ToString() == "Boom");
+            DataRow logged = ErrorLog.GetErrorList().Rows.Cast<DataRow>().Single(r => r["ErrorMessage"].ToString() == "Boom");
+            Assert.Equal("txtUserName=ann&txtPassword=*****", logged["PostData"]);
+            Assert.Contains("PendingRequest", logged["SessionInfo"].ToString());
             ErrorLog.DeleteErrorList();
             Assert.Empty(ErrorLog.GetErrorList().Rows);
 

@@ -48,8 +48,14 @@ namespace DAL
 
                 dbHello.AddInParameter(dbCommand, "QueryString", DbType.String, HttpContext.Current.Request.QueryString.ToString());
 
-                // The form post data is stored as submitted, including any password field.
-                dbHello.AddInParameter(dbCommand, "PostData", DbType.String, HttpContext.Current.Request.Form.ToString());
+                // The form post data is stored as submitted, but for password fields, which are masked.
+                System.Collections.Specialized.NameValueCollection postData = HttpUtility.ParseQueryString(HttpContext.Current.Request.Form.ToString());
+                foreach (string key in postData.AllKeys)
+                {
+                    if (key != null && key.IndexOf("password", StringComparison.OrdinalIgnoreCase) >= 0)
+                        postData[key] = "*****";
+                }
+                dbHello.AddInParameter(dbCommand, "PostData", DbType.String, postData.ToString());
 
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
@@ -59,13 +65,13 @@ namespace DAL
                 {
                     // The text holds <b> tags, so it is meant to be shown as HTML.
                     sb.Append("\r\n" + (i + 1).ToString() + ":-><b>Name: </b>" + sessions[i].ToString());
-                    // A null session value throws at GetType. Values that are neither String nor
-                    // DataTable are logged by name only.
-                    if (HttpContext.Current.Session[i].GetType().Name == "String")
+                    // Values that are neither String nor DataTable, null included, are logged by
+                    // name only.
+                    if (HttpContext.Current.Session[i]?.GetType().Name == "String")
                     {
                         sb.Append(" <-->  <b>Value:</b>" + HttpContext.Current.Session[sessions[i].ToString()]);
                     }
-                    if (HttpContext.Current.Session[i].GetType().Name == "DataTable")
+                    if (HttpContext.Current.Session[i]?.GetType().Name == "DataTable")
                     {
                         sb.Append(" <-->  <b>Value:</b> Number of rows:" + ((System.Data.DataTable)HttpContext.Current.Session[sessions[i].ToString()]).Rows.Count.ToString());
                     }

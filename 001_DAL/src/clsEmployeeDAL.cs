@@ -1191,12 +1191,13 @@ namespace DAL
 
             // ClassificationID selects which hierarchy level the single ClassificationValueIdRef
             // filters on: 1 = company, 2 = branch, 3 = department, 4 = designation, 5 = grade. Any
-            // other value (for example 0) adds no classification filter.
-            if (ClassificationID == 1)
+            // other value (for example 0) adds no classification filter. A company or department
+            // filter already set above is kept, as the procedure takes each parameter once.
+            if (ClassificationID == 1 && objEmployeeEAL.CompanyIdRef <= 0)
                 dbClockingManager.AddInParameter(cmdClockingManager, "@CompanyIdRef", DbType.Decimal, ClassificationValueIdRef);
             else if (ClassificationID == 2)
                 dbClockingManager.AddInParameter(cmdClockingManager, "@BranchIdRef", DbType.Decimal, ClassificationValueIdRef);
-            else if (ClassificationID == 3)
+            else if (ClassificationID == 3 && objEmployeeEAL.DepartmentIdRef <= 0)
                 dbClockingManager.AddInParameter(cmdClockingManager, "@DepartmentIdRef", DbType.Decimal, ClassificationValueIdRef);
             else if (ClassificationID == 4)
                 dbClockingManager.AddInParameter(cmdClockingManager, "@DesignationIdRef", DbType.Decimal, ClassificationValueIdRef);
@@ -1753,7 +1754,7 @@ namespace DAL
             // classification value. Any other text, including an empty one, is sent as a filter.
             // The comparison is exact and case-sensitive after trimming.
             if (clsCheckDBNull.ToStr(objEmployeeEAL.ClassificationTypeName).Trim() != "All Branch" && clsCheckDBNull.ToStr(objEmployeeEAL.ClassificationTypeName).Trim() != "All Department" && clsCheckDBNull.ToStr(objEmployeeEAL.ClassificationTypeName).Trim() != "All Designation" && clsCheckDBNull.ToStr(objEmployeeEAL.ClassificationTypeName).Trim() != "All Grade")
-                dbClockingManager.AddInParameter(cmdClockingManager, "@ClassificationTypeName", DbType.String, objEmployeeEAL.ClassificationTypeName.Trim());
+                dbClockingManager.AddInParameter(cmdClockingManager, "@ClassificationTypeName", DbType.String, clsCheckDBNull.ToStr(objEmployeeEAL.ClassificationTypeName).Trim());
 
             if (objEmployeeEAL.EmployeeStatus != string.Empty)
                 dbClockingManager.AddInParameter(cmdClockingManager, "@EmployeeStatus", DbType.String, objEmployeeEAL.EmployeeStatus);
@@ -1779,9 +1780,8 @@ namespace DAL
             Database dbClockingManager = DatabaseFactory.CreateDatabase();
             DbCommand cmdClockingManager = dbClockingManager.GetStoredProcCommand("sp_FillDropDownBasedOnClassificationType");
 
-            // Both values are bound as Int16, so they must fit in -32768..32767.
             dbClockingManager.AddInParameter(cmdClockingManager, "@ClassificationType", DbType.Int16, ClassificationType);
-            dbClockingManager.AddInParameter(cmdClockingManager, "@Company", DbType.Int16, Company);
+            dbClockingManager.AddInParameter(cmdClockingManager, "@Company", DbType.Int32, Company);
             return dbClockingManager.ExecuteDataSet(cmdClockingManager).Tables[0];
         }
 

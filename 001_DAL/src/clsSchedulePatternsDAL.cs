@@ -284,7 +284,8 @@ namespace DAL
             dbDatabase.AddInParameter(dbCmd, "IsActive", DbType.Boolean, objSchedulePatternsEAL.IsActive);
             dbDatabase.AddInParameter(dbCmd, "CreatedBy", DbType.Decimal, objSchedulePatternsEAL.CreatedBy);
             dbDatabase.AddInParameter(dbCmd, "CreatedDate", DbType.DateTime, objSchedulePatternsEAL.CreatedDate);
-            return clsCheckDBNull.ToDecimal(dbDatabase.ExecuteScalar(dbCmd));
+            using (dbCmd)
+                return clsCheckDBNull.ToDecimal(dbDatabase.ExecuteScalar(dbCmd));
         }
         #endregion
     }

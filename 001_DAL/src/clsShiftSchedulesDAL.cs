@@ -340,9 +340,7 @@ namespace DAL
             {
                 dbTAXCAS.AddInParameter(dbCmd, "@WorkingRulesList", DbType.String, objShiftSchedulesEAL.WorkingRulesList);
             }
-            // The value is sent as Int16, so an EmployeeId above 32767 cannot be carried in this
-            // parameter.
-            dbTAXCAS.AddInParameter(dbCmd, "@EmployeeId", DbType.Int16, EmployeeId);
+            dbTAXCAS.AddInParameter(dbCmd, "@EmployeeId", DbType.Int32, EmployeeId);
             return dbTAXCAS.ExecuteDataSet(dbCmd).Tables[0];
         }
 

@@ -275,7 +275,8 @@ namespace DAL
 
             // The return comes from ExecuteScalar, so the procedure must select its value as the
             // first column of the first row.
-            return clsCheckDBNull.ToDecimal(dbDB.ExecuteScalar(dbCommand));
+            using (dbCommand)
+                return clsCheckDBNull.ToDecimal(dbDB.ExecuteScalar(dbCommand));
         }
 
         /// <summary>
@@ -350,7 +351,8 @@ namespace DAL
 
             dbDB.AddInParameter(dbCommand, "IsAfterShiftZoneUse", DbType.Boolean, objWorkingRuleEAL.IsAfterShiftZoneUse);
 
-            return clsCheckDBNull.ToDecimal(dbDB.ExecuteScalar(dbCommand));
+            using (dbCommand)
+                return clsCheckDBNull.ToDecimal(dbDB.ExecuteScalar(dbCommand));
         }
 
         /// <summary>
