@@ -40,6 +40,10 @@ namespace Tests
 
             Assert.ThrowsAny<Exception>(() => new Host("wrong").AfterInstall());
             Assert.Equal(before, ConnectionString(config));
+            Host noServer = new Host("ta");
+            noServer.Context.Parameters["DATABASESERVERDATA"] = "";
+            Assert.Throws<InstallException>(() => noServer.AfterInstall());
+            Assert.Equal(before, ConnectionString(config));
 
             new Host("ta").AfterInstall();
             Assert.Equal("Server=localhost;User ID=ta;Password=ta;Database=tadb", ConnectionString(config));

@@ -69,7 +69,9 @@ namespace TAWindowsService
             strDatabaseUserName = Convert.ToString(Context.Parameters["DATABASEUSERNAMEDATA"]).Trim();
             strDatabasePassword = Convert.ToString(Context.Parameters["DATABASEPASSWORDDATA"]).Trim();
             
-            if (strDatabaseUserName == string.Empty || strDatabaseUserName == string.Empty || strDatabaseUserName == string.Empty || strDatabaseUserName == string.Empty)
+            // The server and name are always needed; a password only with a user name, as an empty
+            // user name gives a connection with integrated security.
+            if (strDatabaseServer == string.Empty || strDatabaseName == string.Empty || (strDatabaseUserName != string.Empty && strDatabasePassword == string.Empty))
             {
                 clsCommon.UpdateLog("Database information missing! Please enter correct database information.");
                 // An InstallException thrown here fails the install, so Committed does not fire

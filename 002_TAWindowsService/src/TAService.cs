@@ -20,6 +20,9 @@ namespace TAWindowsService
 {
     public partial class TAService : ServiceBase
     {
+        // Set while the service is stopped, so a pass still running then does not start its timer again.
+        volatile bool blnStopped;
+
         public TAService()
         {
             // InitializeComponent builds the five timers, sets their intervals and attaches the
@@ -34,6 +37,7 @@ namespace TAWindowsService
             // For System.Timers.Timer, setting Enabled to true and calling Start are the same
             // operation, so each pair here starts one timer; only the collection and calculation
             // timers are started in this method.
+            blnStopped = false;
             tmrTA.Enabled = true;
             tmrTA.Start();
 
@@ -48,6 +52,7 @@ namespace TAWindowsService
             
             // Stops the same two timers that OnStart starts; Enabled = false and Stop are again
             // one operation.
+            blnStopped = true;
             tmrTA.Enabled = false;
             tmrTA.Stop();
 
@@ -66,7 +71,7 @@ namespace TAWindowsService
         {
             // Stopped first so the one-minute interval from the designer counts from the end of
             // this pass; it is restarted at the bottom of the method, after any error has been
-            // logged.
+            // logged, unless the service was stopped meanwhile.
             tmrTA.Stop();
 
             // Captured once before the loop, so every device in the same pass gets the same call
@@ -155,12 +160,13 @@ namespace TAWindowsService
                 }
             }
 
-            tmrTA.Start();
+            if (!blnStopped)
+                tmrTA.Start();
         }
 
         /// <summary>
-        /// Runs the attendance calculation from the last calculated date, then stores the new
-        /// calculation date for the next tick.
+        /// Runs the attendance calculation from the last calculated date, then, when it succeeded,
+        /// stores the new calculation date for the next tick.
         /// </summary>
         private void tmrClocking_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -222,7 +228,10 @@ namespace TAWindowsService
                                     else
                                     {
                                         clsCommon.UpdateLog("View Amend Data : Calculation done");
-                                        
+
+                                        // Stored only after a calculation that succeeded; after an
+                                        // error or a throw the next tick calculates from the old date.
+                                        clsCommon.InsertLastCalculationDate(dtmNewCalculationDate);
                                     }
                                 }
                                 catch (Exception Ex)
@@ -247,10 +256,6 @@ namespace TAWindowsService
                         }
                     }
 
-                    // Called after the inner try/catch, so the new calculation date is stored
-                    // whether the calculation succeeded, reported an error or threw. The next tick
-                    // starts from that stored date.
-                    clsCommon.InsertLastCalculationDate(dtmNewCalculationDate);
 
 
 
@@ -268,7 +273,8 @@ namespace TAWindowsService
                 }
             }
 
-            tmrClocking.Start();
+            if (!blnStopped)
+                tmrClocking.Start();
         }
 
         /// <summary>

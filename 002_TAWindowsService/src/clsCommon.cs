@@ -660,7 +660,8 @@ namespace TAWindowsService
             string password = Password;
             deviceInfo = "DeviceInfo( " + "dev_id = " + "\"" + DeviceID + "\"" + " dev_type = " + "\"" + "HW_HDCP" + "\"" + " comm_type = " + "\"" + "ip" + "\"" + " ip_address = " + "\"" + ip + "\"" + " password = " + "\"" + password + "\"" + ")";
             int nPort = -1;
-            int.TryParse(DevicePort, out nPort);
+            if (!int.TryParse(DevicePort, out nPort))
+                nPort = -1;
             if (nPort != -1)
             {
                 deviceInfo = deviceInfo.Insert((deviceInfo.Length - 1), " port_number = " + "\"" + nPort + "\"");
@@ -928,9 +929,9 @@ namespace TAWindowsService
                         reader.CmdGetStatus(wstat);
 
 
-                    // The loop ends only when a status refresh reports a dlog_rdy of 0; a failed
-                    // fetch is logged and the status is read again.
-                    while (0 < wstat.dlog_rdy)
+                    // The loop ends when a status refresh reports a dlog_rdy of 0 or fails, or
+                    // when a fetch fails (logged); what the reader still holds is read next poll.
+                    while (wrslt == 1 && 0 < wstat.dlog_rdy)
                     {
                         wrslt = 0;
                         wrslt = reader.CmdGetDatalog(rd);
@@ -961,6 +962,7 @@ namespace TAWindowsService
                         {
 
                             UpdateLog("Hand Print Scanner Device  : GetDatalog Test Failed!\n");
+                            break;
                         }
 
                         wrslt = reader.CmdGetStatus(wstat);
