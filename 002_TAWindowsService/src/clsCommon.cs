@@ -863,7 +863,8 @@ namespace TAWindowsService
         /// <summary>
         /// Drains a hand reader's datalog. After connecting, it repeats while the status reports
         /// records ready, fetching one record per CmdGetDatalog call and refreshing the status
-        /// after each attempt. A connection failure returns an empty table; an exception mid-read
+        /// after each one, and stops at a failed fetch or refresh. A connection failure returns an
+        /// empty table; an exception mid-read
         /// is logged, and the rows gathered so far are returned after the usual disconnect and
         /// dispose.
         /// </summary>
