@@ -4,8 +4,9 @@
  * once an hour it sets terminal clocks and generates leave entitlements. It also copies user
  * records from one terminal to others for pending template rows. Each Elapsed handler stops its
  * own timer on entry and starts it again on exit (the collection and calculation handlers only
- * while the service runs), so its interval is counted from the end of each run. Progress is carried between runs in appSettings keys and the database, and errors are
- * logged through clsCommon.UpdateLog instead of being thrown.
+ * while the service runs), so its interval is counted from the end of each run. Progress is
+ * carried between runs in appSettings keys and the database, and errors are logged through
+ * clsCommon.UpdateLog instead of being thrown.
  */
 using System;
 using System.Collections.Generic;
