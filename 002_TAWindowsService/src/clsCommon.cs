@@ -397,7 +397,6 @@ namespace TAWindowsService
                     string destPath = strBackupFolder + "\\" + filename + strDateString + ".csv";
 
 
-                    string[] spHeaderInfo = null;
                     string[] items = null;
 
                     while (!objCSVFile.EndOfStream)
@@ -415,25 +414,24 @@ namespace TAWindowsService
                             string strDate = string.Empty;
                             string strTime = string.Empty;
 
-                            spHeaderInfo = csvLine.Split(',');
                             // The loop starts at 1 and uses only indices 2, 4 and 5; a line with
                             // fewer than six fields leaves the later values empty, so a five-field
                             // line has no time and fails IsDate.
-                            for (int i = 1; i < spHeaderInfo.Length; i++)
+                            for (int i = 1; i < items.Length; i++)
                             {
                                 if (i == 2)
                                 {
-                                    ClockingNumber = items[i] == null ? string.Empty : items[i].ToString();
+                                    ClockingNumber = items[i] == null ? string.Empty : items[i];
                                 }
 
                                 if (i == 4)
                                 {
-                                    strDate = items[i] == null ? string.Empty : items[i].ToString();
+                                    strDate = items[i] == null ? string.Empty : items[i];
                                 }
 
                                 if (i == 5)
                                 {
-                                    strTime = items[i] == null ? string.Empty : items[i].ToString();
+                                    strTime = items[i] == null ? string.Empty : items[i];
                                 }
                             }
                             var DateTimeString = strDate + " " + strTime;
@@ -514,13 +512,11 @@ namespace TAWindowsService
             string deviceInfo;
             string startCmd;
             string buf = "";
-            IntPtr mem;
             UInt32 recv_len = 0;
             deviceInfo = GetDeviceInfo(DeviceID, IPAddress, Password, PortNumber);
             // The start time is sent as year-month-day with a 24-hour time; the end bound is fixed
             // in the command text.
             startCmd = "GetRecord(start_time=\"" + startTime.ToString("yyyy-MM-dd HH:mm:ss") + "\"end_time=\"2050-02-27 12:00:00\")";
-            CallBack cb = new CallBack(BeCalled);
             // The first reply line is a header carrying dev_id; every later line is treated as a
             // record.
             int nStartRow = 1; //Start reading From 1
@@ -542,20 +538,20 @@ namespace TAWindowsService
             string sReg_ExpressionTime = @"(time=)([""])(.*?)([""])";
             if (RetResult == 0)
             {
-                string stationid = "";
+                string strLine = "";
                 Int64 i = 0;
                 // The reply is re-read line by line through ASCII, so any non-ASCII character
                 // becomes a question mark before parsing.
                 byte[] array = Encoding.ASCII.GetBytes(buf);
                 MemoryStream stream = new MemoryStream(array);
                 StreamReader rdr = new StreamReader(stream);
-                while ((stationid = rdr.ReadLine()) != null)
+                while ((strLine = rdr.ReadLine()) != null)
                 {
                     i++;
                     if (nStartRow == i)
                     {
                         Regex rgx = new Regex(sReg_ExpressionDevID, RegexOptions.IgnoreCase);
-                        MatchCollection matches = rgx.Matches(stationid);
+                        MatchCollection matches = rgx.Matches(strLine);
                         if (matches.Count > 0)
                         {
                             // The terminal id taken from the header is kept in strTerminalId and
@@ -573,13 +569,13 @@ namespace TAWindowsService
                             DataRow dr = dtResult.NewRow();
 
                             Regex rgx = new Regex(sReg_ExpressionID, RegexOptions.IgnoreCase);
-                            MatchCollection matches = rgx.Matches(stationid);
+                            MatchCollection matches = rgx.Matches(strLine);
                             if (matches.Count > 0)
                             {
                                 strClockingNumber = ExtractFieldValue(TAClientCommon.clsCheckDBNull.ToStr(matches[0]));
                             }
                             Regex rgxx = new Regex(sReg_ExpressionTime, RegexOptions.IgnoreCase);
-                            MatchCollection matches1 = rgxx.Matches(stationid);
+                            MatchCollection matches1 = rgxx.Matches(strLine);
                             if (matches1.Count > 0)
                             {
                                 strDateTime = ExtractFieldValue(TAClientCommon.clsCheckDBNull.ToStr(matches1[0]));
@@ -591,7 +587,7 @@ namespace TAWindowsService
                             dr["ErrorMessage"] = string.Empty;
                             // ExtractFieldValue on id="00123" gives 00123, and trimming leading
                             // zeros stores 123; an id made only of zeros becomes empty.
-                            dr["ClockingNumber"] = strClockingNumber.ToString().TrimStart('0');
+                            dr["ClockingNumber"] = strClockingNumber.TrimStart('0');
                             dr["EmployeeIDref"] = 0;
                             dr["ClockingDateTime"] = strDateTime;
                             dr["ClockingTermailIDref"] = strTerminalId;
@@ -604,7 +600,7 @@ namespace TAWindowsService
             }
             else
             {
-                UpdateLog("Face Scanner Device can not be connected<DeviceID>" + DeviceID.ToString() + "</DeviceID><IPAddress>" + IPAddress.ToString() + "</IPAddress><PortNumber>" + PortNumber.ToString() + "</PortNumber>");
+                UpdateLog("Face Scanner Device can not be connected<DeviceID>" + DeviceID.ToString() + "</DeviceID><IPAddress>" + IPAddress + "</IPAddress><PortNumber>" + PortNumber + "</PortNumber>");
                 return dtResult;
             }
             // Records are deleted from the device only when this read produced rows and
@@ -613,7 +609,6 @@ namespace TAWindowsService
             {
                 //to delete saved clocking data in the Hanvon FaceScanner
                 buf = "";
-                mem = IntPtr.Zero;
                 recv_len = 0;
                 startCmd = "DeleteAllRecord()";
 
@@ -680,8 +675,8 @@ namespace TAWindowsService
         public static int HwDev_Execute(string pDevInfoBuf, int nDevInfoLen, string pSendBuf, int nSendLen, ref string pRecvBuf, ref UInt32 pRecvLen, CallBack pFuncTotalDone)
         {
             int lRetResult = 0;
-            IntPtr ptrSend = (IntPtr)0;
-            IntPtr mem = (IntPtr)0;
+            IntPtr ptrSend = IntPtr.Zero;
+            IntPtr mem = IntPtr.Zero;
             byte[] sendData;
             try
             {
@@ -730,7 +725,7 @@ namespace TAWindowsService
         /// </summary>
         public static void SetThumbClockingDeviceTime(int DeviceID, string IPAddress)
         {
-            UpdateLog("Hand Reader Scanner connecting to set Time Start: <DeviceID>" + DeviceID.ToString() + "</DeviceID><IPAddress>" + IPAddress.ToString() + "</IPAddress>");
+            UpdateLog("Hand Reader Scanner connecting to set Time Start: <DeviceID>" + DeviceID.ToString() + "</DeviceID><IPAddress>" + IPAddress + "</IPAddress>");
 
 
             CRsiComWinsock wlocal_com = new CRsiComWinsock();
@@ -746,7 +741,7 @@ namespace TAWindowsService
             wrslt = wlocal_com.Connect(IPAddress);
             if (wrslt == 1)
             {
-                reader.SetAddress(Convert.ToByte(0));
+                reader.SetAddress(0);
                 wnet.Attach(reader);
                 wnet.SetCom(wlocal_com);     //set object for communication
             }
@@ -830,18 +825,15 @@ namespace TAWindowsService
             string deviceInfo;
             string setCmd;
             string buf = "";
-            IntPtr mem;
             UInt32 recv_len = 0;
 
-            UpdateLog("Hanvon_Face_Scanner connecting to set Time Start: <DeviceID>" + DeviceID.ToString() + "</DeviceID><IPAddress>" + IPAddress.ToString() + "</IPAddress>");
+            UpdateLog("Hanvon_Face_Scanner connecting to set Time Start: <DeviceID>" + DeviceID.ToString() + "</DeviceID><IPAddress>" + IPAddress + "</IPAddress>");
 
             buf = "";
-            mem = IntPtr.Zero;
             recv_len = 0;
             deviceInfo = GetDeviceInfo(DeviceID, IPAddress, Password, PortNumber);
             DateTime now = DateTime.Now;
             setCmd = "SetDeviceInfo(time=\"" + now.ToString("yyyy-MM-dd HH:mm:ss") + "\" )";
-            CallBack cb = new CallBack(BeCalled);
             int RetResult = HwDev_Execute(deviceInfo,
                                                  deviceInfo.Length,
                                                  setCmd,
@@ -897,10 +889,10 @@ namespace TAWindowsService
             wrslt = wlocal_com.Connect(IPAddress);
             if (wrslt == 1)
             {
-                reader.SetAddress(Convert.ToByte(0));
+                reader.SetAddress(0);
                 wnet.Attach(reader);
                 wnet.SetCom(wlocal_com);     //set object for communication
-                UpdateLog("Hand Print Scanner Device connected<IPAddress>" + IPAddress.ToString() + "</IPAddress>");
+                UpdateLog("Hand Print Scanner Device connected<IPAddress>" + IPAddress + "</IPAddress>");
             }
             else
             {
@@ -917,7 +909,7 @@ namespace TAWindowsService
                 reader.Dispose();
                 wnet.Dispose();
 
-                UpdateLog("Hand Print Scanner Device can not be connected<IPAddress>" + IPAddress.ToString() + "</IPAddress>");
+                UpdateLog("Hand Print Scanner Device can not be connected<IPAddress>" + IPAddress + "</IPAddress>");
                 return dtResult;
             }
             try
@@ -1055,7 +1047,6 @@ namespace TAWindowsService
             
             
             string buf = "";
-            IntPtr mem;
             UInt32 recv_len = 0;
             
 
@@ -1067,7 +1058,6 @@ namespace TAWindowsService
                 // ClockingNumber is inserted as it stands between the quotes.
                 startCmd += dtEmployees.Rows[i]["ClockingNumber"];
                 startCmd += "\")";
-                mem = IntPtr.Zero;
                 recv_len = 0;
                 deviceInfo = GetDeviceInfo(DeviceID, IPAddress, Password, PortNumber);               
                 int RetResult = HwDev_Execute(deviceInfo,
@@ -1286,14 +1276,11 @@ namespace TAWindowsService
             string deviceInfo;
             string startCmd;
             string buf = "";
-            IntPtr mem;
             UInt32 recv_len = 0;
             buf = "";
-            mem = IntPtr.Zero;
             recv_len = 0;
             deviceInfo = GetDeviceInfo(DeviceID, IPAddress, Password, PortNumber);
             startCmd = "GetEmployeeID()";
-            CallBack cb = new CallBack(BeCalled);
             HwDev_Execute(deviceInfo,
                                 deviceInfo.Length,
                                 startCmd,
@@ -1320,7 +1307,6 @@ namespace TAWindowsService
             string deviceInfo;
             string setCmd;
             string buf = "";
-            IntPtr mem;
             UInt32 recv_len = 0;
             
             UpdateLog("Employee Template details - EmployeeId: " + TAClientCommon.clsCheckDBNull.ToStr(EmployeeId) + " , EmployeeName: " + TAClientCommon.clsCheckDBNull.ToStr(EmployeeName) + " , CardNumber: " + TAClientCommon.clsCheckDBNull.ToStr(CardNumber));
@@ -1330,7 +1316,6 @@ namespace TAWindowsService
             try
             {
                 buf = "";
-                mem = IntPtr.Zero;
                 recv_len = 0;
                 deviceInfo = GetDeviceInfo(DeviceID, IPAddress, Password, PortNumber);
 
