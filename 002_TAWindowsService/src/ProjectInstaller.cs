@@ -105,8 +105,8 @@ namespace TAWindowsService
         {
             // The config file name is fixed and must sit in the assembly folder; Load throws if it
             // is absent, which fails the install.
-            string strApplicationName = "TorreFen.exe.config";
-            FileInfo configFile = new FileInfo(applicationPath + "\\" + strApplicationName);
+            string strConfigFileName = "TorreFen.exe.config";
+            FileInfo configFile = new FileInfo(applicationPath + "\\" + strConfigFileName);
             XmlDocument configFileXmlDoc = new XmlDocument();
             // With no resolver, loading the file fetches no external DTDs or entities.
             configFileXmlDoc.XmlResolver = null;

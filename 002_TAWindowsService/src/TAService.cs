@@ -100,11 +100,11 @@ namespace TAWindowsService
                     if (dtbl.Rows.Count > 0)
                     {
                         string strKey = string.Empty;
-                        DateTime datLastFingerClockingDate;
+                        DateTime datLastClockingDate;
 
                         int intClockingDeviceID = 0, intDeviceID = 0;
                         string strComputerName = string.Empty, strMachineAddress = string.Empty;
-                        decimal dblClockingFingerConfigurationID = 0;
+                        decimal dblClockingDeviceConfigurationID = 0;
                         string strFilePath = string.Empty;
 
                         string strPortNumber = string.Empty;
@@ -115,7 +115,7 @@ namespace TAWindowsService
                             strMachineAddress = clsCheckDBNull.ToStr(dtbl.Rows[intCount]["IPAddress"]);
                             strPortNumber = clsCheckDBNull.ToStr(dtbl.Rows[intCount]["PortNumber"]);
 
-                            dblClockingFingerConfigurationID = clsCheckDBNull.ToDecimal(dtbl.Rows[intCount]["ClockingDeviceConfigurationID"]);
+                            dblClockingDeviceConfigurationID = clsCheckDBNull.ToDecimal(dtbl.Rows[intCount]["ClockingDeviceConfigurationID"]);
 
                             strFilePath = clsCheckDBNull.ToStr(dtbl.Rows[intCount]["FilePath"]);
 
@@ -123,25 +123,25 @@ namespace TAWindowsService
                             // a key built from its ID; for example, ID 12 gives
                             // LastPingDateTime_for_12. A missing key is created with an empty
                             // value so the read below always has an entry.
-                            strKey = "LastPingDateTime_for_" + dblClockingFingerConfigurationID.ToString();
+                            strKey = "LastPingDateTime_for_" + dblClockingDeviceConfigurationID.ToString();
                             if (!clsCommon.CheckAppSettingKeyExist(strKey))
                             {
                                 clsCommon.AddAppSettingKey(strKey, "");
                             }
 
-                            datLastFingerClockingDate = clsCheckDBNull.ToDateTime(clsCommon.GetAppSettingKey(strKey));
+                            datLastClockingDate = clsCheckDBNull.ToDateTime(clsCommon.GetAppSettingKey(strKey));
 
                             // Any value at or before the fixed floor date is raised to that floor,
                             // including whatever ToDateTime yields for an empty or unreadable
                             // setting. A newly seen device is therefore read from the floor
                             // onward.
-                            datLastFingerClockingDate = datLastFingerClockingDate <= clsCheckDBNull.ToDateTime("2000-01-01 01:00:00") ? clsCheckDBNull.ToDateTime("2000-01-01 01:00:00") : datLastFingerClockingDate;
+                            datLastClockingDate = datLastClockingDate <= clsCheckDBNull.ToDateTime("2000-01-01 01:00:00") ? clsCheckDBNull.ToDateTime("2000-01-01 01:00:00") : datLastClockingDate;
 
 
                             // strComputerName is never assigned in this loop and is passed empty.
                             // One try surrounds the whole loop, so an exception from one device
                             // ends the pass for the devices after it until the next tick.
-                            clsCommon.ReadClockingDeviceData(intClockingDeviceID, intDeviceID, strMachineAddress, strComputerName, strPortNumber, datLastFingerClockingDate, dblClockingFingerConfigurationID, dtmCalling, strFilePath);
+                            clsCommon.ReadClockingDeviceData(intClockingDeviceID, intDeviceID, strMachineAddress, strComputerName, strPortNumber, datLastClockingDate, dblClockingDeviceConfigurationID, dtmCalling, strFilePath);
                         }
                     }
 
@@ -206,7 +206,7 @@ namespace TAWindowsService
 
                     // The start date is sent as text: day, abbreviated month name from the current
                     // culture, and four-digit year.
-                    objclsEmployeeEAL.CalculationStartDate = clsCheckDBNull.ToDateTime(dtmLastCalculationDate).ToString("dd MMM yyyy");
+                    objclsEmployeeEAL.CalculationStartDate = dtmLastCalculationDate.ToString("dd MMM yyyy");
                     objclsEmployeeEAL.IsSingleWorkingRule = false;
 
                     try
@@ -323,7 +323,7 @@ namespace TAWindowsService
                             int intClockingDeviceID = 0, intDeviceID = 0;
                             string strComputerName = string.Empty, strMachineAddress = string.Empty, strPortNumber = string.Empty;
 
-                            decimal dblClockingFingerConfigurationID = 0;
+                            decimal dblClockingDeviceConfigurationID = 0;
 
                             for (int intCount = 0; intCount < dtbl.Rows.Count; intCount++)
                             {
@@ -337,7 +337,7 @@ namespace TAWindowsService
                                     strMachineAddress = clsCheckDBNull.ToStr(dtbl.Rows[intCount]["IPAddress"]);
                                     strPortNumber = clsCheckDBNull.ToStr(dtbl.Rows[intCount]["PortNumber"]);
 
-                                    dblClockingFingerConfigurationID = clsCheckDBNull.ToDecimal(dtbl.Rows[intCount]["ClockingDeviceConfigurationID"]);
+                                    dblClockingDeviceConfigurationID = clsCheckDBNull.ToDecimal(dtbl.Rows[intCount]["ClockingDeviceConfigurationID"]);
 
                                     // ClockingDeviceIDref selects the routine. Two of the types
                                     // share clsClockingDevices.SetClockingDeviceTime, and the
@@ -425,15 +425,14 @@ namespace TAWindowsService
                 // by ClockingNumber.
                 DataTable emptable = dsDataset.Tables[0];
 
-                EAL.clsClockingDeviceTemplateManagementEAL Objclsclockingdevicetemplatemanagementeal = new EAL.clsClockingDeviceTemplateManagementEAL();
-                DAL.clsClockingDeviceTemplateManagementDAL Objclsclockingdevicetemplatemanagementdal = new DAL.clsClockingDeviceTemplateManagementDAL();
+                EAL.clsClockingDeviceTemplateManagementEAL objclsClockingDeviceTemplateManagementEAL = new EAL.clsClockingDeviceTemplateManagementEAL();
+                DAL.clsClockingDeviceTemplateManagementDAL objclsClockingDeviceTemplateManagementDAL = new DAL.clsClockingDeviceTemplateManagementDAL();
                 DAL.clsClockingDeviceConfigurationDAL objclsClockingDeviceConfigurationDAL = new DAL.clsClockingDeviceConfigurationDAL();
                 EAL.clsClockingDeviceConfigurationEAL objclsClockingDeviceConfigurationEAL = new EAL.clsClockingDeviceConfigurationEAL();
-                EAL.clsClockingDeviceConfigurationEAL objclsClockingDeviceConfigurationEAL1 = new EAL.clsClockingDeviceConfigurationEAL();
+                EAL.clsClockingDeviceConfigurationEAL objTargetConfigurationEAL = new EAL.clsClockingDeviceConfigurationEAL();
                 // Selects only the rows still flagged as not sent.
-                Objclsclockingdevicetemplatemanagementeal.IsSent = false;
-                DataTable dttemplatedata = new DataTable();
-                dttemplatedata = Objclsclockingdevicetemplatemanagementdal.Select(Objclsclockingdevicetemplatemanagementeal);
+                objclsClockingDeviceTemplateManagementEAL.IsSent = false;
+                DataTable dttemplatedata = objclsClockingDeviceTemplateManagementDAL.Select(objclsClockingDeviceTemplateManagementEAL);
 
                 for (int row = 0; row < dttemplatedata.Rows.Count; row++)
                 {
@@ -445,13 +444,12 @@ namespace TAWindowsService
                         // gives targets 3 and 7. A piece that is not a number makes
                         // Convert.ToDecimal throw, and the catch below skips the row, which stays
                         // unsent.
-                        string[] strarr = strtomachineid.Split(',');
+                        string[] strTargetMachineIDs = strtomachineid.Split(',');
                         objclsClockingDeviceConfigurationEAL.ClockingDeviceConfigurationID = dblclockingdeviceid;
-                        int clockingfinger = 1;
-                        DataTable dtconfiguration = new DataTable();
-                        dtconfiguration = objclsClockingDeviceConfigurationDAL.SelectCustomRecords(objclsClockingDeviceConfigurationEAL, clockingfinger);
+                        int intIsActive = 1;
+                        DataTable dtconfiguration = objclsClockingDeviceConfigurationDAL.SelectCustomRecords(objclsClockingDeviceConfigurationEAL, intIsActive);
 
-                        DataTable dtdeviceset_fp;
+                        DataTable dtDeviceEmployees;
 
                         for (int intCount = 0; intCount < dtconfiguration.Rows.Count; intCount++)
                         {
@@ -459,28 +457,27 @@ namespace TAWindowsService
                             {
                                 // The source terminal's user list is fetched inside the employee
                                 // loop, so it is read once for every employee.
-                                dtdeviceset_fp = clsCommon.FetchEmployeefromDevice(Convert.ToInt32(dtconfiguration.Rows[intCount]["DeviceID"]), dtconfiguration.Rows[intCount]["IPAddress"].ToString(), "", dtconfiguration.Rows[intCount]["PortNumber"].ToString(), emptable);
+                                dtDeviceEmployees = clsCommon.FetchEmployeefromDevice(Convert.ToInt32(dtconfiguration.Rows[intCount]["DeviceID"]), dtconfiguration.Rows[intCount]["IPAddress"].ToString(), "", dtconfiguration.Rows[intCount]["PortNumber"].ToString(), emptable);
 
-                                for (int a = 0; a < dtdeviceset_fp.Rows.Count; a++)
+                                for (int a = 0; a < dtDeviceEmployees.Rows.Count; a++)
                                 {
                                     // An employee matches a terminal user when the ClockingNumber
                                     // text equals the user id text.
-                                    if (emptable.Rows[m]["ClockingNumber"].ToString() == dtdeviceset_fp.Rows[a]["id"].ToString())
+                                    if (emptable.Rows[m]["ClockingNumber"].ToString() == dtDeviceEmployees.Rows[a]["id"].ToString())
                                     {
 
-                                        for (int i = 0; i < strarr.Length; i++)
+                                        for (int i = 0; i < strTargetMachineIDs.Length; i++)
                                         {
-                                            objclsClockingDeviceConfigurationEAL1.ClockingDeviceConfigurationID = Convert.ToDecimal(strarr[i]);
-                                            DataTable d1tconfiguration = new DataTable();
-                                            d1tconfiguration = objclsClockingDeviceConfigurationDAL.SelectCustomRecords(objclsClockingDeviceConfigurationEAL1, clockingfinger);
+                                            objTargetConfigurationEAL.ClockingDeviceConfigurationID = Convert.ToDecimal(strTargetMachineIDs[i]);
+                                            DataTable dtTargetConfiguration = objclsClockingDeviceConfigurationDAL.SelectCustomRecords(objTargetConfigurationEAL, intIsActive);
 
-                                            decimal empid1 = Convert.ToDecimal(emptable.Rows[m]["EmployeeId"]);
+                                            decimal empid = Convert.ToDecimal(emptable.Rows[m]["EmployeeId"]);
 
-                                            objclsEmployeeEAL.EmployeeIDref = empid1;
+                                            objclsEmployeeEAL.EmployeeIDref = empid;
                                             // Rows[0] expects each target ID to resolve to a
                                             // configuration; an empty result throws, and the row
                                             // stays unsent.
-                                            objclsEmployeeEAL.ClockingDeviceConfigIDref = Convert.ToDecimal(d1tconfiguration.Rows[0]["ClockingDeviceConfigurationID"]);
+                                            objclsEmployeeEAL.ClockingDeviceConfigIDref = Convert.ToDecimal(dtTargetConfiguration.Rows[0]["ClockingDeviceConfigurationID"]);
 
                                             // A value of 1 means the employee has access to this
                                             // target configuration; any other value skips the
@@ -489,15 +486,15 @@ namespace TAWindowsService
                                             if (checkdevicestatus == 1)
                                             {
 
-                                                if (dtdeviceset_fp.Rows[a]["id"] != null)
+                                                if (dtDeviceEmployees.Rows[a]["id"] != null)
                                                 {
                                                     // Sends the user record as read from the source
                                                     // terminal, including id, name, password, authority,
                                                     // card number, check type and face data, to the
                                                     // target terminal.
-                                                    clsCommon.SendEmployeeDetailsto_otherDevice(clsCheckDBNull.ToInt(d1tconfiguration.Rows[0]["DeviceID"]), clsCheckDBNull.ToStr(d1tconfiguration.Rows[0]["IPAddress"]), "", clsCheckDBNull.ToStr(d1tconfiguration.Rows[0]["PortNumber"]),
-                                                    clsCheckDBNull.ToInt(dtdeviceset_fp.Rows[a]["id"]), clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["name"]), clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["password"])
-                                        , clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["authority"]), clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["card_num"]), clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["calid"]), clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["check_type"]), clsCheckDBNull.ToStr(dtdeviceset_fp.Rows[a]["face_data"]));
+                                                    clsCommon.SendEmployeeDetailsto_otherDevice(clsCheckDBNull.ToInt(dtTargetConfiguration.Rows[0]["DeviceID"]), clsCheckDBNull.ToStr(dtTargetConfiguration.Rows[0]["IPAddress"]), "", clsCheckDBNull.ToStr(dtTargetConfiguration.Rows[0]["PortNumber"]),
+                                                    clsCheckDBNull.ToInt(dtDeviceEmployees.Rows[a]["id"]), clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["name"]), clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["password"])
+                                        , clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["authority"]), clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["card_num"]), clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["calid"]), clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["check_type"]), clsCheckDBNull.ToStr(dtDeviceEmployees.Rows[a]["face_data"]));
                                                 }
                                             }
                                         }
@@ -513,9 +510,9 @@ namespace TAWindowsService
                         // Reached only when the whole row ran without an exception. A failing row
                         // stays unsent and is tried again on the next tick, 30 seconds later
                         // according to the designer settings.
-                        Objclsclockingdevicetemplatemanagementeal.FromMachineID = dblclockingdeviceid;
-                        Objclsclockingdevicetemplatemanagementeal.ToMachineID = strtomachineid;
-                        Objclsclockingdevicetemplatemanagementdal.UpdateIsSent(Objclsclockingdevicetemplatemanagementeal);
+                        objclsClockingDeviceTemplateManagementEAL.FromMachineID = dblclockingdeviceid;
+                        objclsClockingDeviceTemplateManagementEAL.ToMachineID = strtomachineid;
+                        objclsClockingDeviceTemplateManagementDAL.UpdateIsSent(objclsClockingDeviceTemplateManagementEAL);
                     }
                     catch (Exception ex)
                     {
