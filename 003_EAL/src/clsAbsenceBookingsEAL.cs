@@ -18,12 +18,12 @@ namespace EAL
         /// Unlike the parameterless constructor, this does not reset fields first, so any column
         /// the table lacks keeps the type default (null strings, DateTime.MinValue, null flags).
         /// </summary>
-        public clsAbsenceBookingsEAL(DataTable dtAbsenceCode)
+        public clsAbsenceBookingsEAL(DataTable dtAbsenceBooking)
         {
            
             // A null or empty table leaves every property at its type default, so BookingInTime
             // and Note stay null rather than "00:00" and blank.
-            MakeObject(dtAbsenceCode);
+            MakeObject(dtAbsenceBooking);
         }
 
         public decimal AbsenceBookingHeaderID { get; set; }

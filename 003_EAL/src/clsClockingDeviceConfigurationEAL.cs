@@ -123,7 +123,7 @@ namespace EAL
             if (dt.Columns.Contains("ClockingDeviceIDref"))
             {
                 // Converted as an int and then widened into the decimal property.
-                ClockingDeviceIDref = clsCheckDBNull.ToInt((Convert.ToString(dr["ClockingDeviceIDref"])));
+                ClockingDeviceIDref = clsCheckDBNull.ToInt(Convert.ToString(dr["ClockingDeviceIDref"]));
             }
 
             if (dt.Columns.Contains("DeviceID"))

@@ -22,11 +22,11 @@ namespace EAL
         }
 
         /// <summary>
-        /// The parameter is a DataTable despite its name. Only its first row is read.
+        /// Only the table's first row is read.
         /// </summary>
-        public clsEmployeeEAL(DataTable ds)
+        public clsEmployeeEAL(DataTable dtEmployee)
         {
-            MakeObject(ds);
+            MakeObject(dtEmployee);
         }
         public decimal EmployeeId { get; set; }
         public string ClockingNumber { get; set; }
