@@ -22,14 +22,14 @@ namespace DAL
         public static void Log(Exception ex)
         {
             string strMessage = string.Empty;
-             Database dbHello = DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = dbHello.GetStoredProcCommand("ErrorLog_Insert");
+             Database dbErrorLog = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = dbErrorLog.GetStoredProcCommand("ErrorLog_Insert");
 
-                dbHello.AddInParameter(dbCommand, "ErrorDate", DbType.DateTime, DateTime.Now);
+                dbErrorLog.AddInParameter(dbCommand, "ErrorDate", DbType.DateTime, DateTime.Now);
                 // The identity name is taken to be a numeric user id. clsCheckDBNull.ToInt decides
                 // what a name that is not a number becomes.
-                dbHello.AddInParameter(dbCommand, "UserId", DbType.Int32, clsCheckDBNull.ToInt(HttpContext.Current.User.Identity.Name));
-                dbHello.AddInParameter(dbCommand, "URL", DbType.String, HttpContext.Current.Request.Url.PathAndQuery);
+                dbErrorLog.AddInParameter(dbCommand, "UserId", DbType.Int32, clsCheckDBNull.ToInt(HttpContext.Current.User.Identity.Name));
+                dbErrorLog.AddInParameter(dbCommand, "URL", DbType.String, HttpContext.Current.Request.Url.PathAndQuery);
 
                 //------Creating error message
                 strMessage += ex.Message;
@@ -39,14 +39,14 @@ namespace DAL
                 {
                     strMessage += Environment.NewLine + ex.InnerException.Message;
                 }
-                dbHello.AddInParameter(dbCommand, "ErrorMessage", DbType.String, strMessage);
-                dbHello.AddInParameter(dbCommand, "ErrorStackTrace", DbType.String, ex.StackTrace);
-                dbHello.AddInParameter(dbCommand, "ErrorSource", DbType.String, ex.Source);
+                dbErrorLog.AddInParameter(dbCommand, "ErrorMessage", DbType.String, strMessage);
+                dbErrorLog.AddInParameter(dbCommand, "ErrorStackTrace", DbType.String, ex.StackTrace);
+                dbErrorLog.AddInParameter(dbCommand, "ErrorSource", DbType.String, ex.Source);
                 // TargetSite can be null, for example on an exception that was created but never
                 // thrown. In that case this line throws.
-                dbHello.AddInParameter(dbCommand, "ErrorTargetSite", DbType.String, ex.TargetSite.Name);
+                dbErrorLog.AddInParameter(dbCommand, "ErrorTargetSite", DbType.String, ex.TargetSite.Name);
 
-                dbHello.AddInParameter(dbCommand, "QueryString", DbType.String, HttpContext.Current.Request.QueryString.ToString());
+                dbErrorLog.AddInParameter(dbCommand, "QueryString", DbType.String, HttpContext.Current.Request.QueryString.ToString());
 
                 // The form post data is stored as submitted, but for password fields, which are masked.
                 System.Collections.Specialized.NameValueCollection postData = HttpUtility.ParseQueryString(HttpContext.Current.Request.Form.ToString());
@@ -55,43 +55,43 @@ namespace DAL
                     if (key != null && key.IndexOf("password", StringComparison.OrdinalIgnoreCase) >= 0)
                         postData[key] = "*****";
                 }
-                dbHello.AddInParameter(dbCommand, "PostData", DbType.String, postData.ToString());
+                dbErrorLog.AddInParameter(dbCommand, "PostData", DbType.String, postData.ToString());
 
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-                System.Collections.Specialized.NameObjectCollectionBase.KeysCollection sessions = HttpContext.Current.Session.Keys;
+                System.Collections.Specialized.NameObjectCollectionBase.KeysCollection sessionKeys = HttpContext.Current.Session.Keys;
 
-                for (int i = 0; i <= (sessions.Count - 1); i++)
+                for (int i = 0; i <= (sessionKeys.Count - 1); i++)
                 {
                     // The text holds <b> tags, so it is meant to be shown as HTML.
-                    sb.Append("\r\n" + (i + 1).ToString() + ":-><b>Name: </b>" + sessions[i].ToString());
+                    sb.Append("\r\n" + (i + 1).ToString() + ":-><b>Name: </b>" + sessionKeys[i]);
                     // Values that are neither String nor DataTable, null included, are logged by
                     // name only.
                     if (HttpContext.Current.Session[i]?.GetType().Name == "String")
                     {
-                        sb.Append(" <-->  <b>Value:</b>" + HttpContext.Current.Session[sessions[i].ToString()]);
+                        sb.Append(" <-->  <b>Value:</b>" + HttpContext.Current.Session[sessionKeys[i]]);
                     }
                     if (HttpContext.Current.Session[i]?.GetType().Name == "DataTable")
                     {
-                        sb.Append(" <-->  <b>Value:</b> Number of rows:" + ((System.Data.DataTable)HttpContext.Current.Session[sessions[i].ToString()]).Rows.Count.ToString());
+                        sb.Append(" <-->  <b>Value:</b> Number of rows:" + ((System.Data.DataTable)HttpContext.Current.Session[sessionKeys[i]]).Rows.Count.ToString());
                     }
                 }
-                dbHello.AddInParameter(dbCommand, "SessionInfo", DbType.String, sb.ToString());
-                dbHello.ExecuteScalar(dbCommand);
+                dbErrorLog.AddInParameter(dbCommand, "SessionInfo", DbType.String, sb.ToString());
+                dbErrorLog.ExecuteScalar(dbCommand);
         }
 
         public static DataTable GetErrorList()
         {
-            Database dbHello = DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = dbHello.GetStoredProcCommand("ErrorLog_Select");
-            return dbHello.ExecuteDataSet(dbCommand).Tables[0];
+            Database dbErrorLog = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = dbErrorLog.GetStoredProcCommand("ErrorLog_Select");
+            return dbErrorLog.ExecuteDataSet(dbCommand).Tables[0];
         }
 
         public static void DeleteErrorList()
         {
-            Database dbHello = DatabaseFactory.CreateDatabase();
-            DbCommand dbCommand = dbHello.GetStoredProcCommand("ErrorLog_Delete");
-            dbHello.ExecuteNonQuery(dbCommand);
+            Database dbErrorLog = DatabaseFactory.CreateDatabase();
+            DbCommand dbCommand = dbErrorLog.GetStoredProcCommand("ErrorLog_Delete");
+            dbErrorLog.ExecuteNonQuery(dbCommand);
         }
     }
 }

@@ -102,7 +102,7 @@ namespace DAL
         public static System.Data.DataTable SelectExcelSheetSchema(string strFilePath, bool isFirstLineHeader)
         {
             System.Data.OleDb.OleDbConnection objMyConnection = null;
-            System.Data.OleDb.OleDbDataAdapter objMyCommand = null;
+            System.Data.OleDb.OleDbDataAdapter objMyAdapter = null;
             DataTable dtAllWorkSheet = new DataTable();
             string strWorkSheetName = string.Empty;
             System.Data.DataTable dtTables = null;
@@ -141,10 +141,9 @@ namespace DAL
                     strWorkSheetName = TAClientCommon.clsCheckDBNull.ToStr(dtTables.Rows[0]["TABLE_NAME"]);
                     strWorkSheetName = strWorkSheetName.Replace("'", "");
                     strWorkSheetName = strWorkSheetName.Replace("$", "");
-                    string strCommand = "";
-                    strCommand = string.Format("select TOP 1 * from [{0}$]", strWorkSheetName);
-                    objMyCommand = new System.Data.OleDb.OleDbDataAdapter(strCommand, objMyConnection);
-                    objMyCommand.Fill(dtAllWorkSheet);
+                    string strCommand = string.Format("select TOP 1 * from [{0}$]", strWorkSheetName);
+                    objMyAdapter = new System.Data.OleDb.OleDbDataAdapter(strCommand, objMyConnection);
+                    objMyAdapter.Fill(dtAllWorkSheet);
                     if (dtAllWorkSheet != null && dtAllWorkSheet.Rows.Count > 0)
                         return dtAllWorkSheet;
                     else
@@ -162,10 +161,10 @@ namespace DAL
             }
             finally
             {
-                if (objMyCommand != null)
+                if (objMyAdapter != null)
                 {
-                    objMyCommand.Dispose();
-                    objMyCommand = null;
+                    objMyAdapter.Dispose();
+                    objMyAdapter = null;
                 }
                 if (objMyConnection != null)
                 {
@@ -179,7 +178,7 @@ namespace DAL
         public static System.Data.DataTable SelectExcelSheetData(string strFilePath, bool isFirstLineHeader)
         {
             System.Data.OleDb.OleDbConnection objMyConnection = null;
-            System.Data.OleDb.OleDbDataAdapter objMyCommand = null;
+            System.Data.OleDb.OleDbDataAdapter objMyAdapter = null;
             System.Data.DataTable dtAllWorkSheet = new System.Data.DataTable();
             string strWorkSheetName = string.Empty;
             System.Data.DataTable dtTables = null;
@@ -218,10 +217,9 @@ namespace DAL
                     strWorkSheetName = TAClientCommon.clsCheckDBNull.ToStr(dtTables.Rows[0]["TABLE_NAME"]);
                     strWorkSheetName = strWorkSheetName.Replace("'", "");
                     strWorkSheetName = strWorkSheetName.Replace("$", "");
-                    string strCommand = "";
-                    strCommand = String.Format("select * from [{0}$]", strWorkSheetName);
-                    objMyCommand = new System.Data.OleDb.OleDbDataAdapter(strCommand, objMyConnection);
-                    objMyCommand.Fill(dtAllWorkSheet);
+                    string strCommand = String.Format("select * from [{0}$]", strWorkSheetName);
+                    objMyAdapter = new System.Data.OleDb.OleDbDataAdapter(strCommand, objMyConnection);
+                    objMyAdapter.Fill(dtAllWorkSheet);
                     if (dtAllWorkSheet != null && dtAllWorkSheet.Rows.Count > 0)
                         return dtAllWorkSheet;
                     else
@@ -238,10 +236,10 @@ namespace DAL
             }
             finally
             {
-                if (objMyCommand != null)
+                if (objMyAdapter != null)
                 {
-                    objMyCommand.Dispose();
-                    objMyCommand = null;
+                    objMyAdapter.Dispose();
+                    objMyAdapter = null;
                 }
                 if (objMyConnection != null)
                 {

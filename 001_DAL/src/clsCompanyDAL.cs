@@ -120,18 +120,18 @@ namespace DAL
                 objDatabase.ExecuteNonQuery(dbCommand);
                 return true;
             }
-            catch (SqlException x)
+            catch (SqlException sqlEx)
             {
                 // SQL Server error 547 is a constraint conflict, such as a row that other rows
                 // still reference; it is reported as false rather than thrown, and every other
                 // SqlException is rethrown.
-                if (x.Number == 547)
+                if (sqlEx.Number == 547)
                 {
                     return false;
                 }
                 else
                 {
-                    throw x;
+                    throw sqlEx;
                 }
             }
         }
