@@ -173,7 +173,7 @@ namespace DAL
         {
             Database objDB = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = objDB.GetStoredProcCommand("WarningCode_GetAll");
-            return (objDB.ExecuteDataSet(dbCommand));
+            return objDB.ExecuteDataSet(dbCommand);
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace DAL
         {
             Database objDB = DatabaseFactory.CreateDatabase();
             DbCommand dbCommand = objDB.GetStoredProcCommand("WarningCode_ForSchedulReportEmail");            
-            return (objDB.ExecuteDataSet(dbCommand));
+            return objDB.ExecuteDataSet(dbCommand);
         }
 
         #region Dispose Methods

@@ -53,14 +53,14 @@ namespace DAL
             // can outlast the default command timeout.
             dbCommand.CommandTimeout = 0;
             //End
+            // The table is copied before it is turned into XML, so the caller's DataTable is
+            // never changed by the conversion.
             objectDB.AddInParameter(dbCommand, "XMLClockingDataTable", DbType.String, clsCommonDAL.fnGetXMLString_From_DataTable(dtClockingData.Copy()));
             // Any non-empty text, even "false", sends IsFromService as true. An empty string
             // leaves the parameter out so the procedure uses its own default. Passing null also
             // sends true, because null differs from string.Empty.
             if (isFromService != string.Empty)
             {
-                // The table is copied before it is turned into XML, so the caller's DataTable is
-                // never changed by the conversion.
                 objectDB.AddInParameter(dbCommand, "IsFromService", DbType.Boolean, true);
             }
             return objectDB.ExecuteDataSet(dbCommand).Tables[0];

@@ -193,9 +193,7 @@ namespace DAL
 
                 // The procedure's first returned column is read as the new employee ID. A null
                 // result is converted by clsCheckDBNull.ToDecimal rather than cast.
-                decimal id = clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return id;
+                return clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {
@@ -625,9 +623,7 @@ namespace DAL
                 dbClockingManager.AddInParameter(cmdClockingManager, "XMLEmployeeDeviceConfig", DbType.String, clsCommonDAL.fnGetXMLString_From_DataTable(objEmployeeEAL.dtEmployeeDeviceConfig.Copy()));
 
                 // The first column of the first row returned is used as the result ID.
-                decimal id = clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return id;
+                return clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {
@@ -949,9 +945,7 @@ namespace DAL
                 dbClockingManager.AddInParameter(cmdClockingManager, "XMLClockingData", DbType.String, clsCommonDAL.fnGetXMLString_From_DataTable(objEmployeeEAL.dtClockingData));
 
                 // The first returned column is converted to int as the new clocking ID.
-                int ActualClockingID = clsCheckDBNull.ToInt(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return ActualClockingID;
+                return clsCheckDBNull.ToInt(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {
@@ -999,9 +993,7 @@ namespace DAL
                 dbClockingManager.AddInParameter(cmdClockingManager, "XMLClockingData", DbType.String, clsCommonDAL.fnGetXMLString_From_DataTable(objEmployeeEAL.dtClockingData));
 
                 // The first returned column is converted to int as the quick-add clocking ID.
-                int LocalQuickAddClockingId = clsCheckDBNull.ToInt(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return LocalQuickAddClockingId;
+                return clsCheckDBNull.ToInt(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {
@@ -1243,7 +1235,7 @@ namespace DAL
             // CommandTimeout is measured in seconds, so 600000 allows roughly 600000 / 3600 ≈
             // 166.7 hours before ADO.NET gives up. In practice the calculation is allowed to run
             // for days.
-            cmdClockingManager.CommandTimeout = TAClientCommon.clsCheckDBNull.ToInt(Convert.ToString(600000));
+            cmdClockingManager.CommandTimeout = 600000;
 
             if (objEmployeeEAL.WorkingRuleIDref > 0)
                 dbCommonManager.AddInParameter(cmdClockingManager, "@WorkingRuleIDref", DbType.Decimal, objEmployeeEAL.WorkingRuleIDref);
@@ -1275,7 +1267,7 @@ namespace DAL
             DbCommand cmdClockingManager = dbCommonManager.GetStoredProcCommand("Clocking_BulkCalculation");
             // A CommandTimeout of 0 means ADO.NET waits indefinitely. A bulk calculation over many
             // employees and a long date range can take longer than the default 30 seconds.
-            cmdClockingManager.CommandTimeout = TAClientCommon.clsCheckDBNull.ToInt(Convert.ToString(0));
+            cmdClockingManager.CommandTimeout = 0;
 
             if (objEmployeeEAL.WorkingRuleIDref > 0)
                 dbCommonManager.AddInParameter(cmdClockingManager, "@WorkingRuleIDref", DbType.Decimal, objEmployeeEAL.WorkingRuleIDref);
@@ -1384,7 +1376,6 @@ namespace DAL
 
 
         /// <summary>
-
         /// Function to return all EmployeeWarnings Custom Records
         /// </summary>
         /// <returns></returns>
@@ -1432,7 +1423,6 @@ namespace DAL
         }
 
         /// <summary>
-
         /// Function to return all EmployeeLeaveRequests Custom Records
         /// </summary>
         /// <returns></returns>
@@ -2024,9 +2014,7 @@ namespace DAL
 
                 // Convert.ToInt32 turns a null scalar into 0, so "no match" and "zero rows" give
                 // the same result.
-                int EmployeeCount = Convert.ToInt32(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return EmployeeCount;
+                return Convert.ToInt32(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {
@@ -2139,9 +2127,7 @@ namespace DAL
                     dbClockingManager.AddInParameter(cmdClockingManager, "XMLReportParameters", DbType.String, clsCommonDAL.fnGetXMLString_From_DataTable(objEmployeeEAL.dtReportParameters.Copy()));
 
 
-                decimal id = clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return id;
+                return clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {
@@ -2288,9 +2274,7 @@ namespace DAL
                 dbClockingManager.AddInParameter(cmdClockingManager, "@AbsenceBookingId", DbType.Decimal, id);
 
                 // The procedure's scalar result is returned as the success value.
-                decimal Success = clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
-
-                return Success;
+                return clsCheckDBNull.ToDecimal(dbClockingManager.ExecuteScalar(cmdClockingManager));
             }
             catch (Exception)
             {

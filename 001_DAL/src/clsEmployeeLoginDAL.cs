@@ -46,8 +46,7 @@ namespace DAL
                 objDatabase.AddInParameter(objDbCommand,"@Location_Long",DbType.Decimal,objclsEmployeeLoginEAL.Location_Long);
                 // The command is disposed in the finally block whether the save succeeds or
                 // throws.
-                int retValue=clsCheckDBNull.ToInt(objDatabase.ExecuteScalar(objDbCommand));
-                return retValue; 
+                return clsCheckDBNull.ToInt(objDatabase.ExecuteScalar(objDbCommand));
              
             }
             catch (Exception)

@@ -94,14 +94,11 @@ namespace DAL
             {				
                 dB = DatabaseFactory.CreateDatabase();
                 dbCommand = dB.GetStoredProcCommand("Menu_Select");
-                DataSet objResult;
 
                 dB.AddInParameter(dbCommand, "MenuId", DbType.Decimal, menuId);
                 // ExecuteDataSet opens and closes its own connection, so only the command is left
                 // to clean up once it returns.
-                objResult = dB.ExecuteDataSet(dbCommand);
-
-                return objResult;
+                return dB.ExecuteDataSet(dbCommand);
             }
             catch (Exception)
             {
@@ -134,12 +131,9 @@ namespace DAL
                 dB = DatabaseFactory.CreateDatabase();
                 
                 dbCommand = dB.GetStoredProcCommand("Menu_SelectByParentMenuIdRef");
-                DataSet objResult;
 
                 dB.AddInParameter(dbCommand, "ParentMenuIdRef", DbType.Decimal, parentMenuIdRef);
-                objResult = dB.ExecuteDataSet(dbCommand);
-
-                return objResult;
+                return dB.ExecuteDataSet(dbCommand);
             }
             catch (Exception)
             {
@@ -171,11 +165,8 @@ namespace DAL
             {				
                 dB = DatabaseFactory.CreateDatabase();
                 dbCommand = dB.GetStoredProcCommand("Menu_SelectAll");
-                DataSet objResult;
 
-                objResult = dB.ExecuteDataSet(dbCommand);
-
-                return objResult;
+                return dB.ExecuteDataSet(dbCommand);
             }
             catch (Exception)
             {

@@ -76,8 +76,7 @@ namespace DAL
             if (objPayrollCalendarEAL.PayrollCalendarId > 0)
                 dbHRMSystem.AddInParameter(dbCmdHRMSystem, "PayrollCalendarId", DbType.Decimal, objPayrollCalendarEAL.PayrollCalendarId);
 
-            DataSet dsHRMSystem = dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem);
-            return dsHRMSystem;
+            return dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem);
         }
         #endregion
 
@@ -93,8 +92,7 @@ namespace DAL
             dbHRMSystem.AddInParameter(dbCmdHRMSystem, "@PayrollCalendarName", DbType.String, objPayrollCalendarEAL.PayrollCalendarName);
             dbHRMSystem.AddInParameter(dbCmdHRMSystem, "@PayrollCalendarCode", DbType.String, objPayrollCalendarEAL.PayrollCalendarCode);
 
-            DataSet dsHRMSystem = dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem);
-            return dsHRMSystem;
+            return dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem);
         }
         #endregion
 

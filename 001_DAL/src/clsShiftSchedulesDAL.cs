@@ -59,8 +59,7 @@ namespace DAL
             dbTAXCAS.AddInParameter(dbCmd, "DisplayColor", DbType.String, objShiftSchedulesEAL.DisplayColor);
             // The procedure returns the saved schedule's id in its first result set. If it returns
             // no result set, Tables[0] throws.
-            DataTable dtShiftScheduleId = dbTAXCAS.ExecuteDataSet(dbCmd).Tables[0];
-            return dtShiftScheduleId;
+            return dbTAXCAS.ExecuteDataSet(dbCmd).Tables[0];
         }
 
         /// <summary>
@@ -350,7 +349,7 @@ namespace DAL
             DbCommand dbCmd = null;
             dbTAXCAS = DatabaseFactory.CreateDatabase();
             dbCmd = dbTAXCAS.GetStoredProcCommand("ShiftSchedules_SelectById");
-            ///calling the stored procedure
+            //calling the stored procedure
             dbTAXCAS.AddInParameter(dbCmd, "ShiftScheduleID", DbType.Decimal, ShiftScheduleID);
             return dbTAXCAS.ExecuteDataSet(dbCmd);
         }

@@ -186,8 +186,7 @@ namespace DAL
             Database dbHRMSystem = DatabaseFactory.CreateDatabase();
             DbCommand dbCmdHRMSystem = dbHRMSystem.GetStoredProcCommand("Users_GetPassword");
             dbHRMSystem.AddInParameter(dbCmdHRMSystem, "UserName", DbType.String, UserName.Trim());
-            DataSet dsUsers = dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem);
-            return dsUsers.Tables[0];
+            return dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem).Tables[0];
         }
         #endregion
 
@@ -208,13 +207,13 @@ namespace DAL
             Database dbHRMSystem = DatabaseFactory.CreateDatabase();
             DbCommand dbCmdHRMSystem = dbHRMSystem.GetStoredProcCommand("User_ValidateLogin");
 
-            if (clsCheckDBNull.ToDecimal(objUserEAL.UserId) > 0)
+            if (objUserEAL.UserId > 0)
                 dbHRMSystem.AddInParameter(dbCmdHRMSystem, "UserId", DbType.Decimal, objUserEAL.UserId);
 
-            if (clsCheckDBNull.ToStr(objUserEAL.UserName.Trim()) != "")
+            if (objUserEAL.UserName.Trim() != "")
                 dbHRMSystem.AddInParameter(dbCmdHRMSystem, "UserName", DbType.String, objUserEAL.UserName.Trim());
 
-            if (clsCheckDBNull.ToStr(objUserEAL.Password.Trim()) != "")
+            if (objUserEAL.Password.Trim() != "")
                 dbHRMSystem.AddInParameter(dbCmdHRMSystem, "Password", DbType.String, objUserEAL.Password.Trim());
 
             return dbHRMSystem.ExecuteDataSet(dbCmdHRMSystem);
